@@ -1,0 +1,31 @@
+using CALSAFEN.Client.UI.UC;
+using CALSAFEN.Client.UI.ViewModels;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace CALSAFEN.Client.UI.Views.Popup.Message
+{
+    /// <summary>
+    /// ConfirmView.xaml에 대한 상호 작용 논리
+    /// </summary>
+    public partial class ConfirmView : PopupControlBase
+    {
+        public ConfirmView(string message)
+        {
+            this.InitializeComponent();
+
+            _popupVM.PopupButtonClick += OnButtonClick;
+            _popupVM.Message = message;
+        }
+
+        private void OnButtonClick(object s, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            MessagepopupView parentDialog = (MessagepopupView)Window.GetWindow(this.Parent);
+
+            parentDialog.ReturnValue = e.PropertyName;
+            parentDialog.DialogResult = e.PropertyName.Equals("OK");
+            parentDialog.Close();
+        }
+    }
+}
