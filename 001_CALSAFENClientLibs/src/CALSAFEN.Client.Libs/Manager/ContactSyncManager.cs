@@ -372,6 +372,7 @@ namespace CALSAFEN.Client.Libs.Manager
                 {
                     googleEmail.Label = email.LABEL;
                 }
+                googleContact.Emails.Add(googleEmail);
             }
 
             googleContact.PostalAddresses.Clear();
@@ -399,11 +400,11 @@ namespace CALSAFEN.Client.Libs.Manager
                 googleWebSite.Primary = site.IS_DEFAULT;
                 if (site.REL_ID != 3)
                 {
-                    googleWebSite.Label = ContactRelConvertor.GetGoogleRel(site.REL_ID);
+                    googleWebSite.Rel = ContactRelConvertor.GetGoogleRel(site.REL_ID);
                 }
                 else
                 {
-                    googleWebSite.Rel = ContactRelConvertor.GetGoogleRel(site.REL_ID);
+                    googleWebSite.Label = ContactRelConvertor.GetGoogleRel(site.REL_ID);
                 }
                 googleContact.ContactEntry.Websites.Add(googleWebSite);
             }

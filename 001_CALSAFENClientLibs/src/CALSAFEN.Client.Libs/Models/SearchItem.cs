@@ -1,5 +1,4 @@
 using CALSAFEN.Client.Libs.Common;
-using CALSAFEN.Client.Libs.Helper.Sqlite;
 
 namespace CALSAFEN.Client.Libs.Models
 {

@@ -1,5 +1,4 @@
 using CALSAFEN.Client.Libs.Common;
-using CALSAFEN.Client.Libs.Helper.Sqlite;
 using System;
 
 namespace CALSAFEN.Client.Libs.Models

@@ -1,5 +1,5 @@
 using CALSAFEN.Client.Libs.Common;
-using CALSAFEN.Client.Libs.Common.EnumVars;
+using static CALSAFEN.Client.Libs.Common.EnumVars;
 using CALSAFEN.Client.Libs.Helper.Sqlite;
 
 namespace CALSAFEN.Client.Libs.Service

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using CALSAFEN.Client.Libs.Common;
-using CALSAFEN.Client.Libs.Data;
 using CALSAFEN.Client.Libs.Models;
 using CALSAFEN.Client.Libs.Util;
 using System.Transactions;

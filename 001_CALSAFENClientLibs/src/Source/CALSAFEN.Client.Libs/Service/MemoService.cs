@@ -30,7 +30,7 @@ namespace CALSAFEN.Client.Libs.Service
             {
                 sb.AppendLine("WHERE");
                 sb.AppendLine("(");
-                sb.AppendFormat("    A.CALLER LIKE '%{0}%' OR B.NAME LIKE '%{0}%' OR A.BODY LIKE '%{0}%'", EscapeText(searchText, '\''));
+                sb.AppendFormat("    A.CALLER LIKE '%{0}%' OR B.FULL_NAME LIKE '%{0}%' OR A.BODY LIKE '%{0}%'", EscapeText(searchText, '\''));
                 sb.AppendLine(")");
             }
 
@@ -112,7 +112,7 @@ namespace CALSAFEN.Client.Libs.Service
             {
                 sb.AppendLine("WHERE");
                 sb.AppendLine("(");
-                sb.AppendFormat("    A.CALLER LIKE '%{0}%' OR B.NAME LIKE '%{0}%' OR A.BODY LIKE '%{0}%'", EscapeText(searchText, '\''));
+                sb.AppendFormat("    A.CALLER LIKE '%{0}%' OR B.FULL_NAME LIKE '%{0}%' OR A.BODY LIKE '%{0}%'", EscapeText(searchText, '\''));
                 sb.AppendLine(")");
             }
 
@@ -132,7 +132,7 @@ namespace CALSAFEN.Client.Libs.Service
                             CALLER = dr["CALLER"].ToString(),
                             CONTACT_ID = int.Parse(dr["CONTACT_ID"].ToString()),
                             NAME =  dr["NAME"].ToString(),
-                            FAVORITE = bool.Parse(dr["FAVORITE"].ToString()),
+                            FAVORITE = Convert.ToBoolean(dr["FAVORITE"]),
                             BODY = dr["BODY"].ToString(),
                             IS_OPEN = int.Parse(dr["IS_OPEN"].ToString()),
                             CDATE = DateTime.Parse(dr["CDATE"].ToString())
@@ -174,7 +174,7 @@ namespace CALSAFEN.Client.Libs.Service
             {
                 sb.AppendLine("WHERE");
                 sb.AppendLine("(");
-                sb.AppendFormat("    A.CALLER LIKE '%{0}%' OR B.NAME LIKE '%{0}%' OR A.BODY LIKE '%{0}%' OR A.IS_OPEN = {1}", EscapeText(searchText, '\''),Gubun);
+                sb.AppendFormat("    A.CALLER LIKE '%{0}%' OR B.FULL_NAME LIKE '%{0}%' OR A.BODY LIKE '%{0}%' OR A.IS_OPEN = {1}", EscapeText(searchText, '\''),Gubun);
                 sb.AppendLine(")");
             }else {
                 sb.AppendLine("WHERE");
@@ -199,7 +199,7 @@ namespace CALSAFEN.Client.Libs.Service
                             CALLER = dr["CALLER"].ToString(),
                             CONTACT_ID = int.Parse(dr["CONTACT_ID"].ToString()),
                             NAME = dr["NAME"].ToString(),
-                            FAVORITE = bool.Parse(dr["FAVORITE"].ToString()),
+                            FAVORITE = Convert.ToBoolean(dr["FAVORITE"]),
                             BODY = dr["BODY"].ToString(),
                             IS_OPEN = int.Parse(dr["IS_OPEN"].ToString()),
                             CDATE = DateTime.Parse(dr["CDATE"].ToString())
@@ -263,7 +263,7 @@ namespace CALSAFEN.Client.Libs.Service
                             CALLER = dr["CALLER"].ToString(),
                             CONTACT_ID = int.Parse(dr["CONTACT_ID"].ToString()),
                             NAME = dr["NAME"].ToString(),
-                            FAVORITE = bool.Parse(dr["FAVORITE"].ToString()),
+                            FAVORITE = Convert.ToBoolean(dr["FAVORITE"]),
                             BODY = dr["BODY"].ToString(),
                             IS_OPEN = int.Parse(dr["IS_OPEN"].ToString()),
                             CDATE = DateTime.Parse(dr["CDATE"].ToString())

@@ -1,6 +1,5 @@
 using System;
 using CALSAFEN.Client.Libs.Common;
-using Google.GData.Client;
 
 namespace CALSAFEN.Client.Libs.Util
 {

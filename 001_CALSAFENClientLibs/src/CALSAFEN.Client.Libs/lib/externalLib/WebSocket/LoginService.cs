@@ -96,7 +96,7 @@ namespace CALSAFEN.Client.Libs.CRMService
             }
             catch(Exception e)
             {
-                Logger.WriteErrorLog(this.GetType(), e.Message, e);
+                Util.Logger.WriteErrorLog(this.GetType(), e.Message, e);
                 if (CRMServerLoginFailed != null) CRMServerLoginFailed(this, new LoginResponse { SVC_RT = "-1", SVC_MSG = "CAN NOT CONNECTED SERVER" });
             }
         }
@@ -118,7 +118,7 @@ namespace CALSAFEN.Client.Libs.CRMService
                     }
                 }
 
-                Logger.WriteDebugLog(this.GetType(), "Thread completed");
+                Util.Logger.WriteDebugLog(this.GetType(), "Thread completed");
             });
         }
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Data;
-using System.Data.Common;
-using Microsoft.Practices.EnterpriseLibrary;
 using System.Transactions;
 using System.Collections.ObjectModel;
 
@@ -1174,7 +1172,7 @@ namespace CALSAFEN.Client.Libs.Service
                     item.Name = reader["FULL_NAME"].ToString();
                     item.PhoneNumber = reader["PHONENUM"].ToString();
 
-                    item.SPAM = Boolean.Parse(reader["SPAM"].ToString());
+                    item.SPAM = Convert.ToBoolean(reader["SPAM"]);
                    
                     list.Add(item);
                 }

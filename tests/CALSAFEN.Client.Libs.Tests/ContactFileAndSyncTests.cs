@@ -1,0 +1,114 @@
+using CALSAFEN.Client.Libs.Common;
+using CALSAFEN.Client.Libs.Helper.GoogleContact;
+using CALSAFEN.Client.Libs.Manager;
+using CALSAFEN.Client.Libs.Service;
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace CALSAFEN.Client.Libs.Tests
+{
+    public class ContactFileAndSyncTests
+    {
+        static string Row(params string[] columns)
+        {
+            var row = new string[41];
+            for (int i = 0; i < row.Length; i++) row[i] = i < columns.Length ? columns[i] : "";
+            return string.Join(",", row);
+        }
+
+        [Fact]
+        public async Task CsvImportRegistersContactsAndTheirGroups()
+        {
+            var name = TestData.Unique("park");
+            var group = TestData.Unique("friends");
+            var phone = TestData.UniquePhone();
+            var path = Path.GetTempFileName();
+            File.WriteAllText(path, ContactExportManaager.HEADER + "\n"
+                + Row(name, "pk", "\"ACME, Inc.\"", group, "1", "\"line1\nline2\"", phone, "7") + "\n"
+                + Row("", "nameless") + "\n", new UTF8Encoding(true));
+
+            Assert.Equal("", await ContactImportManager.Instance.Import(path));
+
+            var service = new ContactService();
+            var groupID = new ContactGroupService().GetGroupList().Single(x => x.GROUP_NAME == group)._ID;
+            var contact = service.GetContactList(10, 1, groupID, 0, EnumVars.CONTACT_TYPE.PRIVATE).Single();
+            Assert.Equal(name, contact.FULL_NAME);
+            Assert.Equal("ACME, Inc.", contact.COMPANY);
+            Assert.Equal("line1\nline2", contact.MEMO);
+            Assert.True(contact.FAVORITE);
+            Assert.Equal(phone, contact.PhoneList.Single().PHONENUM);
+            Assert.Equal(7, contact.PhoneList.Single().SHORTNUM);
+        }
+
+        [Fact]
+        public async Task CsvImportRefusesAFileOfAnotherLayout()
+        {
+            var path = Path.GetTempFileName();
+            File.WriteAllText(path, "Name,Phone\nkim,01012345678\n");
+            Assert.Equal("INVALID_FORMAT", await ContactImportManager.Instance.Import(path));
+        }
+
+        [Fact]
+        public async Task CsvExportIsReadBackByTheImport()
+        {
+            var service = new ContactService();
+            var name = TestData.Unique("choi");
+            var phone = TestData.UniquePhone();
+            var contact = TestData.NewContact(name, phone);
+            contact.MEMO = "a, \"quoted\" memo";
+            contact.EmailList.Add(new Models.ContactEmail() { EMAIL = "choi@example.com", REL_ID = 1 });
+            var id = service.Regist(contact);
+
+            var path = Path.GetTempFileName();
+            await ContactExportManaager.Instance.Export(path);
+            Assert.Contains(name, File.ReadAllText(path));
+            service.RemoveContact(id);
+
+            Assert.Equal("", await ContactImportManager.Instance.Import(path));
+            var imported = service.GetContactList(10, 1, 0, 0, EnumVars.CONTACT_TYPE.PRIVATE, searchText: name).Single();
+            Assert.Equal("a, \"quoted\" memo", imported.MEMO);
+            Assert.Equal(phone, imported.PhoneList.Single().PHONENUM);
+            Assert.Equal("choi@example.com", imported.EmailList.Single().EMAIL);
+        }
+
+        [Fact]
+        public async Task GoogleSyncBringsContactsBothWays()
+        {
+            var settings = TestData.EnsureSettings();
+            var manager = ContactSyncManager.Instance;
+            var token = manager.RequestGoogleToken(false, "auth-code", true);
+            Assert.False(string.IsNullOrEmpty(settings.GetGoogleToken().ACCESS_TOKEN));
+            Assert.Equal(token.GOOGLE_ID, settings.GetGoogleToken().GOOGLE_ID);
+
+            var google = new GoogleContactHelper(token);
+            var googleName = TestData.Unique("google");
+            var googlePhone = TestData.UniquePhone();
+            var googleContact = new Google.Contacts.Contact() { Name = new Google.GData.Extensions.Name() { FullName = googleName } };
+            googleContact.Phonenumbers.Add(new Google.GData.Extensions.PhoneNumber() { Value = googlePhone, Rel = "http://schemas.google.com/g/2005#mobile" });
+            googleContact.Emails.Add(new Google.GData.Extensions.EMail("g@example.com") { Rel = "http://schemas.google.com/g/2005#home" });
+            google.RegistContact(googleContact);
+
+            var service = new ContactService();
+            var localName = TestData.Unique("local");
+            var local = TestData.NewContact(localName, TestData.UniquePhone());
+            local.EmailList.Add(new Models.ContactEmail() { EMAIL = "local@example.com", REL_ID = 2 });
+            var localID = service.Regist(local);
+
+            var result = await manager.Sync(DateTime.Now.AddMinutes(-1));
+            Assert.True(EnumVars.CONTACT_SYNC_RESULT.OK == result.Result, result.Message);
+
+            var pulled = service.GetContactList(10, 1, 0, 0, EnumVars.CONTACT_TYPE.PRIVATE, searchText: googleName).Single();
+            Assert.Equal(googlePhone, pulled.PhoneList.Single().PHONENUM);
+            Assert.Equal("g@example.com", pulled.EmailList.Single().EMAIL);
+
+            var pushedID = service.GetContact(localID).GG_CONTACT_ID;
+            var pushed = google.GetContact(pushedID);
+            Assert.Equal(localName, pushed.Title);
+            Assert.Equal("local@example.com", pushed.Emails.Single().Address);
+        }
+    }
+}
