@@ -54,7 +54,7 @@ namespace CALSAFEN.Client.Libs.Helper.CRMServer
             WebSocket socket;
             lock (_lock)
             {
-                if (Status == WebSocketState.Open)
+                if (Status == WebSocketState.Open && !_closing)
                 {
                     Opened?.Invoke(this, EventArgs.Empty);
                     return;
@@ -70,7 +70,10 @@ namespace CALSAFEN.Client.Libs.Helper.CRMServer
                 _opened = true;
                 Opened?.Invoke(this, EventArgs.Empty);
             };
-            socket.OnMessage += (s, e) => Receive(e.Data);
+            socket.OnMessage += (s, e) =>
+            {
+                if (socket == _socket) Receive(e.Data);
+            };
             socket.OnError += (s, e) =>
             {
                 Logger.WriteErrorLog(GetType(), e.Message, e.Exception);

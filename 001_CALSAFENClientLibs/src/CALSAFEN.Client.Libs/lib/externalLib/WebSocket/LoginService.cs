@@ -58,7 +58,7 @@ namespace CALSAFEN.Client.Libs.CRMService
         public string Password
         {
             get { return _password; }
-            set { _password = value; }
+            set { _password = Util.SHA1Encryptor.Encrypt(value); }
         }
 
         public bool IsRetryLogin
