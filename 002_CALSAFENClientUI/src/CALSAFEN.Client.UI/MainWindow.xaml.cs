@@ -435,9 +435,9 @@ namespace CALSAFEN.Client.UI
                 if (_configSettingView != null)
                 {
                     ConfigSettingViewModel _configLeftViewModel = (ConfigSettingViewModel)_configSettingView.DataContext;
-                    if (Variables.PreMainPanelType == Libs.Common.EnumVars.PANEL_TYPE.ConfigSetting)
+                    if (Variables.PreMainPanelType == Libs.Common.EnumVars.PANEL_TYPE.CONFIG)
                     {
-                        if(Variables.MainPanelType != Libs.Common.EnumVars.PANEL_TYPE.ConfigSetting)
+                        if(Variables.MainPanelType != Libs.Common.EnumVars.PANEL_TYPE.CONFIG)
                         {                            
                             if (_configSettingView != null && !_configLeftViewModel.IsApplyClicked)
                             {
@@ -514,7 +514,7 @@ namespace CALSAFEN.Client.UI
                         _phoneView.InitRighView();
                         _mainVM.MainPanel = _phoneView;
                         break;                       
-                    case Libs.Common.EnumVars.PANEL_TYPE.ConfigSetting:
+                    case Libs.Common.EnumVars.PANEL_TYPE.CONFIG:
 
                         if (_configSettingView == null)
                         {
@@ -606,7 +606,7 @@ namespace CALSAFEN.Client.UI
             }
             else if (e.PropertyName.Equals("close", StringComparison.OrdinalIgnoreCase))
             {
-                TryShutDown(this, Libs.Common.EnumVars.LOGIN_STEP.UNREGIST);
+                TryShutDown(this, Libs.Common.EnumVars.LOGIN_STEP.SHUTDOWN);
             }
         }
 

@@ -19,9 +19,9 @@ namespace CALSAFEN.Client.UI.Common
                 if (IsExisted) return;
 
                 ISchedulerFactory schedFact = new StdSchedulerFactory();
-                sched = schedFact.GetScheduler();
+                sched = schedFact.GetScheduler().GetAwaiter().GetResult();
 
-                sched.ScheduleJob(job, trigger);
+                sched.ScheduleJob(job, trigger).GetAwaiter().GetResult();
             }
             catch (System.Exception ex)
             {
@@ -34,12 +34,12 @@ namespace CALSAFEN.Client.UI.Common
         public static void Start()
         {
             if (!sched.IsStarted)
-                sched.Start(); // task scheduler start
+                sched.Start().GetAwaiter().GetResult(); // task scheduler start
         }
 
         public static void Stop()
         {
-            sched.Shutdown(); // task scheduler shutdown
+            sched.Shutdown().GetAwaiter().GetResult(); // task scheduler shutdown
         }
     }
 }

@@ -15,9 +15,10 @@ namespace CALSAFEN.Client.UI.Common
 {
     class ReservationJob : IJob
     {
-        public void Execute(IJobExecutionContext context)
+        public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             DoWork();
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         private void DoWork()

@@ -56,6 +56,20 @@ namespace CALSAFEN.Client.UI.ViewModels
             }
         }
 
+        private Visibility _windowLeftVisiblityRight = Visibility.Visible;
+        public Visibility WindowLeftVisiblityRight
+        {
+            get { return _windowLeftVisiblityRight; }
+            set { _windowLeftVisiblityRight = value; OnPropertyChanged("WindowLeftVisiblityRight"); }
+        }
+
+        private Visibility _windowRightVisibility = Visibility.Visible;
+        public Visibility WindowRightVisibility
+        {
+            get { return _windowRightVisibility; }
+            set { _windowRightVisibility = value; OnPropertyChanged("WindowRightVisibility"); }
+        }
+
         #endregion
         #region commands
 
@@ -149,7 +163,7 @@ namespace CALSAFEN.Client.UI.ViewModels
         {
             if (CloseButtonClick != null)
             {
-                CloseButtonClick(this, EnumVars.LOGIN_STEP.CLOSE_WINDOW);
+                CloseButtonClick(this, EnumVars.LOGIN_STEP.SHUTDOWN);
             }
         }
         private void MinimizeCmd(object parameter)

@@ -11,7 +11,13 @@ namespace CALSAFEN.Client.Libs.Common
             PHONE_LOG,
             SMS_LOG,
             OUT,
-            BLACKLIST
+            BLACKLIST,
+            INVITATION_RESPONSE,
+            ALARM,
+            CALL,
+            MISSED = OUT,
+            INVITATION = INVITE_RECEIVE,
+            RESPONSEMSG = RECEIVE_SMS
         }
 
         public enum AUDIO_FORMAT
@@ -45,13 +51,19 @@ namespace CALSAFEN.Client.Libs.Common
         public enum CALL_STATUS
         {
             Answered = 1,
-            Unanswered = 2
+            Unanswered = 2,
+            IDLE = 0
         }
 
         public enum CALL_TYPE
         {
             Call = 1,
-            SMS = 2
+            SMS = 2,
+            CALL = Call,
+            PHONE = Call,
+            REC_VOICE = Call,
+            MANUAL_SEND_CALL = Call,
+            MANUAL_SEND_SMS = SMS
         }
 
         public enum CFA_MODE
@@ -59,13 +71,18 @@ namespace CALSAFEN.Client.Libs.Common
             CFA_DISABLE,
             CFA_ALWAYS,
             CFA_BUSY,
-            CFA_NOANSWER
+            CFA_NOANSWER,
+            CM_NONE = CFA_DISABLE,
+            CM_CFIM = CFA_ALWAYS,
+            CM_CFBS = CFA_BUSY,
+            CM_CFNA = CFA_NOANSWER
         }
 
         public enum CONFIRM_TYPE
         {
             CNANCE = 1,
-            REMOVE
+            REMOVE,
+            BY_DELETE = REMOVE
         }
 
         public enum CONTACT_SYNC_RESULT
@@ -75,7 +92,10 @@ namespace CALSAFEN.Client.Libs.Common
             INNER_EXCEPTION,                    // 클라이언트 내부 exception 
             SERVER_NO_RESPONSE,                 // 구글 서버에서 진행중 계속 응답이 없음.
             NO_DATA,                            // 연락처가 0 건인 경우
-            SERVER_INNER_EXCEPTION              // 서버 내부 exception
+            SERVER_INNER_EXCEPTION, // 서버 내부 exception
+            Success = OK,
+            Invalid = CREDENTIAL_INVALID,
+            Error = INNER_EXCEPTION
         }
 
         public enum CONTACT_TYPE
@@ -84,6 +104,7 @@ namespace CALSAFEN.Client.Libs.Common
             COMPANY,    // 회사
             PUBLIC,     // 전체공유
             PRIVATE,    // 개인
+            COMMON = COMPANY
         }
 
 
@@ -94,13 +115,26 @@ namespace CALSAFEN.Client.Libs.Common
             BOOKING_SMS,
             EMOTICON,
             SHORTNUM,
-            CONTACT
+            CONTACT,
+            CONTENTPOP_MEMO = MEMO,
+            CONTENTPOP_CALL_LOG = BOOKING_PHONE,
+            CONTENTPOP_SMS_LOG = BOOKING_SMS,
+            CONTENTPOP_EMOTICON = EMOTICON,
+            CONTENTPOP_RESERVATION_SMS = SHORTNUM,
+            CONTENTPOP_CONTACT_ADD = CONTACT,
+            FILTERINGSHORTNO = SHORTNUM,
+            CALL = BOOKING_PHONE,
+            SMS = BOOKING_SMS,
+            MODIFY = BOOKING_PHONE,
+            ENTIRE_MODIFY = BOOKING_SMS
         }
 
         public enum CRM_STATUS
         {
             JOIN = 0,
-            DETACH
+            DETACH,
+            CRM_STATUS_CIC,
+            Free
         }
 
         public enum DATA_MODE
@@ -108,7 +142,12 @@ namespace CALSAFEN.Client.Libs.Common
             READ = 1,
             REGIST,
             MODIFY,
-            REMOVE
+            REMOVE,
+            EMPTY,
+            SEARCH,
+            VIEW = READ,
+            NEW = REGIST,
+            ADD = REGIST
         }
 
         public enum DND_MODE
@@ -135,7 +174,11 @@ namespace CALSAFEN.Client.Libs.Common
             N,  //Not Hold
             T,  //Temporary hold, remote party puts you on hold
             R,  //Hold requested, remote party requests Hold.
-            L   //Local Hold.
+            L, //Local Hold.
+            NONE = N,
+            HOLD = T,
+            RHOLD = R,
+            LHOLD = L
         }
 
         public enum LANGUAGE_TYPE
@@ -150,7 +193,10 @@ namespace CALSAFEN.Client.Libs.Common
             QUERYALIVE,
             REGISTER,
             SERVER,
-            COMPLETE
+            COMPLETE,
+            NONE,
+            MUC_GET_PHONENO,
+            MUC_QUERYALIVE = QUERYALIVE
         }
 
         public enum LOGIN_STEP
@@ -160,26 +206,44 @@ namespace CALSAFEN.Client.Libs.Common
             MUC,
             LOGGING_OUT,
             CLOSING,
-            FORCE_LOGOUT
+            FORCE_LOGOUT,
+            INIT,
+            CRM,
+            ONLINE,
+            LOGOUT,
+            RELOGIN,
+            SHUTDOWN,
+            NONE = READY,
+            SHUT_DOWN = SHUTDOWN
         }
 
         public enum LOG_STATUS
         {
             Disable = 0,
-            Enable = 2
+            Enable = 2,
+            INFO = Enable
         }
 
         public enum MEMOPOPUP_TYPE
         {
             SEAERCH,
-            NO_SEARCH
+            NO_SEARCH,
+            MODIFY,
+            EMPTY,
+            PHONE = SEAERCH,
+            MAKE = SEAERCH,
+            RECEIVE = NO_SEARCH
         }
 
         public enum MEMO_GUBUN
         {
             ALL,
             PRIVATE,
-            PUBLIC
+            PUBLIC,
+            RCV = PRIVATE,
+            SND = PUBLIC,
+            SAVE = ALL,
+            ADD = PRIVATE
         }
 
         public enum MENU_TYPE
@@ -188,7 +252,13 @@ namespace CALSAFEN.Client.Libs.Common
             RIGHT,
             BOTTOM,
             LEFT,
-            MINE    // 프로그램 좌측 메뉴 타입 미니 모드 일 경우
+            MINE, // 프로그램 좌측 메뉴 타입 미니 모드 일 경우
+            TASKBAR,
+            HORIZONTAL_TOP = TOP,
+            VERTICAL_RIGHT = RIGHT,
+            HORIZONTAL_BOTTOM = BOTTOM,
+            VERTICAL_LEFT = LEFT,
+            NONE = MINE
         }
 
         public enum MESSAGEPOPUP_TYPE
@@ -196,7 +266,11 @@ namespace CALSAFEN.Client.Libs.Common
             CONFIRM,
             RECORD,
             MESSAGE,
-            ALERT
+            ALERT,
+            MESSAGEPOP_CONFIRM = CONFIRM,
+            MESSAGEPOP_RECORD = RECORD,
+            MESSAGEPOP_SETTING = MESSAGE,
+            MESSAGEPOP_ERROR = ALERT
         }
 
         public enum Map_Type : uint
@@ -239,7 +313,13 @@ namespace CALSAFEN.Client.Libs.Common
             PHONE,
             PRIVATE,
             PUBLIC,
-            NONE
+            NONE,
+            CALLINVITE_RECEIVE,
+            PICK_UP,
+            THINQTEL,
+            TEL_NO = PHONE,
+            PRIVATE_KEY = PRIVATE,
+            PUBLIC_KEY = PUBLIC
         }
 
         public enum PHONE_GUBUN
@@ -320,6 +400,11 @@ namespace CALSAFEN.Client.Libs.Common
             BOARD,         // 게시판
             MEMO,            // 메모.     
             RESERVATION, // 예약
+            NAME,
+            CONTACT_ALL,
+            BASIC = PHONE,
+            Contact = CONTACT,
+            SMSRESERVATION = SMS_RESERV
         }
 
         public enum SERVER_TYPE
@@ -355,14 +440,21 @@ namespace CALSAFEN.Client.Libs.Common
         {
             ALL = 0,
             SEND = 4,
-            RECEIVE = 5
+            RECEIVE = 5,
+            CALL_GUBUN_CALLBACK = ALL
         }
 
         public enum SMS_SENDING_STATUS
         {
             READY,
             SENDING,
-            LOCK
+            LOCK,
+            WAITING,
+            STANDBY = READY,
+            STOP = READY,
+            INIT = READY,
+            RUNNING = SENDING,
+            LOCKED = LOCK
         }
 
         public enum TIMEGAP_TYPE
@@ -390,7 +482,13 @@ namespace CALSAFEN.Client.Libs.Common
             SIDE_LEFT,
             SIDE_RIGHT,
             MINI,
-            NONE
+            NONE,
+            SIDE_WIDE,
+            ICONMODE,
+            NORMAL = FULL,
+            NORMALMODE = FULL,
+            TASKBAR = HIDE,
+            TINYMODE = MINI
         }
     
 

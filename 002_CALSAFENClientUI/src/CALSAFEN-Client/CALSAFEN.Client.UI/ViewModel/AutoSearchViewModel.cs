@@ -1,7 +1,6 @@
 namespace CALSAFEN.Client.UI.ViewModels
 {
     using CALSAFEN.Client.Libs.Common;
-    using CALSAFEN.Client.Libs.Controls;
     using CALSAFEN.Client.Libs.Models;
     using CALSAFEN.Client.Libs.Service;
     using CALSAFEN.Client.Libs.Util;

@@ -2,10 +2,9 @@ using System;
 using CALSAFEN.Client.UI.Command;
 using CALSAFEN.Client.UI.Common;
 using CALSAFEN.Client.Libs.Common;
-using CALSAFEN.Client.UI.Event;
 using System.Windows.Input;
 using System.Windows;
-using CALSAFEN.Client.Libs.Model;
+using static CALSAFEN.Client.Libs.Common.EnumVars;
 
 namespace CALSAFEN.Client.UI.ViewModels.Menu
 {
@@ -190,6 +189,34 @@ namespace CALSAFEN.Client.UI.ViewModels.Menu
             {
                 return _sideIsChecked != Visibility.Visible ? Visibility.Visible : Visibility.Hidden;
             }
+        }
+
+        private Visibility _windowLeftVisiblityTop = Visibility.Collapsed;
+        public Visibility WindowLeftVisiblityTop
+        {
+            get { return _windowLeftVisiblityTop; }
+            set { _windowLeftVisiblityTop = value; OnPropertyChanged("WindowLeftVisiblityTop"); }
+        }
+
+        private Visibility _windowLeftVisiblityLeft = Visibility.Collapsed;
+        public Visibility WindowLeftVisiblityLeft
+        {
+            get { return _windowLeftVisiblityLeft; }
+            set { _windowLeftVisiblityLeft = value; OnPropertyChanged("WindowLeftVisiblityLeft"); }
+        }
+
+        private Visibility _windowLeftVisiblityRight = Visibility.Visible;
+        public Visibility WindowLeftVisiblityRight
+        {
+            get { return _windowLeftVisiblityRight; }
+            set { _windowLeftVisiblityRight = value; OnPropertyChanged("WindowLeftVisiblityRight"); }
+        }
+
+        private Visibility _windowLeftVisiblityBottom = Visibility.Collapsed;
+        public Visibility WindowLeftVisiblityBottom
+        {
+            get { return _windowLeftVisiblityBottom; }
+            set { _windowLeftVisiblityBottom = value; OnPropertyChanged("WindowLeftVisiblityBottom"); }
         }
 
         public event RoutedEventHandler MenuButtonClick = null;

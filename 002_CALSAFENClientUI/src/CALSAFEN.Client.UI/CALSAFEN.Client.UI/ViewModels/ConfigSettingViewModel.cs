@@ -956,7 +956,7 @@ namespace CALSAFEN.Client.UI.ViewModels
                     DialogUtil.MessageBoxShow(MessageConstant.Instance.CONFIG_SUCCESS_SERVER_PASS, MessageConstant.Instance.POPUP_ALARM_TITLE);
                 }));
                 Libs.Util.CommonLibs.Delay(5000);
-                Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.CONFIGCHANGE;
+                Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.RELOGIN;
                 Variables.MainWindow.OnShutDown();
             }
             else

@@ -229,7 +229,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Login
                 Common.Variables.Owner.IP_SAVED = false;
                 Common.Variables.Owner.PW_SAVED = false;
                 Common.Variables.Owner.HOME_MENU = (int)Enum.Parse(typeof(EnumVars.PANEL_TYPE), GlobalResourceVars.MainPanelType);
-                Common.Variables.Owner.LANG_SETTING = Enum.GetName(typeof(EnumVars.LANGUAGE_TYPE), EnumVars.LANGUAGE_TYPE.KR);
+                Common.Variables.Owner.LANG_SETTING = Enum.GetName(typeof(EnumVars.LANGUAGE_TYPE), EnumVars.LANGUAGE_TYPE.KO);
                 Common.Variables.Owner.RECORD_PATH = GlobalResourceVars.RecordingPath;
                 Common.Variables.Owner.MIN_ALERT = false;
                 Common.Variables.Owner.SHOW_MSG = true;

@@ -2,7 +2,6 @@ using CALSAFEN.Client.Libs.Common;
 using CALSAFEN.Client.Libs.Manager;
 using CALSAFEN.Client.Libs.Models;
 using CALSAFEN.Client.Libs.Service;
-using CALSAFEN.Client.Libs.SIP;
 using CALSAFEN.Client.Libs.Util;
 using CALSAFEN.Client.UI.Command;
 using CALSAFEN.Client.UI.Common;

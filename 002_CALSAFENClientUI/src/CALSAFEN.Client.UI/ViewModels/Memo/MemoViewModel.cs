@@ -6,17 +6,12 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
-using Client.Libs.Util.Logger;
-using CALSAFEN.Client.Libs.File;
-using CALSAFEN.Client.Libs.CRMHelper;
 using CALSAFEN.Client.Libs.Models;
-using CALSAFEN.Client.Libs.Json;
 using CALSAFEN.Client.Libs.Common;
 using CALSAFEN.Client.UI.ViewModels.Contact;
 using CALSAFEN.Client.UI.Command;
 using CALSAFEN.Client.UI.Common;
 using CALSAFEN.Client.UI.Views.Popup.Content;
-using XFormPopup.Libs;
 
 namespace CALSAFEN.Client.UI.ViewModels.Memo
 {

@@ -5,7 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using CALSAFEN.Client.UI.Command;
 using CALSAFEN.Client.UI.Common;
-using CALSAFEN.Client.UI.Utils;
+using static CALSAFEN.Client.Libs.Common.EnumVars;
 using System.IO;
 
 namespace CALSAFEN.Client.UI.ViewModels.Menu
@@ -46,6 +46,16 @@ namespace CALSAFEN.Client.UI.ViewModels.Menu
             {
                 _toggleVisiblilty = value;
                 OnPropertyChanged("ToggleVisiblilty");
+            }
+        }
+
+        public Visibility PanelRightVisibility
+        {
+            get { return Variables.PanelRightVisibility; }
+            set
+            {
+                Variables.PanelRightVisibility = value;
+                OnPropertyChanged("PanelRightVisibility");
             }
         }
 
@@ -105,7 +115,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Menu
 
         private void CloseCmd(object parameter)
         {
-            Variables.MainWindow.TryShutDown(this, LOGIN_STEP.CRM);
+            Variables.MainWindow.TryShutDown(this, LOGIN_STEP.LOGOUT);
         }
 
         private void RightVisibilityCmd(object parameter)

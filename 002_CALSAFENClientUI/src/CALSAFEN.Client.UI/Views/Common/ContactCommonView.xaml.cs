@@ -42,7 +42,7 @@ namespace CALSAFEN.Client.UI.Views.Common
                 return;
 
             ContactViewModel tempContactCommonViewModel = (ContactViewModel)this.DataContext;
-            if( Variables.MainPanelType == Libs.Common.EnumVars.PANEL_TYPE.DIAL)
+            if( Variables.MainPanelType == Libs.Common.EnumVars.PANEL_TYPE.PHONE)
             {
                 tempContactCommonViewModel.QuickDial( contactModel.SelectPhone.DISPLAY_PHONENUM );
             }
@@ -50,7 +50,7 @@ namespace CALSAFEN.Client.UI.Views.Common
             {
                 tempContactCommonViewModel.QuickSMS( contactModel.SelectPhone.DISPLAY_PHONENUM );
             }
-            else if (Variables.MainPanelType == Libs.Common.EnumVars.PANEL_TYPE.NOTE)
+            else if (Variables.MainPanelType == Libs.Common.EnumVars.PANEL_TYPE.CONTACT)
             {
                 tempContactCommonViewModel.ViewContactByDoubleClick( contactModel );
             }

@@ -1,5 +1,4 @@
 using CALSAFEN.Client.Libs;
-using CALSAFEN.Client.UI.Properties.Resources.LangResource;
 using CALSAFEN.Client.UI.ViewModels;
 using System;
 using System.Linq;

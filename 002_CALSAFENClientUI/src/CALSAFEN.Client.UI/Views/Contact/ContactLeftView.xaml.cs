@@ -1,9 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using CALSAFEN.Client.UI.Common.Services;
 using CALSAFEN.Client.UI.UC;
-using CALSAFEN.Client.UI.Controls;
 
 namespace CALSAFEN.Client.UI.Views.Contact
 {

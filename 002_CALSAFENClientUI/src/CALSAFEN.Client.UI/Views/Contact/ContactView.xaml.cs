@@ -1,4 +1,3 @@
-using CALSAFEN.Client.UI.Common.Services;
 using CALSAFEN.Client.UI.UC;
 using CALSAFEN.Client.UI.ViewModels.Contact;
 using System.Windows;

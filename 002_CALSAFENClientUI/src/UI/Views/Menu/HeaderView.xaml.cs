@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using CALSAFEN.Client.Libs;
 using CALSAFEN.Client.UI.Common;
-using CALSAFEN.Client.UI.ViewModel;
 
 namespace CALSAFEN.Client.UI.Views.Menu
 {

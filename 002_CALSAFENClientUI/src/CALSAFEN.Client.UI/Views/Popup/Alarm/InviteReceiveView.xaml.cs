@@ -1,4 +1,4 @@
-using CALSAFEN.Client.Libs.Common.EnumVars;
+using static CALSAFEN.Client.Libs.Common.EnumVars;
 using CALSAFEN.Client.Libs.Models;
 using CALSAFEN.Client.Libs.Util;
 using CALSAFEN.Client.UI.Common;

@@ -1,6 +1,7 @@
 using CALSAFEN.Client.UI.Common;
 using CALSAFEN.Client.UI.ViewModels;
 using CALSAFEN.Client.UI.ViewModels.SMS;
+using CALSAFEN.Client.UI.UC;
 
 namespace CALSAFEN.Client.UI.Views.SMS
 {

@@ -2,7 +2,6 @@ using CALSAFEN.Client.Libs.Common;
 using CALSAFEN.Client.Libs.Models;
 using CALSAFEN.Client.Libs.Util;
 using CALSAFEN.Client.UI.Common;
-using CALSAFEN.Client.UI.Managers;
 using CALSAFEN.Client.UI.UC;
 using CALSAFEN.Client.UI.ViewModels;
 using CALSAFEN.Client.UI.ViewModels.Contact;

@@ -4,7 +4,6 @@ using CALSAFEN.Client.UI.Common;
 using CALSAFEN.Client.UI.UC;
 using CALSAFEN.Client.UI.ViewModels.Notice;
 using CALSAFEN.Client.UI.ViewModels;
-using CALSAFEN.Client.Libs.Services.Model;
 
 namespace CALSAFEN.Client.UI.Views.Notice
 {
