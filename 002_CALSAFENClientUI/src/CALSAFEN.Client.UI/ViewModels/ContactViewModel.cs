@@ -13,6 +13,7 @@ using CALSAFEN.Client.Libs.Service;
 using CALSAFEN.Client.Libs.Util;
 using System.Windows.Input;
 using CALSAFEN.Client.Libs.Common;
+using static CALSAFEN.Client.Libs.Common.EnumVars;
 using CALSAFEN.Client.UI.ViewModels.Menu;
 
 namespace CALSAFEN.Client.UI.ViewModels.Contact
@@ -29,6 +30,19 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
         public ContactViewModel(HeaderMenuViewModel _headerVM)
         {
             _headerVM.RightVisiblityChanged += OnRightVisiblityChanged;
+        }
+
+        /// <summary>
+        /// 헤더의 오른쪽 패널 버튼으로 바뀌는 오른쪽 패널 표시
+        /// </summary>
+        public Visibility PanelRightVisibility
+        {
+            get { return Variables.PanelRightVisibility; }
+        }
+
+        private void OnRightVisiblityChanged(object sender, EventArgs e)
+        {
+            OnPropertyChanged("PanelRightVisibility");
         }
 
         private void OnContactEvent(ContactArgument arg)

@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Input;
 using CALSAFEN.Client.Libs.Models;
 using CALSAFEN.Client.Libs.Common;
+using static CALSAFEN.Client.Libs.Common.EnumVars;
 using CALSAFEN.Client.UI.ViewModels.Contact;
 using CALSAFEN.Client.UI.Command;
 using CALSAFEN.Client.UI.Common;

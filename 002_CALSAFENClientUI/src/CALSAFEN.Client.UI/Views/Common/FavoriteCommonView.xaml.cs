@@ -13,6 +13,7 @@ using CALSAFEN.Client.Libs.Util;
 
 namespace CALSAFEN.Client.UI.Views.Common
 {
+    using Contact = CALSAFEN.Client.Libs.Models.Contact;
     /// <summary>
     /// FavoriteCommonView.xaml에 대한 상호 작용 논리
     /// </summary>

@@ -23,7 +23,7 @@ namespace CALSAFEN.Client.UI.Views.ConfigSetting
 
         private void webBrowser_Navigated(object sender, NavigationEventArgs e)
         {
-            mshtml.HTMLDocument doc = webBrowser.Document as mshtml.HTMLDocument;
+            dynamic doc = webBrowser.Document;
 
             Logger.WriteDebugLog(this.GetType(), doc.url);
             if (e.Uri.ToString().Contains("https://accounts.google.com/o/oauth2/approval") && doc.title.Contains("Success code="))

@@ -25,7 +25,7 @@ namespace CALSAFEN.Client.UI.Views.Contact
         private void PageInit()
         {
 
-            _contactVM = new ContactViewModel(Common.Variables.HeaderMenuViewModel);
+            _contactVM = new ContactViewModel(UI.Common.Variables.HeaderMenuViewModel);
             _contactLeftVM = new ContactLeftViewModel();
             _contactLeftVM.RightVM = _contactVM;
 

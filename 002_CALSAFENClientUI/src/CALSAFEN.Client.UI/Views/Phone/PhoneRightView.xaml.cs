@@ -69,7 +69,7 @@ namespace CALSAFEN.Client.UI.Views.Phone
                 var searchVM = (AutoSearchViewModel)SearchControl.DataContext;
                 searchVM.SearchType = EnumVars.SEARCH_TYPE.BASIC;
 
-                var contactVM = new ContactViewModel(visibleMode: true);
+                var contactVM = new ContactViewModel(isOtherMenuAddin: true);
                 FavoriteView.DataContext = contactVM;
                 ContactView.DataContext = contactVM;
 

@@ -12,6 +12,7 @@ using CALSAFEN.Client.UI.ViewModels.Phone;
 
 namespace CALSAFEN.Client.UI.Views.Phone
 {
+    using Contact = CALSAFEN.Client.Libs.Models.Contact;
     public partial class PhoneLeftView : UserControlBase
     {
         private string DRAG_DATA = "CONTACT";

@@ -9,6 +9,7 @@ using CALSAFEN.Client.UI.Common;
 
 namespace CALSAFEN.Client.UI.Views.Popup.Alarm
 {
+    using Contact = CALSAFEN.Client.Libs.Models.Contact;
     /// <summary>
     /// PhoneReservationAlarmPopupView.xaml에 대한 상호 작용 논리
     /// </summary>

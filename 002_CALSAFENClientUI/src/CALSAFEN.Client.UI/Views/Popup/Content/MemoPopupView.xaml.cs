@@ -9,7 +9,6 @@ using CALSAFEN.Client.Libs.Models;
 using CALSAFEN.Client.Libs.Service;
 using CALSAFEN.Client.Libs.Util;
 using CALSAFEN.Client.UI.Common;
-using CALSAFEN.Client.UI.ViewModels.AddressSearch;
 using CALSAFEN.Client.UI.ViewModels.Contact;
 using CALSAFEN.Client.UI.ViewModels.Memo;
 using CALSAFEN.Client.UI.ViewModels.Popup.Content;
@@ -21,6 +20,7 @@ using CALSAFEN.Client.UI.ViewModels;
 
 namespace CALSAFEN.Client.UI.Views.Popup.Content
 {
+    using Memo = CALSAFEN.Client.Libs.Models.Memo;
     /// <summary>
     /// MemoPopupView.xaml에 대한 상호 작용 논리
     /// </summary>
@@ -111,6 +111,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Content
                 this.MemoPopupViewModel.SelectionPropertyChanged += OnSelectionPropertyChanged;
                 _crmMemoService.RequestCompleted += OnRequestCompleted;
                 _crmMemoService.RegistCompleted += OnRegistCompleted;
+                _crmMemoService.RequestListCompleted += _memoviewmodel.RequestPublicListCompleted;
                 searchVM.SearchEvent += OnSearchEvent;
             }
             catch

@@ -1,4 +1,5 @@
 using CALSAFEN.Client.Libs.Common;
+using static CALSAFEN.Client.Libs.Common.EnumVars;
 using CALSAFEN.Client.Libs.Models;
 using CALSAFEN.Client.Libs.Util;
 using CALSAFEN.Client.UI.Common;
@@ -15,7 +16,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Threading;
-using CALSAFEN.Client.UI.ViewModels.Reservation;
 
 namespace CALSAFEN.Client.UI.Views.SMS
 {

@@ -1,0 +1,463 @@
+using CALSAFEN.Client.Libs.Common;
+using CALSAFEN.Client.Libs.Models;
+using CALSAFEN.Client.Libs.Service;
+using CALSAFEN.Client.UI.Command;
+using CALSAFEN.Client.UI.Common;
+using CALSAFEN.Client.UI.UC;
+using CALSAFEN.Client.UI.ViewModels.Contact;
+using CALSAFEN.Client.UI.ViewModels.Menu;
+using CALSAFEN.Client.UI.Views.Popup.Message;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Threading;
+
+namespace CALSAFEN.Client.UI.ViewModels.Phone
+{
+    /// <summary>
+    /// 전화 화면: 회선(통화 중인 전화), 다이얼 패드, 통화 제어(MUC), 통화 기록과 전화 예약
+    /// </summary>
+    public class PhoneViewModel : ViewModelBase
+    {
+        /// <summary>
+        /// 전화기의 회선 수
+        /// </summary>
+        private const int LINE_COUNT = 2;
+
+        private readonly CallLogService _callLogService = new CallLogService();
+        private readonly ReservationService _reservationService = new ReservationService();
+        private readonly DispatcherTimer _recordTimer = new DispatcherTimer() { Interval = TimeSpan.FromSeconds(1) };
+
+        private object _panelRightView;
+        private CallLog _selectedCall;
+        private bool _isRecordChecked;
+        private bool _isHoldChecked;
+        private TimeSpan _recordTime;
+        private int _phoneGubun;
+        private bool _isAllChecked;
+        private ObservableCollection<CallLog> _phoneList = new ObservableCollection<CallLog>();
+        private ObservableCollection<ReservationItem> _phoneReservationList = new ObservableCollection<ReservationItem>();
+
+        public event PropertyChangedEventHandler KeyButtonClick;
+        public event RoutedEventHandler GubunButtonClick;
+        public event RoutedEventHandler SearchTypeButtonClick;
+        public event RoutedEventHandler DeleteCheckedItemsButtonClick;
+        public event EventHandler<ReservationItem> ShowReservationPopupButtonClick;
+        public event PropertyChangedEventHandler PageChangeCompleted;
+        public event PropertyChangedEventHandler QuickDialButtonClick;
+        public event PropertyChangedEventHandler QuickSMSButtonClick;
+        public event PropertyChangedEventHandler QuickMemoButtonClick;
+        public event EventHandler<ContactArgument> QuickContactButtonClick;
+
+        public PhoneViewModel(HeaderMenuViewModel headerVM)
+        {
+            headerVM.RightVisiblityChanged += (s, e) => OnPropertyChanged("PanelRightVisibility");
+            ScreenActivePhoneList = new ObservableCollection<CallLog>();
+            SearchType = EnumVars.SEARCH_TYPE.BASIC;
+            HoldType = EnumVars.HoldType.NONE;
+            _recordTimer.Tick += (s, e) => RecordTime = _recordTime.Add(_recordTimer.Interval);
+        }
+
+        #region Properties
+
+        public object PanelRightView
+        {
+            get { return _panelRightView; }
+            set { _panelRightView = value; OnPropertyChanged("PanelRightView"); }
+        }
+
+        public Visibility PanelRightVisibility
+        {
+            get { return Variables.PanelRightVisibility; }
+        }
+
+        public ContactViewModel ContactVM { get; set; }
+
+        /// <summary>
+        /// 회선 목록. SESSION_ID 가 -1 인 항목은 번호를 입력 중인 회선이다.
+        /// </summary>
+        public ObservableCollection<CallLog> ScreenActivePhoneList { get; private set; }
+
+        public CallLog SelectedCall
+        {
+            get { return _selectedCall; }
+            set { _selectedCall = value; OnPropertyChanged("SelectedCall"); }
+        }
+
+        public bool IsCalling
+        {
+            get { return ScreenActivePhoneList.Any(x => x.SESSION_ID > -1); }
+        }
+
+        public bool IsMute
+        {
+            get { return Variables.IsMute; }
+        }
+
+        public bool IsCfa
+        {
+            get { return Variables.CfaMode != EnumVars.CFA_MODE.CFA_DISABLE; }
+        }
+
+        public bool IsRecordChecked
+        {
+            get { return _isRecordChecked; }
+            set { _isRecordChecked = value; OnPropertyChanged("IsRecordChecked"); }
+        }
+
+        public bool IsHoldChecked
+        {
+            get { return _isHoldChecked; }
+            set { _isHoldChecked = value; OnPropertyChanged("IsHoldChecked"); }
+        }
+
+        public EnumVars.HoldType HoldType { get; set; }
+
+        /// <summary>
+        /// 녹음 시간
+        /// </summary>
+        public TimeSpan RecordTime
+        {
+            get { return _recordTime; }
+            set { _recordTime = value; OnPropertyChanged("RecordTime"); }
+        }
+
+        /// <summary>
+        /// 통화 기록 구분: 0 전체, 1 발신, 2 수신, 3 부재 (EnumVars.PHONE_GUBUN)
+        /// </summary>
+        public int PhoneGubun
+        {
+            get { return _phoneGubun; }
+            set { _phoneGubun = value; OnPropertyChanged("PhoneGubun"); }
+        }
+
+        /// <summary>
+        /// BASIC 통화 기록, RESERVATION 전화 예약
+        /// </summary>
+        public EnumVars.SEARCH_TYPE SearchType { get; set; }
+
+        public string KeyWord { get; set; }
+
+        public ObservableCollection<CallLog> PhoneList
+        {
+            get { return _phoneList; }
+            set { _phoneList = value; OnPropertyChanged("PhoneList"); }
+        }
+
+        public ObservableCollection<ReservationItem> PhoneReservationList
+        {
+            get { return _phoneReservationList; }
+            set { _phoneReservationList = value; OnPropertyChanged("PhoneReservationList"); }
+        }
+
+        public bool IsAllChecked
+        {
+            get { return _isAllChecked; }
+            set
+            {
+                _isAllChecked = value;
+                foreach (var item in PhoneList) item.IsSelected = value;
+                foreach (var item in PhoneReservationList) item.IsSelected = value;
+                PhoneList = new ObservableCollection<CallLog>(PhoneList);
+                PhoneReservationList = new ObservableCollection<ReservationItem>(PhoneReservationList);
+                OnPropertyChanged("IsAllChecked");
+            }
+        }
+
+        #endregion
+
+        #region Commands
+
+        public ICommand KeyCommand { get { return new RelayCommand(p => KeyButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
+        public ICommand DialCommand { get { return new RelayCommand(DialCmd); } }
+        public ICommand RedialCommand { get { return new RelayCommand(p => MUC.Cmd_Redial(Variables.HeadSetStatus)); } }
+        public ICommand ReceiveCommand { get { return new RelayCommand(p => MUC.Cmd_Receive(Variables.HeadSetStatus)); } }
+        public ICommand DisconnectCommand { get { return new RelayCommand(DisconnectCmd); } }
+        public ICommand HoldCommand { get { return new RelayCommand(p => MUC.Cmd_Hold()); } }
+        public ICommand MuteCommand { get { return new RelayCommand(p => MUC.Cmd_Mute()); } }
+        public ICommand TransferCommand { get { return new RelayCommand(p => MUC.Cmd_transfer()); } }
+        public ICommand BlindTransferCommand { get { return new RelayCommand(BlindTransferCmd); } }
+        public ICommand ConferenceCommand { get { return new RelayCommand(p => MUC.Cmd_conference()); } }
+        public ICommand RecordCommand { get { return new RelayCommand(RecordCmd); } }
+        public ICommand CfaCommand { get { return new RelayCommand(CfaCmd); } }
+        public ICommand SelectCallCommand { get { return new RelayCommand(p => SelectedCall = p as CallLog ?? SelectedCall); } }
+        public ICommand GubunCommand { get { return new RelayCommand(GubunCmd); } }
+        public ICommand SearchTypeCommand { get { return new RelayCommand(SearchTypeCmd); } }
+        public ICommand DeleteCheckedItemsCommand { get { return new RelayCommand(p => DeleteCheckedItemsButtonClick?.Invoke(this, new RoutedEventArgs())); } }
+        public ICommand ShowReservationPopupCommand { get { return new RelayCommand(p => ShowReservationPopupButtonClick?.Invoke(this, (ReservationItem)p)); } }
+        public ICommand QuickDialCommand { get { return new RelayCommand(p => QuickDialButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
+        public ICommand QuickSMSCommand { get { return new RelayCommand(p => QuickSMSButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
+        public ICommand QuickMemoCommand { get { return new RelayCommand(p => QuickMemoButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
+        public ICommand QuickContactCommand { get { return new RelayCommand(p => QuickContactButtonClick?.Invoke(this, new ContactArgument() { PhoneNumber = (string)p })); } }
+
+        /// <summary>
+        /// 입력 중인 회선의 번호로 건다. 번호가 없으면 마지막 번호로 다시 건다.
+        /// </summary>
+        private void DialCmd(object parameter)
+        {
+            var call = GetAvailableScreenActivePhoneItem();
+            var argument = parameter as ContactArgument;
+            if (call != null && argument != null && !string.IsNullOrWhiteSpace(argument.PhoneNumber))
+            {
+                call.PEER_ID = argument.PhoneNumber.Replace("-", "");
+            }
+
+            if (call == null || string.IsNullOrWhiteSpace(call.PEER_ID))
+            {
+                MUC.Cmd_Redial(Variables.HeadSetStatus);
+                return;
+            }
+            SelectedCall = call;
+            MUC.Cmd_Dial(call.PEER_ID, Variables.HeadSetStatus);
+        }
+
+        private void DisconnectCmd(object parameter)
+        {
+            if (!IsCalling)
+            {
+                RemoveDisconnectedScreenActivePhoneItem();
+                RefreshStatus();
+                return;
+            }
+            MUC.Cmd_Disconnect();
+        }
+
+        /// <summary>
+        /// 입력 중인 번호(없으면 파라미터의 번호)로 바로 돌려준다.
+        /// </summary>
+        private void BlindTransferCmd(object parameter)
+        {
+            var typed = ScreenActivePhoneList.FirstOrDefault(x => x.SESSION_ID < 0 && !string.IsNullOrWhiteSpace(x.PEER_ID));
+            var number = typed != null ? typed.PEER_ID : parameter as string;
+            if (!string.IsNullOrWhiteSpace(number))
+            {
+                MUC.Cmd_Blind(number.Replace("-", ""));
+            }
+        }
+
+        /// <summary>
+        /// 녹음 창에서 고른 동작(START, PAUSE, RESUME, STOP)을 전화기에 보낸다.
+        /// </summary>
+        private void RecordCmd(object parameter)
+        {
+            var popup = new MessagepopupView(EnumVars.MESSAGEPOPUP_TYPE.MESSAGEPOP_RECORD);
+            if (popup.ShowDialog() != true) return;
+
+            EnumVars.PLAY_CMD command;
+            if (!Enum.TryParse(popup.ReturnValue, out command)) return;
+
+            var state = (EnumVars.RECORD_STATE)MUC.Cmd_Get_Record_State();
+            if (command == EnumVars.PLAY_CMD.START && state != EnumVars.RECORD_STATE.NONE) return;
+            if (command != EnumVars.PLAY_CMD.START && state == EnumVars.RECORD_STATE.NONE) return;
+
+            string file = string.Empty;
+            if (command == EnumVars.PLAY_CMD.START)
+            {
+                var call = GetSelectedCall(-1);
+                var folder = string.IsNullOrWhiteSpace(Variables.Owner.RECORD_PATH) ? GlobalResourceVars.RecordingPath : Variables.Owner.RECORD_PATH;
+                Directory.CreateDirectory(folder);
+                file = Path.Combine(folder, string.Format("{0:yyyyMMddHHmmss}_{1}.wav", DateTime.Now, call == null ? string.Empty : call.PEER_ID));
+            }
+            IsRecordChecked = command != EnumVars.PLAY_CMD.STOP;
+            MUC.Cmd_Record((int)command, file, port: int.Parse(Properties.Resources.RecordingPort), port_range: int.Parse(Properties.Resources.RecordingPortRange));
+        }
+
+        /// <summary>
+        /// 착신 전환 켜기/끄기 (착신 번호는 환경설정의 TRANS_PHONE)
+        /// </summary>
+        private void CfaCmd(object parameter)
+        {
+            if (IsCfa)
+                MUC.Cmd_cfa(EnumVars.CFA_MODE.CFA_DISABLE);
+            else
+                MUC.Cmd_cfa(EnumVars.CFA_MODE.CFA_ALWAYS, Variables.Owner.TRANS_PHONE, Variables.CfaDelaySecond);
+        }
+
+        private void GubunCmd(object parameter)
+        {
+            PhoneGubun = Convert.ToInt32(parameter);
+            GubunButtonClick?.Invoke(this, new RoutedEventArgs());
+        }
+
+        private void SearchTypeCmd(object parameter)
+        {
+            SearchType = (EnumVars.SEARCH_TYPE)Enum.Parse(typeof(EnumVars.SEARCH_TYPE), (string)parameter);
+            KeyWord = string.Empty;
+            SearchTypeButtonClick?.Invoke(this, new RoutedEventArgs());
+        }
+
+        #endregion
+
+        #region Lines
+
+        /// <summary>
+        /// 번호를 입력할 회선: 입력 중인 회선, 없으면 빈 회선을 새로 연다. 모든 회선이 통화 중이면 null.
+        /// </summary>
+        public CallLog GetAvailableScreenActivePhoneItem()
+        {
+            var call = ScreenActivePhoneList.FirstOrDefault(x => x.SESSION_ID < 0);
+            if (call == null && ScreenActivePhoneList.Count < LINE_COUNT)
+            {
+                call = new CallLog() { PEER_ID = string.Empty, NAME = string.Empty };
+                ScreenActivePhoneList.Add(call);
+            }
+            return call;
+        }
+
+        /// <param name="sessionId">-1 이면 선택된 회선</param>
+        public CallLog GetSelectedCall(int sessionId)
+        {
+            if (sessionId < 0) return SelectedCall;
+            return ScreenActivePhoneList.FirstOrDefault(x => x.SESSION_ID == sessionId);
+        }
+
+        public void SetSelectionCall(int sessionId)
+        {
+            var call = GetSelectedCall(sessionId);
+            if (call != null) SelectedCall = call;
+        }
+
+        /// <summary>
+        /// 통화 중이 아닌 회선(입력 중인 번호)을 지운다.
+        /// </summary>
+        public void RemoveDisconnectedScreenActivePhoneItem()
+        {
+            foreach (var call in ScreenActivePhoneList.Where(x => x.SESSION_ID < 0).ToList())
+            {
+                ScreenActivePhoneList.Remove(call);
+            }
+        }
+
+        public void RemoveCall(int sessionId)
+        {
+            var call = ScreenActivePhoneList.FirstOrDefault(x => x.SESSION_ID == sessionId);
+            if (call == null) return;
+            ScreenActivePhoneList.Remove(call);
+            if (SelectedCall == call) SelectedCall = ScreenActivePhoneList.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 번호로 연락처를 찾아 이름과 연락처 정보를 채운다. 없으면 미등록.
+        /// </summary>
+        public void GetContactInfo(CallLog call)
+        {
+            var info = string.IsNullOrWhiteSpace(call.PEER_ID) ? null :
+                Variables.ContactService.GetContactInfo(call.PEER_ID.Replace("-", ""), EnumVars.PARAM_TYPE.PHONE).FirstOrDefault();
+            call.IsExisted = info != null;
+            call.NAME = info != null ? info.NAME : MessageConstant.Instance.CONTACT_NOT_EXIST;
+            call.CONTACT_ID = info != null ? info.CONTACT_ID : -1;
+            call.FLAG = info != null ? info.FLAG : -1;
+            call.FAVORITE = info != null && info.FAVORITE;
+            call.SHORNUM = info != null ? info.SHORNUM : 0;
+        }
+
+        public CallLog GetContactInfoByShortNum(int shortNum)
+        {
+            return Variables.ContactService.GetContactInfoByFavorite(shortNum);
+        }
+
+        public void RefreshStatus()
+        {
+            if (SelectedCall != null && !ScreenActivePhoneList.Contains(SelectedCall))
+                SelectedCall = ScreenActivePhoneList.FirstOrDefault();
+            OnPropertyChanged("IsCalling");
+            OnPropertyChanged("IsMute");
+            OnPropertyChanged("IsCfa");
+            OnPropertyChanged("ScreenActivePhoneList");
+        }
+
+        public void SetHoldStatus(int sessionId, EnumVars.HoldType holdType)
+        {
+            SetSelectionCall(sessionId);
+            HoldType = holdType;
+            IsHoldChecked = holdType != EnumVars.HoldType.NONE;
+        }
+
+        /// <summary>
+        /// 보류 요청의 응답: 보류와 해제가 번갈아 간다.
+        /// </summary>
+        public void SetInviteHold()
+        {
+            IsHoldChecked = !IsHoldChecked;
+            if (!IsHoldChecked) HoldType = EnumVars.HoldType.NONE;
+        }
+
+        #endregion
+
+        #region Record timer
+
+        public void OnStartTick()
+        {
+            RecordTime = TimeSpan.Zero;
+            _recordTimer.Start();
+        }
+
+        public void OnStopTick()
+        {
+            _recordTimer.Stop();
+            IsRecordChecked = false;
+        }
+
+        public void OnPauseTick()
+        {
+            _recordTimer.Stop();
+        }
+
+        public void OnContinueTick()
+        {
+            _recordTimer.Start();
+        }
+
+        #endregion
+
+        #region Call history and reservations
+
+        /// <summary>
+        /// 통화 기록(BASIC) 또는 전화 예약(RESERVATION)의 한 페이지를 읽고, 전체 건수를 PageChangeCompleted 로 알린다.
+        /// </summary>
+        public void TryPageChange(int page)
+        {
+            int count;
+            if (page < 1) page = 1;
+            if (SearchType == EnumVars.SEARCH_TYPE.RESERVATION)
+            {
+                count = _reservationService.GetReservationItemListCount(KeyWord, EnumVars.CALL_TYPE.CALL);
+                PhoneReservationList = new ObservableCollection<ReservationItem>(_reservationService.GetReservationItemList(Variables.PageSize, page, KeyWord, EnumVars.CALL_TYPE.CALL));
+            }
+            else
+            {
+                count = _callLogService.GetCallLogCount(KeyWord, (int)EnumVars.CALL_TYPE.CALL, PhoneGubun);
+                PhoneList = new ObservableCollection<CallLog>(_callLogService.GetCallLogList(Variables.PageSize, page, KeyWord, (int)EnumVars.CALL_TYPE.CALL, PhoneGubun));
+            }
+            PageChangeCompleted?.Invoke(this, new PropertyChangedEventArgs(count.ToString()));
+        }
+
+        public void TryDeleteItem(List<CallLog> items, int page)
+        {
+            _callLogService.RemoveCallLogs(items);
+            TryPageChange(page);
+        }
+
+        public void TryDeleteReservationItem(List<ReservationItem> items, int page)
+        {
+            _reservationService.RemoveList(items);
+            TryPageChange(page);
+        }
+
+        /// <summary>
+        /// 연락처가 바뀐 뒤 다시 읽는다.
+        /// </summary>
+        public void OnRefreshView()
+        {
+            RefreshStatus();
+            TryPageChange(1);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,332 @@
+using CALSAFEN.Client.Libs.Common;
+using CALSAFEN.Client.Libs.Models;
+using CALSAFEN.Client.Libs.Service;
+using CALSAFEN.Client.UI.Command;
+using CALSAFEN.Client.UI.Common;
+using CALSAFEN.Client.UI.UC;
+using CALSAFEN.Client.UI.ViewModels.Contact;
+using CALSAFEN.Client.UI.ViewModels.Menu;
+using CALSAFEN.Client.UI.Views.Popup.Content;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+
+namespace CALSAFEN.Client.UI.ViewModels.SMS
+{
+    /// <summary>
+    /// 문자 화면: 받는 사람, 보낼 내용, 보내기(대기열), 보낸/받은 문자 기록과 문자 예약
+    /// </summary>
+    public class SMSViewModel : ViewModelBase
+    {
+        private readonly CallLogService _callLogService = new CallLogService();
+        private readonly ReservationService _reservationService = new ReservationService();
+
+        private string _displayName;
+        private string _message = string.Empty;
+        private int _smsGubun;
+        private bool _isAllChecked;
+        private ObservableCollection<CallLog> _smsList = new ObservableCollection<CallLog>();
+        private ObservableCollection<ReservationItem> _smsReservationList = new ObservableCollection<ReservationItem>();
+
+        public event PropertyChangedEventHandler ScreenActiveSMSListChanged;
+        public event EventHandler<string> SetFocusButtonClick;
+        public event RoutedEventHandler GubunButtonClick;
+        public event RoutedEventHandler SearchTypeButtonClick;
+        public event RoutedEventHandler DeleteCheckedItemsButtonClick;
+        public event RoutedEventHandler SendSMSCheckedItemsButtonClick;
+        public event EventHandler<ReservationItem> ShowReservationPopupButtonClick;
+        public event PropertyChangedEventHandler PageChangeCompleted;
+        public event PropertyChangedEventHandler QuickSMSButtonClick;
+        public event PropertyChangedEventHandler QuickMemoButtonClick;
+        public event PropertyChangedEventHandler QuickDialButtonClick;
+        public event EventHandler<ContactArgument> QuickContactButtonClick;
+
+        public SMSViewModel(HeaderMenuViewModel headerVM)
+        {
+            headerVM.RightVisiblityChanged += (s, e) => OnPropertyChanged("PanelRightVisibility");
+            ScreenActiveSMSList = new ObservableCollection<CallLog>();
+            SearchType = EnumVars.SEARCH_TYPE.SMS;
+        }
+
+        #region Properties
+
+        public Visibility PanelRightVisibility
+        {
+            get { return Variables.PanelRightVisibility; }
+        }
+
+        /// <summary>
+        /// 받는 사람
+        /// </summary>
+        public ObservableCollection<CallLog> ScreenActiveSMSList { get; private set; }
+
+        /// <summary>
+        /// 받는 사람이 한 명일 때의 이름(없으면 번호)
+        /// </summary>
+        public string DisplayName
+        {
+            get { return _displayName; }
+            set { _displayName = value; OnPropertyChanged("DisplayName"); }
+        }
+
+        /// <summary>
+        /// 보낼 내용
+        /// </summary>
+        public string Message
+        {
+            get { return _message; }
+            set { _message = value ?? string.Empty; OnPropertyChanged("Message"); }
+        }
+
+        public ContactViewModel ContactVM { get; set; }
+
+        /// <summary>
+        /// SMS 기록, SMSRESERVATION 문자 예약
+        /// </summary>
+        public EnumVars.SEARCH_TYPE SearchType { get; set; }
+
+        public string KeyWord { get; set; }
+
+        /// <summary>
+        /// 기록 구분: 0 전체, 4 보낸 문자, 5 받은 문자 (EnumVars.SMS_GUBUN)
+        /// </summary>
+        public int SMSGubun
+        {
+            get { return _smsGubun; }
+            set { _smsGubun = value; OnPropertyChanged("SMSGubun"); }
+        }
+
+        public ObservableCollection<CallLog> SMSList
+        {
+            get { return _smsList; }
+            set { _smsList = value; OnPropertyChanged("SMSList"); }
+        }
+
+        public ObservableCollection<ReservationItem> SMSReservationList
+        {
+            get { return _smsReservationList; }
+            set { _smsReservationList = value; OnPropertyChanged("SMSReservationList"); }
+        }
+
+        public bool IsAllChecked
+        {
+            get { return _isAllChecked; }
+            set
+            {
+                _isAllChecked = value;
+                foreach (var item in SMSList) item.IsSelected = value;
+                foreach (var item in SMSReservationList) item.IsSelected = value;
+                SMSList = new ObservableCollection<CallLog>(SMSList);
+                SMSReservationList = new ObservableCollection<ReservationItem>(SMSReservationList);
+                OnPropertyChanged("IsAllChecked");
+            }
+        }
+
+        #endregion
+
+        #region Commands
+
+        /// <summary>
+        /// 받는 사람 추가: 번호(string) 또는 ContactArgument
+        /// </summary>
+        public ICommand ScreenActiveSMSAddCommand { get { return new RelayCommand(ScreenActiveSMSAddCmd); } }
+        public ICommand ScreenActiveSMSRemoveCommand { get { return new RelayCommand(p => { ScreenActiveSMSList.Remove((CallLog)p); OnScreenActiveSMSListChanged(this, new PropertyChangedEventArgs("ScreenActiveSMSList")); }); } }
+        public ICommand SendCommand { get { return new RelayCommand(SendCmd); } }
+        public ICommand NewSMSCommand { get { return new RelayCommand(NewSMSCmd); } }
+        public ICommand BookingCommand { get { return new RelayCommand(BookingCmd); } }
+        public ICommand EmoticonCommand { get { return new RelayCommand(EmoticonCmd); } }
+        public ICommand GubunCommand { get { return new RelayCommand(p => { SMSGubun = Convert.ToInt32(p); GubunButtonClick?.Invoke(this, new RoutedEventArgs()); }); } }
+        public ICommand SearchTypeCommand { get { return new RelayCommand(SearchTypeCmd); } }
+        public ICommand DeleteCheckedItemsCommand { get { return new RelayCommand(p => DeleteCheckedItemsButtonClick?.Invoke(this, new RoutedEventArgs())); } }
+        public ICommand SendSMSCheckedItemsCommand { get { return new RelayCommand(p => SendSMSCheckedItemsButtonClick?.Invoke(this, new RoutedEventArgs())); } }
+        public ICommand ShowReservationPopupCommand { get { return new RelayCommand(p => ShowReservationPopupButtonClick?.Invoke(this, (ReservationItem)p)); } }
+        public ICommand QuickDialCommand { get { return new RelayCommand(p => QuickDialButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
+        public ICommand QuickSMSCommand { get { return new RelayCommand(p => QuickSMSButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
+        public ICommand QuickMemoCommand { get { return new RelayCommand(p => QuickMemoButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
+        public ICommand QuickContactCommand { get { return new RelayCommand(p => QuickContactButtonClick?.Invoke(this, new ContactArgument() { PhoneNumber = (string)p })); } }
+
+        private void ScreenActiveSMSAddCmd(object parameter)
+        {
+            var argument = parameter as ContactArgument;
+            var phone = argument != null ? argument.PhoneNumber : parameter as string;
+            ScreenActivceSMSAdd(new List<string>() { phone });
+        }
+
+        /// <summary>
+        /// 받는 사람마다 보낼 문자를 대기열(Variables.SMSTargetList)에 넣고, 전화기가 쉬고 있으면 첫 문자를 바로 보낸다.
+        /// 나머지는 예약 작업(ReservationJob)이 하나씩 보낸다.
+        /// </summary>
+        private void SendCmd(object parameter)
+        {
+            if (string.IsNullOrWhiteSpace(Message))
+            {
+                DialogUtil.AlertMessageBoxShow(MessageConstant.Instance.SMS_NO_CONTENT, MessageConstant.Instance.POPUP_ALARM_TITLE);
+                return;
+            }
+            if (ScreenActiveSMSList.Count == 0)
+            {
+                SetFocusButtonClick?.Invoke(this, string.Empty);
+                return;
+            }
+
+            foreach (var target in ScreenActiveSMSList)
+            {
+                Variables.SMSTargetList.Add(new CallLog() { SMS_MSG = Message, PEER_ID = target.PEER_ID, CALLEE = Variables.Owner.PHONE });
+            }
+
+            if (Variables.SMSSendingStatus == EnumVars.SMS_SENDING_STATUS.STANDBY)
+            {
+                var first = Variables.SMSTargetList.First();
+                Variables.SMSTargetList.Remove(first);
+                MUC.Cmd_message_send(first.SMS_MSG, first.PEER_ID, first.CALLEE);
+            }
+
+            Message = string.Empty;
+            OnScreenActiveSMSListChanged(this, new PropertyChangedEventArgs("ScreenActiveSMSList"));
+            TryPageChange(1);
+        }
+
+        private void NewSMSCmd(object parameter)
+        {
+            ScreenActiveSMSList.Clear();
+            Message = string.Empty;
+            OnScreenActiveSMSListChanged(this, new PropertyChangedEventArgs("ScreenActiveSMSList"));
+            SetFocusButtonClick?.Invoke(this, string.Empty);
+        }
+
+        /// <summary>
+        /// 받는 사람과 내용으로 문자 예약 창을 연다.
+        /// </summary>
+        private void BookingCmd(object parameter)
+        {
+            var popup = new ContentMessagepopupView(EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_SMS_LOG, ScreenActiveSMSList.ToList(), Message);
+            popup.ShowDialog();
+            if (popup.ReturnValue.Equals("ok", StringComparison.OrdinalIgnoreCase))
+            {
+                NewSMSCmd(null);
+            }
+        }
+
+        /// <summary>
+        /// 이모티콘 창에서 고른 이모티콘을 내용에 붙인다.
+        /// </summary>
+        private void EmoticonCmd(object parameter)
+        {
+            new ContentMessagepopupView(EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_EMOTICON, (string emoticon) => Message += emoticon).ShowDialog();
+        }
+
+        private void SearchTypeCmd(object parameter)
+        {
+            SearchType = (EnumVars.SEARCH_TYPE)Enum.Parse(typeof(EnumVars.SEARCH_TYPE), (string)parameter);
+            KeyWord = string.Empty;
+            SearchTypeButtonClick?.Invoke(this, new RoutedEventArgs());
+        }
+
+        #endregion
+
+        #region Recipients
+
+        /// <summary>
+        /// 번호들을 받는 사람에 더한다 (이미 있는 번호는 빼고).
+        /// </summary>
+        public void ScreenActivceSMSAdd(List<string> phoneList)
+        {
+            if (phoneList == null) return;
+            foreach (var phone in phoneList.Where(x => !string.IsNullOrWhiteSpace(x)).Select(x => x.Replace("-", "").Trim()))
+            {
+                if (ScreenActiveSMSList.Any(x => x.PEER_ID == phone)) continue;
+                var target = new CallLog() { PEER_ID = phone };
+                GetContactInfo(target);
+                ScreenActiveSMSList.Add(target);
+            }
+            OnScreenActiveSMSListChanged(this, new PropertyChangedEventArgs("ScreenActiveSMSList"));
+        }
+
+        /// <summary>
+        /// 그룹의 연락처마다 대표 번호를 받는 사람에 더한다.
+        /// </summary>
+        public void ScreenActiveSMSAddByGroup(long groupId)
+        {
+            var contacts = Variables.ContactService.GetContactList(int.MaxValue, 1, groupId, 0, EnumVars.CONTACT_TYPE.ALL);
+            ScreenActivceSMSAdd(contacts.Where(x => x.SelectPhone != null).Select(x => x.SelectPhone.PHONENUM).ToList());
+        }
+
+        public void ScreenActiveSMSAddByGroupList(IEnumerable<long> groupIds)
+        {
+            foreach (var groupId in groupIds)
+            {
+                ScreenActiveSMSAddByGroup(groupId);
+            }
+        }
+
+        /// <summary>
+        /// 받는 사람을 이 번호 하나로 바꾼다.
+        /// </summary>
+        public void AllClearList(string peerId)
+        {
+            ScreenActiveSMSList.Clear();
+            ScreenActivceSMSAdd(new List<string>() { peerId });
+        }
+
+        public void GetContactInfo(CallLog call)
+        {
+            var info = Variables.ContactService.GetContactInfo(call.PEER_ID, EnumVars.PARAM_TYPE.PHONE).FirstOrDefault();
+            call.NAME = info != null ? info.NAME : MessageConstant.Instance.CONTACT_NOT_EXIST;
+            call.CONTACT_ID = info != null ? info.CONTACT_ID : -1;
+        }
+
+        public void OnScreenActiveSMSListChanged(object sender, PropertyChangedEventArgs e)
+        {
+            ScreenActiveSMSListChanged?.Invoke(sender, e);
+        }
+
+        #endregion
+
+        #region History and reservations
+
+        /// <summary>
+        /// 문자 기록(SMS) 또는 문자 예약(SMSRESERVATION)의 한 페이지를 읽고, 전체 건수를 PageChangeCompleted 로 알린다.
+        /// </summary>
+        public void TryPageChange(int page)
+        {
+            int count;
+            if (page < 1) page = 1;
+            if (SearchType == EnumVars.SEARCH_TYPE.SMSRESERVATION)
+            {
+                count = _reservationService.GetReservationItemListCount(KeyWord, EnumVars.CALL_TYPE.SMS);
+                SMSReservationList = new ObservableCollection<ReservationItem>(_reservationService.GetReservationItemList(Variables.PageSize, page, KeyWord, EnumVars.CALL_TYPE.SMS));
+            }
+            else
+            {
+                count = _callLogService.GetCallLogCount(KeyWord, (int)EnumVars.CALL_TYPE.SMS, SMSGubun);
+                SMSList = new ObservableCollection<CallLog>(_callLogService.GetCallLogList(Variables.PageSize, page, KeyWord, (int)EnumVars.CALL_TYPE.SMS, SMSGubun));
+            }
+            PageChangeCompleted?.Invoke(this, new PropertyChangedEventArgs(count.ToString()));
+        }
+
+        public void TryDeleteItem(List<CallLog> items, int page)
+        {
+            _callLogService.RemoveCallLogs(items);
+            TryPageChange(page);
+        }
+
+        public void TryDeleteReservationItem(List<ReservationItem> items, int page)
+        {
+            _reservationService.RemoveList(items);
+            TryPageChange(page);
+        }
+
+        public void OnRefreshView()
+        {
+            foreach (var target in ScreenActiveSMSList) GetContactInfo(target);
+            OnScreenActiveSMSListChanged(this, new PropertyChangedEventArgs("ScreenActiveSMSList"));
+            TryPageChange(1);
+        }
+
+        #endregion
+    }
+}
