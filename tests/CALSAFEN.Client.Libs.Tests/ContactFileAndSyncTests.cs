@@ -110,5 +110,53 @@ namespace CALSAFEN.Client.Libs.Tests
             Assert.Equal(localName, pushed.Title);
             Assert.Equal("local@example.com", pushed.Emails.Single().Address);
         }
+
+        [Fact]
+        public async Task GoogleSyncCarriesChangesAndRemovalsBothWaysUntilTheTokenIsCleared()
+        {
+            var settings = TestData.EnsureSettings();
+            var manager = ContactSyncManager.Instance;
+            var google = new GoogleContactHelper(manager.RequestGoogleToken(false, "auth-code", true));
+            var service = new ContactService();
+            var since = DateTime.Now.AddSeconds(-1);
+
+            var fromGoogle = new Google.Contacts.Contact() { Name = new Google.GData.Extensions.Name() { FullName = TestData.Unique("g") } };
+            fromGoogle.Phonenumbers.Add(new Google.GData.Extensions.PhoneNumber() { Value = TestData.UniquePhone(), Rel = "http://schemas.google.com/g/2005#mobile" });
+            var googleID = google.RegistContact(fromGoogle).Self.Split('/').Last();
+            var local = TestData.NewContact(TestData.Unique("l"), TestData.UniquePhone());
+            var localID = service.Regist(local);
+            await manager.Sync(since);
+            var pulledID = service.GetSyncTargetContactList(new[] { googleID }).Single()._ID;
+            var pushedID = service.GetContact(localID).GG_CONTACT_ID;
+
+            // changed on each side, a second apart, then synchronized
+            System.Threading.Thread.Sleep(1100);
+            since = DateTime.Now;
+            var changedOnGoogle = google.GetContact(googleID);
+            changedOnGoogle.Name = new Google.GData.Extensions.Name() { FullName = TestData.Unique("g2") };
+            google.ModifyContact(changedOnGoogle);
+            System.Threading.Thread.Sleep(1100);
+            var changedLocally = service.GetContact(localID);
+            changedLocally.FULL_NAME = TestData.Unique("l2");
+            service.ModifyContact(changedLocally);
+            System.Threading.Thread.Sleep(1100);
+            Assert.Equal(EnumVars.CONTACT_SYNC_RESULT.OK, (await manager.Sync(since)).Result);
+            Assert.Equal(changedOnGoogle.Name.FullName, service.GetContact(pulledID).FULL_NAME);
+            Assert.Equal(changedLocally.FULL_NAME, google.GetContact(pushedID).Title);
+
+            // removed on each side, then synchronized
+            since = DateTime.Now;
+            google.RemoveContact(google.GetContact(googleID));
+            service.SetRemoveFlag(localID);
+            System.Threading.Thread.Sleep(1100);
+            await manager.Sync(since);
+            Assert.Null(service.GetContact(pulledID));
+            Assert.Null(google.GetContact(pushedID));
+
+            settings.GoogleTokenInitialize();
+            var token = settings.GetGoogleToken();
+            Assert.Equal("", token.ACCESS_TOKEN);
+            Assert.Equal("", token.GOOGLE_ID);
+        }
     }
 }

@@ -108,24 +108,46 @@ namespace CALSAFEN.Client.Libs.Tests
             Assert.Contains(contact.PhoneList, x => x.PHONENUM == "01011112222" && x.REL_ID == 4);
         }
 
+        /// <summary>
+        /// What MemoViewModel.RequestPublicListCompleted does with a GET_MEMO_FULL answer.
+        /// </summary>
+        static void StorePublicMemos(MemoService memos, GetMemoListResponse download)
+        {
+            foreach (var x in download.DATAS.LIST)
+            {
+                if (x.IS_DELETED == 0 && x.IS_MODIFY == 0 && memos.GetMemoPublicID(x) < 1) memos.PublicRegistMemo(x);
+                else if (x.IS_DELETED == 1 && memos.GetMemoPublicID(x) > 0) memos.RemovePublicMemo(x.ID);
+                else if (memos.GetMemoPublicID(x) < 1 && x.IS_DELETED == 0) memos.PublicRegistMemo(x);
+                else if (x.IS_MODIFY == 1) memos.PublicUpdateMemo(x);
+            }
+        }
+
         [Fact]
-        public void PublicMemoIsSavedThenDownloadedIntoTheLocalDatabase()
+        public void PublicMemoIsSavedDownloadedChangedAndRemovedLocally()
         {
             _crm.Login(USER);
             var crmMemos = new PublicMemoService();
+            var memos = new MemoService();
             var caller = TestData.UniquePhone();
             var memo = new Memo() { CALLER = caller, BODY = "call back", WRITER = 1, CDATE = DateTime.Now, IS_OPEN = 1 };
             Assert.Equal("0000", CrmServerFixture.Call<Response>(h => crmMemos.RegistCompleted = h, () => crmMemos.Regist(memo)).SVC_RT);
-            Assert.Equal("call back", CrmServerFixture.Call<MemoGetResponse>(h => crmMemos.RequestCompleted = h, () => crmMemos.GetMemo(caller)).DATAS.Single().BODY);
+            var stored = CrmServerFixture.Call<MemoGetResponse>(h => crmMemos.RequestCompleted = h, () => crmMemos.GetMemo(caller)).DATAS.Single();
+            Assert.Equal("call back", stored.BODY);
 
-            var memos = new MemoService();
-            var download = CrmServerFixture.Call<GetMemoListResponse>(h => crmMemos.RequestListCompleted = h, () => crmMemos.Get_Memo_FULL(memos.GetMemoDate()));
-            foreach (var x in download.DATAS.LIST.Where(x => x.IS_DELETED == 0 && memos.GetMemoPublicID(x) < 1))
-                memos.PublicRegistMemo(x);
-
+            var since = memos.GetMemoDate();
+            StorePublicMemos(memos, CrmServerFixture.Call<GetMemoListResponse>(h => crmMemos.RequestListCompleted = h, () => crmMemos.Get_Memo_FULL(since)));
             var local = memos.GetMemoList(10, 1, caller).Single();
             Assert.Equal("call back", local.BODY);
             Assert.Equal(1, local.IS_OPEN);
+
+            stored.BODY = "called";
+            CrmServerFixture.Call<Response>(h => crmMemos.RegistCompleted = h, () => crmMemos.Regist(stored));
+            StorePublicMemos(memos, CrmServerFixture.Call<GetMemoListResponse>(h => crmMemos.RequestListCompleted = h, () => crmMemos.Get_Memo_FULL(since)));
+            Assert.Equal("called", memos.GetMemoList(10, 1, caller).Single().BODY);
+
+            CrmServerFixture.Call<Response>(h => crmMemos.RemoveCompleted = h, () => crmMemos.Remove(new List<long>() { stored.ID }));
+            StorePublicMemos(memos, CrmServerFixture.Call<GetMemoListResponse>(h => crmMemos.RequestListCompleted = h, () => crmMemos.Get_Memo_FULL(since)));
+            Assert.Empty(memos.GetMemoList(10, 1, caller));
         }
 
         [Fact]
@@ -158,6 +180,9 @@ namespace CALSAFEN.Client.Libs.Tests
 
             Assert.Equal("1102", _crm.Login(user).SVC_RT);
             Assert.Equal("0000", _crm.Login(user, "5678").SVC_RT);
+            var settings = TestData.EnsureSettings();
+            settings.ModifyPassword("5678");
+            Assert.Equal("5678", settings.GetSetting().USER_PW);
             LoginService.Instance.Password = "5678";
             LoginService.Instance.LogOut();
             var again = new TaskCompletionSource<LoginResponse>();

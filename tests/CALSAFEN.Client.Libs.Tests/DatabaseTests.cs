@@ -70,39 +70,113 @@ namespace CALSAFEN.Client.Libs.Tests
         }
 
         [Fact]
-        public void CallLogIsWrittenListedSearchedAndDeleted()
+        public void FavoritesBlackListAndRenamedGroupAreListed()
         {
-            var service = new CallLogService();
+            var groups = new ContactGroupService();
+            var group = new ContactGroup() { GUBUN = 3, GROUP_NAME = TestData.Unique("team") };
+            groups.RegistGroup(group);
+            group = groups.GetPrivateGroupList().Single(x => x.GROUP_NAME == group.GROUP_NAME);
+            group.GROUP_NAME = TestData.Unique("renamed");
+            groups.ModifyGroup(group);
+            Assert.Equal(group.GROUP_NAME, groups.GetGroupList().Single(x => x._ID == group._ID).GROUP_NAME);
+
+            var service = new ContactService();
             var phone = TestData.UniquePhone();
-            var now = DateTime.Now;
-            service.RegistCallLog(new CallLog() { PEER_ID = phone, CALL_TYPE = 1, CALL_DIR = 2, CALL_STATUS = 2, START_DATE = now, END_DATE = now, CDATE = now });
-            service.RegistCallLog(new CallLog() { PEER_ID = phone, CALL_TYPE = 1, CALL_DIR = 1, CALL_STATUS = 1, DURATION = 30, START_DATE = now, END_DATE = now.AddSeconds(30), CDATE = now.AddSeconds(1) });
+            var contact = TestData.NewContact(TestData.Unique("jung"), phone);
+            contact._ID = service.Regist(contact);
+            service.AddGroup(contact._ID, group._ID);
+            Assert.Equal(contact._ID, service.GetContactList(10, 1, group._ID, 0, EnumVars.CONTACT_TYPE.ALL).Single()._ID);
+            Assert.Equal(contact.FULL_NAME, service.GetContactListByName(0, phone.Substring(5), false).Single().Name);
 
-            var all = service.GetCallLogList(10, 1, phone, 1, 0);
-            Assert.Equal(new[] { 1, 3 }, all.Select(x => x.GUBUN));
-            Assert.Equal(2, service.GetCallLogCount(phone, 1, 0));
-            var missed = service.GetCallLogList(10, 1, phone, 1, 3).Single();
-            Assert.Equal("", missed.SMS_MSG);
-            Assert.Empty(service.GetCallLogList(10, 1, phone, 2, 0));
+            service.SetFavorite(contact._ID, true);
+            Assert.Contains(service.GetContactList(100, 1, 0, 0, EnumVars.CONTACT_TYPE.ALL, true), x => x._ID == contact._ID);
+            Assert.Equal(contact.FULL_NAME, service.GetContactListByName(3, contact.FULL_NAME, true).Single().Name);
 
-            Assert.True(service.RemoveCallLogs(all));
-            Assert.Equal(0, service.GetCallLogCount(phone, 1, 0));
+            contact.SPAM = true;
+            contact.FAVORITE = true;
+            service.ModifyContactHeader(contact);
+            Assert.Contains(service.GetContactList(100, 1, 0, 0, EnumVars.CONTACT_TYPE.ALL, isBlackList: true), x => x._ID == contact._ID);
+            Assert.True(service.GetContactListByName(3, contact.FULL_NAME, false).Single().SPAM);
+            Assert.Equal(1, service.GetContactCount(group._ID, 0, EnumVars.CONTACT_TYPE.ALL, isBlackList: true));
         }
 
         [Fact]
-        public void SmsConversationIsListedInTimeOrder()
+        public void ShortNumberIsAssignedListedAndResolved()
+        {
+            var service = new ContactService();
+            var phone = TestData.UniquePhone();
+            var contact = TestData.NewContact(TestData.Unique("speed"), phone);
+            contact.PhoneList[0].SHORTNUM = 42;
+            contact._ID = service.Regist(contact);
+
+            var listed = service.GetShortNumberList().Single(x => x.ShortNumber == 42);
+            Assert.True(listed.IsSelected);
+            Assert.Equal(phone, listed.PhoneNumber);
+            Assert.False(service.GetShortNumberList().Single(x => x.ShortNumber == 43).IsSelected);
+
+            var resolved = service.GetContactInfoByFavorite(42);
+            Assert.Equal(phone, resolved.PEER_ID);
+            Assert.Equal(contact.FULL_NAME, resolved.NAME);
+            Assert.Null(service.GetContactInfoByFavorite(43));
+        }
+
+        [Fact]
+        public void CallLogIsWrittenAsACallGoesListedSearchedAndDeleted()
         {
             var service = new CallLogService();
             var phone = TestData.UniquePhone();
             var now = DateTime.Now;
-            service.RegistCallLog(new CallLog() { PEER_ID = phone, CALL_TYPE = 2, CALL_DIR = 2, SMS_MSG = "it's me", CDATE = now.AddMinutes(-1) });
-            service.RegistCallLog(new CallLog() { PEER_ID = phone, CALL_TYPE = 2, CALL_DIR = 1, SMS_MSG = "hello", CDATE = now.AddMinutes(-2) });
+
+            // MainWindow.OnNotifyDialing, then OnNotifyTalk and OnNotifyDisconnect
+            var call = new CallLog() { CALL_DIAL = 2, CALL_DIR = 1, CALL_STATUS = 2, CALL_TYPE = 1, CDATE = now, START_DATE = now, PEER_ID = phone, SESSION_ID = 0, COMPANY_ID = "1001", CALLEE = "07012345678" };
+            call.GUBUN = call.MAKE_GUBUN;
+            Assert.True(service.RegistCallLog(call));
+            call.CALL_STATUS = 1;
+            call.GUBUN = call.MAKE_GUBUN;
+            service.UpdateCallLog(call);
+            call.END_DATE = now.AddSeconds(42);
+            call.DURATION = 42;
+            service.UpdateCallLog(call);
+
+            // a missed call from the same number
+            var missed = new CallLog() { CALL_DIAL = 2, CALL_DIR = 2, CALL_STATUS = 2, CALL_TYPE = 1, CDATE = now.AddSeconds(1), START_DATE = now, END_DATE = now, PEER_ID = phone };
+            service.RegistCallLog(missed);
+
+            var search = phone.Substring(3);
+            Assert.Equal(2, service.GetCallLogCount(search, 1, 0));
+            var outgoing = service.GetCallLogList(10, 1, search, 1, (int)EnumVars.PHONE_GUBUN.SEND).Single();
+            Assert.Equal(42, outgoing.DURATION);
+            Assert.Equal(1, outgoing.CALL_STATUS);
+            Assert.Equal(3, service.GetCallLogList(10, 1, search, 1, (int)EnumVars.PHONE_GUBUN.OUT).Single().GUBUN);
+            Assert.Empty(service.GetCallLogList(10, 1, search, 1, (int)EnumVars.PHONE_GUBUN.RECEIVE));
+            Assert.Empty(service.GetCallLogList(10, 1, search, (int)EnumVars.CALL_TYPE.SMS, 0));
+
+            Assert.True(service.RemoveCallLogs(service.GetCallLogList(10, 1, search, 1, 0)));
+            Assert.Equal(0, service.GetCallLogCount(search, 1, 0));
+        }
+
+        [Fact]
+        public void SentAndReceivedSmsAreListedAndFormOneConversation()
+        {
+            var service = new CallLogService();
+            var phone = TestData.UniquePhone();
+            var now = DateTime.Now;
+
+            // MUC.Cmd_message_send writes a sent SMS, MainWindow a received one
+            var sent = new CallLog() { CALL_DIAL = 2, CALL_DIR = 1, CALL_STATUS = (int)EnumVars.CALL_STATUS.IDLE, CALL_TYPE = 2, CDATE = now.AddMinutes(-2), START_DATE = now, END_DATE = now, SMS_MSG = "hello", PEER_ID = phone };
+            sent.GUBUN = sent.MAKE_GUBUN;
+            service.RegistCallLog(sent);
+            var received = new CallLog() { CALL_DIAL = 2, CALL_DIR = 2, CALL_STATUS = 1, CALL_TYPE = 2, CDATE = now.AddMinutes(-1), START_DATE = now, END_DATE = now, SMS_MSG = "it's me", PEER_ID = phone };
+            received.GUBUN = received.MAKE_GUBUN;
+            service.RegistCallLog(received);
             service.RegistCallLog(new CallLog() { PEER_ID = phone, CALL_TYPE = 1, CALL_DIR = 1, CDATE = now });
 
-            var conversation = service.GetSMSMsgLogList(phone, EnumVars.SMS_GUBUN.ALL);
+            Assert.Equal(2, service.GetCallLogCount(phone, (int)EnumVars.CALL_TYPE.SMS, 0));
+            Assert.Equal("it's me", service.GetCallLogList(10, 1, phone, (int)EnumVars.CALL_TYPE.SMS, (int)EnumVars.SMS_GUBUN.RECEIVE).Single().SMS_MSG);
+
+            var conversation = service.GetSMSMsgLogList(phone, EnumVars.SMS_GUBUN.CALL_GUBUN_CALLBACK);
             Assert.Equal(new[] { "hello", "it's me" }, conversation.Select(x => x.SMS_MSG));
             Assert.Equal(new[] { 4, 5 }, conversation.Select(x => x.GUBUN));
-            Assert.Equal("it's me", service.GetSMSMsgLogList(phone, EnumVars.SMS_GUBUN.RECEIVE).Single().SMS_MSG);
         }
 
         [Fact]
@@ -123,26 +197,46 @@ namespace CALSAFEN.Client.Libs.Tests
             Assert.True(memo.FAVORITE);
             Assert.Equal(1, service.GetMemoCount(phone));
 
+            // MemoViewModel's tabs: IS_OPEN 0 private, 1 public; search by number
+            var privateCount = service.GetGubunCount((int)EnumVars.MEMO_GUBUN.RCV - 1);
+            Assert.Contains(service.GetGubunMemoList(100, 1, "", (int)EnumVars.MEMO_GUBUN.RCV - 1), x => x.ID == memo.ID);
+            Assert.DoesNotContain(service.GetGubunMemoList(100, 1, "", (int)EnumVars.MEMO_GUBUN.SND - 1), x => x.ID == memo.ID);
+            Assert.Equal(1, service.GetSearchCount(phone, -1));
+            Assert.Equal(memo.ID, service.GetSerchMemoList(10, 1, phone, (int)EnumVars.MEMO_GUBUN.RCV - 1).Single().ID);
+
             Assert.True(service.RemoveMemo(memo.ID));
+            Assert.Equal(privateCount - 1, service.GetGubunCount((int)EnumVars.MEMO_GUBUN.RCV - 1));
             Assert.Equal(0, service.GetMemoCount(phone));
         }
 
         [Fact]
-        public void ReservationIsFoundByTheSchedulerInItsMinuteOnly()
+        public void ReservationsAreFoundByTheSchedulerInTheirMinuteAndListedByKind()
         {
             var service = new ReservationService();
             var phone = TestData.UniquePhone();
             var due = DateTime.Now.AddDays(3);
-            var reservation = new Reservation() { TYPE = (int)EnumVars.CALL_TYPE.SMS, RESERV_DAY = due.Date, RESERV_TIME = due, RESERV_TXT = "meeting", CDATE = DateTime.Now };
-            Assert.True(service.SaveReservation(reservation, new List<ReservationItem>() { new ReservationItem() { PEER_ID = phone } }));
 
-            var item = service.GetReservationListForScheduler(EnumVars.CALL_TYPE.SMS, due).Single(x => x.PEER_ID == phone);
-            Assert.Equal("meeting", item.RESERV_TXT);
-            Assert.DoesNotContain(service.GetReservationListForScheduler(EnumVars.CALL_TYPE.SMS, due.AddMinutes(1)), x => x.PEER_ID == phone);
-            Assert.DoesNotContain(service.GetReservationListForScheduler(EnumVars.CALL_TYPE.Call, due), x => x.PEER_ID == phone);
+            // BookingPopupView saves TYPE = (int)CALL_TYPE of the popup: MANUAL_SEND_CALL or MANUAL_SEND_SMS
+            foreach (var type in new[] { EnumVars.CALL_TYPE.MANUAL_SEND_CALL, EnumVars.CALL_TYPE.MANUAL_SEND_SMS })
+            {
+                var reservation = new Reservation() { TYPE = (int)type, RESERV_DAY = due.Date, RESERV_TIME = due, RESERV_TXT = type == EnumVars.CALL_TYPE.SMS ? "send it" : "call back", CDATE = DateTime.Now };
+                Assert.True(service.SaveReservation(reservation, new List<ReservationItem>() { new ReservationItem() { PEER_ID = phone } }));
+            }
 
-            Assert.True(service.RemoveList(new List<ReservationItem>() { item }));
-            Assert.DoesNotContain(service.GetReservationListForScheduler(EnumVars.CALL_TYPE.SMS, due), x => x.PEER_ID == phone);
+            // ReservationJob asks for CALL (alarm) and SMS (sent) reservations due now
+            var call = service.GetReservationListForScheduler(EnumVars.CALL_TYPE.CALL, due).Single(x => x.PEER_ID == phone);
+            Assert.Equal("call back", call.RESERV_TXT);
+            Assert.Equal("send it", service.GetReservationListForScheduler(EnumVars.CALL_TYPE.SMS, due).Single(x => x.PEER_ID == phone).RESERV_TXT);
+            Assert.DoesNotContain(service.GetReservationListForScheduler(EnumVars.CALL_TYPE.CALL, due.AddMinutes(1)), x => x.PEER_ID == phone);
+
+            // the Phone view's reservation tab
+            Assert.Equal(1, service.GetReservationItemListCount(phone, EnumVars.CALL_TYPE.CALL));
+            var listed = service.GetReservationItemList(10, 1, phone, EnumVars.CALL_TYPE.CALL).Single();
+            Assert.Equal(call.RESERV_ID, listed.RESERV_ID);
+
+            Assert.True(service.RemoveList(new List<ReservationItem>() { listed }));
+            Assert.Equal(0, service.GetReservationItemListCount(phone, EnumVars.CALL_TYPE.CALL));
+            Assert.Equal(1, service.GetReservationItemListCount(phone, EnumVars.CALL_TYPE.SMS));
         }
 
         [Fact]

@@ -186,7 +186,7 @@ namespace CALSAFEN.Client.UI
             e.Handled = regex.IsMatch(e.Text);
         }
 
-        private void mainWindow_Closed(object sender, EventArgs e)
+        protected void mainWindow_Closed(object sender, EventArgs e)
         {
             if (!this._isShutDown)
             {

@@ -10,7 +10,7 @@ namespace CALSAFEN.Client.UI.Common
         /// <summary>
         /// 내려받은 회사 로고 파일
         /// </summary>
-        public const string LOGO_IMAGENAME = "logo.png";
+        public static readonly string LOGO_IMAGENAME = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "logo.png");
 
         /// <summary>
         /// 키별 문구: [0] 한국어, [1] 영어
@@ -154,8 +154,8 @@ namespace CALSAFEN.Client.UI.Common
             { "POPUP_TITLE_BOOKING_PHONE", new[] { "전화 예약", "Call reservation" } },
             { "POPUP_TITLE_BOOKING_SMS", new[] { "문자 예약", "SMS reservation" } },
             { "POPUP_TITLE_EMOTICON", new[] { "이모티콘", "Emoticons" } },
-            { "POPUP_TITLE_INVITERECEIVE_PRIVATE", new[] { "전화 수신 (개인 메모)", "Incoming call (private memo)" } },
-            { "POPUP_TITLE_INVITERECEIVE_PUBLIC", new[] { "전화 수신 (공유 메모)", "Incoming call (shared memo)" } },
+            { "POPUP_TITLE_INVITERECEIVE_PRIVATE", new[] { "전화 수신", "Incoming call" } },
+            { "POPUP_TITLE_INVITERECEIVE_PUBLIC", new[] { "당겨 받기", "Call pickup" } },
             { "POPUP_TITLE_MEMO", new[] { "메모", "Memo" } },
             { "POPUP_TITLE_PHONE_LOG_OUT", new[] { "부재중 전화", "Missed call" } },
             { "POPUP_TITLE_PHONE_LOG_RECEIVE", new[] { "받은 전화", "Received call" } },

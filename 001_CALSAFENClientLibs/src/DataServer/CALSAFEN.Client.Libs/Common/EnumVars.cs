@@ -316,10 +316,7 @@ namespace CALSAFEN.Client.Libs.Common
             NONE,
             CALLINVITE_RECEIVE,
             PICK_UP,
-            THINQTEL,
-            TEL_NO = PHONE,
-            PRIVATE_KEY = PRIVATE,
-            PUBLIC_KEY = PUBLIC
+            TEL_NO = PHONE
         }
 
         public enum PHONE_GUBUN

@@ -28,6 +28,16 @@ namespace CALSAFEN.Client.UI.Views.ConfigSetting
             _vm.SetControlFocused += OnControlFocus;
         }
 
+        /// <summary>
+        /// 비밀번호 입력란은 바인딩되지 않으므로 입력한 값을 설정에 옮긴다.
+        /// </summary>
+        private void OnPasswordChanged(object sender, RoutedEventArgs e)
+        {
+            _vm.Settings.INPUT_PASSWORD = txtPass.Password;
+            _vm.Settings.NEW_PASSWORD = txtNewPass.Password;
+            _vm.Settings.NEW_PASSWORD_CONFIRM = txtNewPassConfirm.Password;
+        }
+
         private void OnControlFocus(object sender, string controlName)
         {
             if (controlName.Contains("Pass"))

@@ -106,11 +106,11 @@ namespace CALSAFEN.Client.UI.Views.Popup.Alarm
                 {
                     CheckPrevAlarmPopup();
 
-                    if (EnumVars.PARAM_TYPE.PRIVATE_KEY == this._paramType)
+                    if (EnumVars.PARAM_TYPE.CALLINVITE_RECEIVE == this._paramType)
                     {
                         title = MessageConstant.Instance.POPUP_TITLE_INVITERECEIVE_PRIVATE;
                     }
-                    else if (EnumVars.PARAM_TYPE.PUBLIC_KEY == this._paramType)
+                    else if (EnumVars.PARAM_TYPE.PICK_UP == this._paramType)
                     {
                         title = MessageConstant.Instance.POPUP_TITLE_INVITERECEIVE_PUBLIC;
                     }
@@ -122,11 +122,11 @@ namespace CALSAFEN.Client.UI.Views.Popup.Alarm
                 {
                     CheckPrevAlarmPopup();
 
-                    if (EnumVars.PARAM_TYPE.PRIVATE_KEY == this._paramType)
+                    if (EnumVars.PARAM_TYPE.CALLINVITE_RECEIVE == this._paramType)
                     {
                         title = MessageConstant.Instance.POPUP_TITLE_INVITERECEIVE_PRIVATE;
                     }
-                    else if (EnumVars.PARAM_TYPE.PUBLIC_KEY == this._paramType)
+                    else if (EnumVars.PARAM_TYPE.PICK_UP == this._paramType)
                     {
                         title = MessageConstant.Instance.POPUP_TITLE_INVITERECEIVE_PUBLIC;
                     }

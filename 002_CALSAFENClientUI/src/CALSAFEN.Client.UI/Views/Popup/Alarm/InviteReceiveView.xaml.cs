@@ -37,7 +37,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Alarm
 
         private void PageInit()
         {
-            if(_paramType == PARAM_TYPE.PHONE)
+            if(_paramType == PARAM_TYPE.CALLINVITE_RECEIVE)
             {
                 if(_btype != 1)
                 {
@@ -50,7 +50,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Alarm
                     this.grd_PhoneBlackList.Visibility = Visibility.Visible;
                 }
                
-            }else if(_paramType == PARAM_TYPE.THINQTEL)
+            }else if(_paramType == PARAM_TYPE.PICK_UP)
             {
                 if(_btype != 1)
                 {

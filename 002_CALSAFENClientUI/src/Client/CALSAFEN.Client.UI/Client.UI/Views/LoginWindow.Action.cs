@@ -172,6 +172,7 @@ namespace CALSAFEN.Client.UI.Views.Login
             mskTxtIP.Text = Variables.Owner.IP_ADDR;
 
             this.DataContext = _loginVM;
+            this.txtPWD.Password = _loginVM.LoginPWD;
 
             _timer = new DispatcherTimer();
             _timer.Interval = TimeSpan.FromSeconds(1);
@@ -372,6 +373,7 @@ namespace CALSAFEN.Client.UI.Views.Login
         {
             try
             {
+                _loginVM.LoginPWD = this.txtPWD.Password;
                 if (!Variables.LoginStep.Equals(LOGIN_STEP.NONE))
                 {
                     Application.Current.Dispatcher.BeginInvoke(
