@@ -1,17 +1,15 @@
-using System.ComponentModel;
+using CALSAFEN.Client.Libs.Models;
 
 namespace CALSAFEN.Client.UI.ViewModels
 {
     /// <summary>
-    /// 뷰모델 기본 클래스
+    /// 뷰모델 기본 클래스: 속성 변경 알림을 밖에서도 올릴 수 있다.
     /// </summary>
-    public class ViewModelBase : INotifyPropertyChanged
+    public class ViewModelBase : BaseModel
     {
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        public void OnPropertyChanged(string propertyName)
+        public new void OnPropertyChanged(string propertyName)
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            base.OnPropertyChanged(propertyName);
         }
     }
 }

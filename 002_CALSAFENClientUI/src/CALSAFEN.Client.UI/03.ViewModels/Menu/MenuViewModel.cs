@@ -191,32 +191,48 @@ namespace CALSAFEN.Client.UI.ViewModels.Menu
             }
         }
 
-        private Visibility _windowLeftVisiblityTop = Visibility.Collapsed;
+        /// <summary>
+        /// 메뉴가 보이는 쪽 (Top, Left, Right, Bottom): 한 번에 한 메뉴만 보인다.
+        /// </summary>
+        private string _visibleMenuSide = "Right";
+
         public Visibility WindowLeftVisiblityTop
         {
-            get { return _windowLeftVisiblityTop; }
-            set { _windowLeftVisiblityTop = value; OnPropertyChanged("WindowLeftVisiblityTop"); }
+            get { return GetMenuVisibility("Top"); }
+            set { SetMenuVisibility("Top", value); }
         }
 
-        private Visibility _windowLeftVisiblityLeft = Visibility.Collapsed;
         public Visibility WindowLeftVisiblityLeft
         {
-            get { return _windowLeftVisiblityLeft; }
-            set { _windowLeftVisiblityLeft = value; OnPropertyChanged("WindowLeftVisiblityLeft"); }
+            get { return GetMenuVisibility("Left"); }
+            set { SetMenuVisibility("Left", value); }
         }
 
-        private Visibility _windowLeftVisiblityRight = Visibility.Visible;
         public Visibility WindowLeftVisiblityRight
         {
-            get { return _windowLeftVisiblityRight; }
-            set { _windowLeftVisiblityRight = value; OnPropertyChanged("WindowLeftVisiblityRight"); }
+            get { return GetMenuVisibility("Right"); }
+            set { SetMenuVisibility("Right", value); }
         }
 
-        private Visibility _windowLeftVisiblityBottom = Visibility.Collapsed;
         public Visibility WindowLeftVisiblityBottom
         {
-            get { return _windowLeftVisiblityBottom; }
-            set { _windowLeftVisiblityBottom = value; OnPropertyChanged("WindowLeftVisiblityBottom"); }
+            get { return GetMenuVisibility("Bottom"); }
+            set { SetMenuVisibility("Bottom", value); }
+        }
+
+        private Visibility GetMenuVisibility(string side)
+        {
+            return _visibleMenuSide == side ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        private void SetMenuVisibility(string side, Visibility value)
+        {
+            if (value == Visibility.Visible)
+                _visibleMenuSide = side;
+            else if (_visibleMenuSide == side)
+                _visibleMenuSide = null;
+            foreach (var name in new[] { "Top", "Left", "Right", "Bottom" })
+                OnPropertyChanged("WindowLeftVisiblity" + name);
         }
 
         public event RoutedEventHandler MenuButtonClick = null;
