@@ -174,7 +174,7 @@ namespace CALSAFEN.Client.Libs.Tests
             Assert.Equal(2, service.GetCallLogCount(phone, (int)EnumVars.CALL_TYPE.SMS, 0));
             Assert.Equal("it's me", service.GetCallLogList(10, 1, phone, (int)EnumVars.CALL_TYPE.SMS, (int)EnumVars.SMS_GUBUN.RECEIVE).Single().SMS_MSG);
 
-            var conversation = service.GetSMSMsgLogList(phone, EnumVars.SMS_GUBUN.CALL_GUBUN_CALLBACK);
+            var conversation = service.GetSMSMsgLogList(phone, EnumVars.SMS_GUBUN.ALL);
             Assert.Equal(new[] { "hello", "it's me" }, conversation.Select(x => x.SMS_MSG));
             Assert.Equal(new[] { 4, 5 }, conversation.Select(x => x.GUBUN));
         }
@@ -198,14 +198,14 @@ namespace CALSAFEN.Client.Libs.Tests
             Assert.Equal(1, service.GetMemoCount(phone));
 
             // MemoViewModel's tabs: IS_OPEN 0 private, 1 public; search by number
-            var privateCount = service.GetGubunCount((int)EnumVars.MEMO_GUBUN.RCV - 1);
-            Assert.Contains(service.GetGubunMemoList(100, 1, "", (int)EnumVars.MEMO_GUBUN.RCV - 1), x => x.ID == memo.ID);
-            Assert.DoesNotContain(service.GetGubunMemoList(100, 1, "", (int)EnumVars.MEMO_GUBUN.SND - 1), x => x.ID == memo.ID);
+            var privateCount = service.GetGubunCount((int)EnumVars.MEMO_GUBUN.PRIVATE - 1);
+            Assert.Contains(service.GetGubunMemoList(100, 1, "", (int)EnumVars.MEMO_GUBUN.PRIVATE - 1), x => x.ID == memo.ID);
+            Assert.DoesNotContain(service.GetGubunMemoList(100, 1, "", (int)EnumVars.MEMO_GUBUN.PUBLIC - 1), x => x.ID == memo.ID);
             Assert.Equal(1, service.GetSearchCount(phone, -1));
-            Assert.Equal(memo.ID, service.GetSerchMemoList(10, 1, phone, (int)EnumVars.MEMO_GUBUN.RCV - 1).Single().ID);
+            Assert.Equal(memo.ID, service.GetSerchMemoList(10, 1, phone, (int)EnumVars.MEMO_GUBUN.PRIVATE - 1).Single().ID);
 
             Assert.True(service.RemoveMemo(memo.ID));
-            Assert.Equal(privateCount - 1, service.GetGubunCount((int)EnumVars.MEMO_GUBUN.RCV - 1));
+            Assert.Equal(privateCount - 1, service.GetGubunCount((int)EnumVars.MEMO_GUBUN.PRIVATE - 1));
             Assert.Equal(0, service.GetMemoCount(phone));
         }
 
@@ -217,7 +217,7 @@ namespace CALSAFEN.Client.Libs.Tests
             var due = DateTime.Now.AddDays(3);
 
             // BookingPopupView saves TYPE = (int)CALL_TYPE of the popup: MANUAL_SEND_CALL or MANUAL_SEND_SMS
-            foreach (var type in new[] { EnumVars.CALL_TYPE.MANUAL_SEND_CALL, EnumVars.CALL_TYPE.MANUAL_SEND_SMS })
+            foreach (var type in new[] { EnumVars.CALL_TYPE.Call, EnumVars.CALL_TYPE.SMS })
             {
                 var reservation = new Reservation() { TYPE = (int)type, RESERV_DAY = due.Date, RESERV_TIME = due, RESERV_TXT = type == EnumVars.CALL_TYPE.SMS ? "send it" : "call back", CDATE = DateTime.Now };
                 Assert.True(service.SaveReservation(reservation, new List<ReservationItem>() { new ReservationItem() { PEER_ID = phone } }));

@@ -69,7 +69,7 @@ namespace CALSAFEN.Client.UI
             PublicContactDownLoad();
             PublicMemoDownLoad();
 
-            Application.Current.Dispatcher.BeginInvoke(new Action(() => { UC.MUC.Cmd_cfa(Libs.Common.EnumVars.CFA_MODE.CM_NONE, null, 0); }), null);
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => { UC.MUC.Cmd_cfa(Libs.Common.EnumVars.CFA_MODE.CFA_DISABLE, null, 0); }), null);
         }
 
         private void EventLogClear()
@@ -345,7 +345,7 @@ namespace CALSAFEN.Client.UI
             {
                 switch (Variables.MainMenuType)
                 {
-                    case Libs.Common.EnumVars.MENU_TYPE.HORIZONTAL_TOP:
+                    case Libs.Common.EnumVars.MENU_TYPE.TOP:
 
                      if (_callType.Equals(Libs.Common.EnumVars.CALL_TYPE.CALL))
                        {
@@ -364,7 +364,7 @@ namespace CALSAFEN.Client.UI
                        }
 
                         break;
-                    case Libs.Common.EnumVars.MENU_TYPE.VERTICAL_RIGHT:
+                    case Libs.Common.EnumVars.MENU_TYPE.RIGHT:
 
                         if (_callType.Equals(Libs.Common.EnumVars.CALL_TYPE.CALL))
                         {
@@ -383,7 +383,7 @@ namespace CALSAFEN.Client.UI
                         }
 
                         break;
-                    case Libs.Common.EnumVars.MENU_TYPE.HORIZONTAL_BOTTOM:
+                    case Libs.Common.EnumVars.MENU_TYPE.BOTTOM:
 
                         if (_callType.Equals(Libs.Common.EnumVars.CALL_TYPE.CALL))
                         {
@@ -402,7 +402,7 @@ namespace CALSAFEN.Client.UI
                         }
 
                         break;
-                    case Libs.Common.EnumVars.MENU_TYPE.VERTICAL_LEFT:
+                    case Libs.Common.EnumVars.MENU_TYPE.LEFT:
 
                         if (_callType.Equals(Libs.Common.EnumVars.CALL_TYPE.CALL))
                         {
@@ -546,7 +546,7 @@ namespace CALSAFEN.Client.UI
                         Left = (rectWorking.Width - e.NewSize.Width) / 2;
                         Topmost = false;
                     } break;
-                case Libs.Common.EnumVars.WINDOW_SIZE_MODE.TASKBAR:
+                case Libs.Common.EnumVars.WINDOW_SIZE_MODE.HIDE:
                     {
                         Top = 0;
                         Left = 0;
@@ -612,7 +612,7 @@ namespace CALSAFEN.Client.UI
 
         public void MinimizeWindow(object s, RoutedEventArgs e)
         {
-            Variables.SizeMode = Libs.Common.EnumVars.WINDOW_SIZE_MODE.TASKBAR;
+            Variables.SizeMode = Libs.Common.EnumVars.WINDOW_SIZE_MODE.HIDE;
             _menuVM.WindowLeftVisiblityRight = Visibility.Collapsed;
             _mainVM.WindowLeftVisiblityRight = Visibility.Collapsed;
             _mainVM.WindowRightVisibility = Visibility.Collapsed;
@@ -643,25 +643,25 @@ namespace CALSAFEN.Client.UI
             _menuVM.PhoneIsChecked = true;
             switch (Variables.MainMenuType)
             {
-                case Libs.Common.EnumVars.MENU_TYPE.HORIZONTAL_TOP:
+                case Libs.Common.EnumVars.MENU_TYPE.TOP:
                     Variables.SizeMode = Libs.Common.EnumVars.WINDOW_SIZE_MODE.SIDE_TOP;
                     _menuVM.WindowLeftVisiblityTop = Visibility.Visible;
                     _mainVM.WindowLeftVisiblityRight = Visibility.Collapsed;
                     _mainVM.WindowRightVisibility = Visibility.Collapsed;
                     break;
-                case Libs.Common.EnumVars.MENU_TYPE.VERTICAL_RIGHT:
+                case Libs.Common.EnumVars.MENU_TYPE.RIGHT:
                     Variables.SizeMode = Libs.Common.EnumVars.WINDOW_SIZE_MODE.SIDE_RIGHT;
                     _menuVM.WindowLeftVisiblityRight = Visibility.Visible;
                     _mainVM.WindowLeftVisiblityRight = Visibility.Visible;
                     _mainVM.WindowRightVisibility = Visibility.Collapsed;
                     break;
-                case Libs.Common.EnumVars.MENU_TYPE.HORIZONTAL_BOTTOM:
+                case Libs.Common.EnumVars.MENU_TYPE.BOTTOM:
                     Variables.SizeMode = Libs.Common.EnumVars.WINDOW_SIZE_MODE.SIDE_BOTTOM;
                     _menuVM.WindowLeftVisiblityBottom = Visibility.Visible;
                     _mainVM.WindowLeftVisiblityRight = Visibility.Collapsed;
                     _mainVM.WindowRightVisibility = Visibility.Collapsed;
                     break;
-                case Libs.Common.EnumVars.MENU_TYPE.VERTICAL_LEFT:
+                case Libs.Common.EnumVars.MENU_TYPE.LEFT:
                     Variables.SizeMode = Libs.Common.EnumVars.WINDOW_SIZE_MODE.SIDE_LEFT;
                     _menuVM.WindowLeftVisiblityLeft = Visibility.Visible;
                     _mainVM.WindowLeftVisiblityRight = Visibility.Collapsed;
@@ -793,8 +793,8 @@ namespace CALSAFEN.Client.UI
 
             Libs.Common.EnumVars.MEMOPOPUP_TYPE _memoPopupType =
                 string.IsNullOrWhiteSpace(e.PropertyName) == true
-                ? Libs.Common.EnumVars.MEMOPOPUP_TYPE.MAKE
-                : Libs.Common.EnumVars.MEMOPOPUP_TYPE.RECEIVE;
+                ? Libs.Common.EnumVars.MEMOPOPUP_TYPE.SEAERCH
+                : Libs.Common.EnumVars.MEMOPOPUP_TYPE.NO_SEARCH;
 
             DialogUtil.ContentMemoPopupShow(e.PropertyName, _memoPopupType, (bool isRefresh) =>
             {
@@ -1174,9 +1174,9 @@ namespace CALSAFEN.Client.UI
                 Logger.WriteDebugLog(this.GetType(), "OnNotifyDisconnect Action start ::: " + dial_str + " ::: MUC.IS_CONNECTED ==> " + UC.MUC.IS_CONNECTED);
                 try
                 {
-                    if (PhoneViewModel.IsHoldChecked && PhoneViewModel.HoldType == Libs.Common.EnumVars.HoldType.HOLD)
+                    if (PhoneViewModel.IsHoldChecked && PhoneViewModel.HoldType == Libs.Common.EnumVars.HoldType.T)
                     {
-                        PhoneViewModel.HoldType = Libs.Common.EnumVars.HoldType.NONE;
+                        PhoneViewModel.HoldType = Libs.Common.EnumVars.HoldType.N;
                         PhoneViewModel.RemoveDisconnectedScreenActivePhoneItem();
                     }
 
@@ -1411,7 +1411,7 @@ namespace CALSAFEN.Client.UI
                 {
                     PhoneViewModel.OnPauseTick();
                 }
-                PhoneViewModel.SetHoldStatus(session_id, Libs.Common.EnumVars.HoldType.LHOLD);
+                PhoneViewModel.SetHoldStatus(session_id, Libs.Common.EnumVars.HoldType.L);
                 PhoneViewModel.RefreshStatus();
                 Logger.WriteDebugLog(this.GetType(), "OnNotifyLhold Action end ::: " + dial_str);
             }), DispatcherPriority.Normal, null);
@@ -1426,7 +1426,7 @@ namespace CALSAFEN.Client.UI
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
                 Logger.WriteDebugLog(this.GetType(), "OnNotifyRhold Action start ::: " + dial_str);
-                PhoneViewModel.SetHoldStatus(session_id, Libs.Common.EnumVars.HoldType.RHOLD);
+                PhoneViewModel.SetHoldStatus(session_id, Libs.Common.EnumVars.HoldType.R);
                 PhoneViewModel.RefreshStatus();
                 Logger.WriteDebugLog(this.GetType(), "OnNotifyRhold Action end ::: " + dial_str);
             }), DispatcherPriority.Normal, null);
@@ -1445,7 +1445,7 @@ namespace CALSAFEN.Client.UI
                 {
                     PhoneViewModel.OnPauseTick();
                 }
-                PhoneViewModel.SetHoldStatus(session_id, Libs.Common.EnumVars.HoldType.HOLD);
+                PhoneViewModel.SetHoldStatus(session_id, Libs.Common.EnumVars.HoldType.T);
                 PhoneViewModel.RefreshStatus();
                 Logger.WriteDebugLog(this.GetType(), "OnNotifyThold Action end ::: " + dial_str);
             }), DispatcherPriority.Normal, null);
@@ -1465,16 +1465,16 @@ namespace CALSAFEN.Client.UI
                     switch (value)
                     {
                         case 0:
-                            Variables.CfaMode = Libs.Common.EnumVars.CFA_MODE.CM_NONE;
+                            Variables.CfaMode = Libs.Common.EnumVars.CFA_MODE.CFA_DISABLE;
                             break;
                         case 1:
-                            Variables.CfaMode = Libs.Common.EnumVars.CFA_MODE.CM_CFIM;
+                            Variables.CfaMode = Libs.Common.EnumVars.CFA_MODE.CFA_ALWAYS;
                             break;
                         case 2:
-                            Variables.CfaMode = Libs.Common.EnumVars.CFA_MODE.CM_CFBS;
+                            Variables.CfaMode = Libs.Common.EnumVars.CFA_MODE.CFA_BUSY;
                             break;
                         case 3:
-                            Variables.CfaMode = Libs.Common.EnumVars.CFA_MODE.CM_CFNA;
+                            Variables.CfaMode = Libs.Common.EnumVars.CFA_MODE.CFA_NOANSWER;
                             break;
                     }
                     PhoneViewModel.OnPropertyChanged("IsCfa");
@@ -1488,7 +1488,7 @@ namespace CALSAFEN.Client.UI
         private int OnResponseMessage(int ctrlid, string dial_str, string sms_msg)
         {
             Logger.WriteDebugLog(this.GetType(), "OnResponseMessage start");
-            Variables.SMSSendingStatus = Libs.Common.EnumVars.SMS_SENDING_STATUS.STOP;
+            Variables.SMSSendingStatus = Libs.Common.EnumVars.SMS_SENDING_STATUS.READY;
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
                 Logger.WriteDebugLog(this.GetType(), "OnResponseMessage Action start");
@@ -1633,7 +1633,7 @@ namespace CALSAFEN.Client.UI
             {
                 Logger.WriteDebugLog(this.GetType(), "OnSysbootup Action start");
                 DialogUtil.MessageBoxShow(MessageConstant.Instance.MUC_SYS_BOOT, MessageConstant.Instance.MUC_TIMEOUT_ERROR);
-                Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.SHUT_DOWN;
+                Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.SHUTDOWN;
                 Logger.WriteDebugLog(this.GetType(), "OnSysbootup Action end");
 
                 // logout and shut down
@@ -1654,7 +1654,7 @@ namespace CALSAFEN.Client.UI
             {
                 Logger.WriteDebugLog(this.GetType(), "OnSysRebootup Action start");
                 DialogUtil.MessageBoxShow(MessageConstant.Instance.MUC_SYS_REBOOT, MessageConstant.Instance.MUC_TIMEOUT_ERROR);
-                Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.SHUT_DOWN;
+                Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.SHUTDOWN;
                 Logger.WriteDebugLog(this.GetType(), "OnSysRebootup Action end");
 
                 // logout and shut down
@@ -1704,7 +1704,7 @@ namespace CALSAFEN.Client.UI
             {
                 LoginService.Instance.IsRetryLogin = false;
                 DialogUtil.AlertMessageBoxShow(MessageConstant.Instance.POPUP_ALARM_LOGOUT);
-                Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.SHUT_DOWN;
+                Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.SHUTDOWN;
 
                 this.OnShutDown();
             };
@@ -1717,7 +1717,7 @@ namespace CALSAFEN.Client.UI
             {
                 PushObserver.Instance.IsByCompulsionLogOut = false;
                 DialogUtil.AlertMessageBoxShow(MessageConstant.Instance.POPUP_ALARM_SERVER_CLOSED);
-                Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.SHUT_DOWN;
+                Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.SHUTDOWN;
 
                 this.OnShutDown();
             };
@@ -1845,7 +1845,7 @@ namespace CALSAFEN.Client.UI
                 Logger.WriteDebugLog(this.GetType(), ex.Message);
                 UC.MUC.cb_event_response_register_r -= new UC.MUC.event_response_register_r(OnReLoginResponseRegister);
                 UC.MUC.set_cb_event_response_register_r(UC.MUC.cb_event_response_register_r);
-                Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.SHUT_DOWN;
+                Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.SHUTDOWN;
                 OnShutDown();
             }
         }
@@ -1864,7 +1864,7 @@ namespace CALSAFEN.Client.UI
                 {
                     Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.ONLINE;
                     UC.MUC.IS_CONNECTED = true;
-                    Variables.SMSSendingStatus = Libs.Common.EnumVars.SMS_SENDING_STATUS.STOP;
+                    Variables.SMSSendingStatus = Libs.Common.EnumVars.SMS_SENDING_STATUS.READY;
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         DialogUtil.AlertMessageBoxShow(MessageConstant.Instance.LOGIN_SUCCESS_MSG, MessageConstant.Instance.LOGIN_SUCCESS_TITLE);
@@ -1880,7 +1880,7 @@ namespace CALSAFEN.Client.UI
                 Logger.WriteErrorLog(this.GetType(), ex.Message, ex);
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.SHUT_DOWN;
+                    Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.SHUTDOWN;
                     DialogUtil.AlertMessageBoxShow(MessageConstant.Instance.LOGIN_FAIL_MSG, MessageConstant.Instance.LOGIN_FAIL_TITLE);
                     OnShutDown();
                 }), DispatcherPriority.Background, null);

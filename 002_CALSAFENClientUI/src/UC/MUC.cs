@@ -1090,7 +1090,7 @@ namespace CALSAFEN.Client.UI.UC
                 return;
             }
 
-            if (Variables.SMSSendingStatus.Equals(EnumVars.SMS_SENDING_STATUS.LOCKED))
+            if (Variables.SMSSendingStatus.Equals(EnumVars.SMS_SENDING_STATUS.LOCK))
             {
                 Logger.WriteDebugLog(typeof(MUC), "SMSSending is locked");
                 return;

@@ -61,7 +61,7 @@ namespace CALSAFEN.Client.UI.Common
                 }
                 #endregion
 
-                if (!Variables.SMSTargetList.Count.Equals(0) && Variables.SMSSendingStatus.Equals(EnumVars.SMS_SENDING_STATUS.STANDBY))
+                if (!Variables.SMSTargetList.Count.Equals(0) && Variables.SMSSendingStatus.Equals(EnumVars.SMS_SENDING_STATUS.READY))
                 {
                     Logger.WriteDebugLog(typeof(MUC), "++--------------------------------------------------------------------------------");
 
@@ -106,7 +106,7 @@ namespace CALSAFEN.Client.UI.Common
                                 .Invoke(() => ((MainWindow)System.Windows.Application.Current.MainWindow).OnQuickSMS(this, new PropertyChangedEventArgs(item.PEER_ID)));
                             break;
                         case "Update":
-                            DialogUtil.ContentReservationPopupShow(item.TYPE.Equals(1) ? EnumVars.CONTENTPOPUP_TYPE.CALL : EnumVars.CONTENTPOPUP_TYPE.SMS, item.RESERV_ID);
+                            DialogUtil.ContentReservationPopupShow(item.TYPE.Equals(1) ? EnumVars.CONTENTPOPUP_TYPE.BOOKING_PHONE : EnumVars.CONTENTPOPUP_TYPE.BOOKING_SMS, item.RESERV_ID);
                             break;
                     }
                 }));

@@ -14,17 +14,17 @@ namespace CALSAFEN.Client.UI.Common
     {
         public static void AlertMessageBoxShow(string message, string title = "")
         {
-            new MessagepopupView(EnumVars.MESSAGEPOPUP_TYPE.MESSAGEPOP_ERROR, message, title).ShowDialog();
+            new MessagepopupView(EnumVars.MESSAGEPOPUP_TYPE.ALERT, message, title).ShowDialog();
         }
 
         public static void MessageBoxShow(string message, string title)
         {
-            new MessagepopupView(EnumVars.MESSAGEPOPUP_TYPE.MESSAGEPOP_SETTING, message, title).ShowDialog();
+            new MessagepopupView(EnumVars.MESSAGEPOPUP_TYPE.MESSAGE, message, title).ShowDialog();
         }
 
         public static bool Confirm(string message, string title = "")
         {
-            return new MessagepopupView(EnumVars.MESSAGEPOPUP_TYPE.MESSAGEPOP_CONFIRM, message, title).ShowDialog() == true;
+            return new MessagepopupView(EnumVars.MESSAGEPOPUP_TYPE.CONFIRM, message, title).ShowDialog() == true;
         }
 
         public static bool Confirm(EnumVars.CONFIRM_TYPE type)
@@ -35,7 +35,7 @@ namespace CALSAFEN.Client.UI.Common
 
         public static void ContactAddPopUpShow(string phone, Action<bool> callback)
         {
-            new ContentMessagepopupView(EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_CONTACT_ADD, phone, callback).ShowDialog();
+            new ContentMessagepopupView(EnumVars.CONTENTPOPUP_TYPE.CONTACT, phone, callback).ShowDialog();
         }
 
         /// <summary>
@@ -43,34 +43,32 @@ namespace CALSAFEN.Client.UI.Common
         /// </summary>
         public static void ContentMemoPopupShow(string phone, EnumVars.MEMOPOPUP_TYPE type, Action<bool> callback)
         {
-            new ContentMessagepopupView(EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_MEMO, phone, type, callback).Show();
+            new ContentMessagepopupView(EnumVars.CONTENTPOPUP_TYPE.MEMO, phone, type, callback).Show();
         }
 
         /// <summary>
-        /// 전화/문자 예약 창. 전화 예약(CALL, MODIFY)과 문자 예약(SMS, ENTIRE_MODIFY)을 예약 창 종류로 바꾼다.
+        /// 전화(BOOKING_PHONE) 또는 문자(BOOKING_SMS) 예약 창. 저장하면 "ok" 를 돌려준다.
         /// </summary>
         public static string ContentReservationPopupShow(EnumVars.CONTENTPOPUP_TYPE type, long reservId, string phone = null, SearchItem item = null, EnumVars.MEMOPOPUP_TYPE memoType = EnumVars.MEMOPOPUP_TYPE.MODIFY)
         {
-            var popupType = type == EnumVars.CONTENTPOPUP_TYPE.SMS || type == EnumVars.CONTENTPOPUP_TYPE.ENTIRE_MODIFY
-                ? EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_SMS_LOG : EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_CALL_LOG;
-            var popup = new ContentMessagepopupView(popupType, reservId, phone, item, memoType);
+            var popup = new ContentMessagepopupView(type, reservId, phone, item, memoType);
             popup.ShowDialog();
             return popup.ReturnValue;
         }
 
         public static string InviteReceiveAlarmPopupShow(CallLog call, EnumVars.PARAM_TYPE type)
         {
-            return ShowAlarm(EnumVars.ALARMPOPUP_TYPE.INVITATION, call, type);
+            return ShowAlarm(EnumVars.ALARMPOPUP_TYPE.INVITE_RECEIVE, call, type);
         }
 
         public static string MissedAlarmPopupShow(CallLog call)
         {
-            return ShowAlarm(EnumVars.ALARMPOPUP_TYPE.MISSED, call);
+            return ShowAlarm(EnumVars.ALARMPOPUP_TYPE.OUT, call);
         }
 
         public static string ReceiveSMSAlarmPopupShow(CallLog call)
         {
-            return ShowAlarm(EnumVars.ALARMPOPUP_TYPE.RESPONSEMSG, call);
+            return ShowAlarm(EnumVars.ALARMPOPUP_TYPE.RECEIVE_SMS, call);
         }
 
         /// <summary>

@@ -62,9 +62,9 @@ namespace CALSAFEN.Client.UI.Common
         /// </summary>
         public static void PageInit()
         {
-            LoginStep = EnumVars.LOGIN_STEP.NONE;
+            LoginStep = EnumVars.LOGIN_STEP.READY;
             LoginPhase = EnumVars.LOGIN_PHASE.NONE;
-            SMSSendingStatus = EnumVars.SMS_SENDING_STATUS.STANDBY;
+            SMSSendingStatus = EnumVars.SMS_SENDING_STATUS.READY;
             SMSTargetList.Clear();
             ScheduleCount = 0;
             IsTalk = false;

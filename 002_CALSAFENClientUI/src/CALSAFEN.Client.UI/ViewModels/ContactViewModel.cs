@@ -342,7 +342,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
             set
             {
                 _isExpended = value;
-                SelectGroup(CONTACT_TYPE.COMMON);
+                SelectGroup(CONTACT_TYPE.COMPANY);
             }
         }
 
@@ -746,7 +746,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
 
             ContactArgument arg = new ContactArgument()
             {
-                Mode = DATA_MODE.ADD,
+                Mode = DATA_MODE.REGIST,
                 Contact = contact
             };
             if (_isOtherMenuAddin)
@@ -767,7 +767,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
         {
             if (_contactList.Any(x => x.IsSelected))
             {
-                if (DialogUtil.Confirm(CONFIRM_TYPE.BY_DELETE))
+                if (DialogUtil.Confirm(CONFIRM_TYPE.REMOVE))
                 {
                     IEnumerable<Libs.Models.Contact> list = _contactList.Where(x => x.IsSelected);
                     await RemoveContactList(list);
@@ -859,7 +859,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
 
             switch (contactType)
             {
-                case CONTACT_TYPE.COMMON:           // 업체
+                case CONTACT_TYPE.COMPANY:           // 업체
                     title = MessageConstant.Instance.CONTACT_TYPE_COMPANY;
                     break;
                 case CONTACT_TYPE.PUBLIC:           // 공통
@@ -901,7 +901,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
                 switch (group.GUBUN)
                 {
                     case 1:
-                        ContactType = CONTACT_TYPE.COMMON;
+                        ContactType = CONTACT_TYPE.COMPANY;
                         break;
                     case 2:
                         ContactType = CONTACT_TYPE.PUBLIC;
@@ -978,7 +978,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
                 switch (group.GUBUN)
                 {
                     case 1:
-                        ContactType = CONTACT_TYPE.COMMON;
+                        ContactType = CONTACT_TYPE.COMPANY;
                         break;
                     case 2:
                         ContactType = CONTACT_TYPE.PUBLIC;
@@ -1120,7 +1120,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
 
             try
             {
-                if (DialogUtil.Confirm(CONFIRM_TYPE.BY_DELETE))
+                if (DialogUtil.Confirm(CONFIRM_TYPE.REMOVE))
                 {
                     ContactSyncManager.Instance.RemoveGroup(selectedGroup, Variables.Owner.GOOGLE_SYNC);
                     SetGroupList(ContactType);
@@ -1142,7 +1142,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
                 AllGroupVisibility = Visibility.Visible;
                 GroupVisibility = Visibility.Collapsed;
 
-                CompanyGroupList = new ObservableCollection<ContactGroup>(groupList.Where(x => x.GUBUN == (int)CONTACT_TYPE.COMMON));
+                CompanyGroupList = new ObservableCollection<ContactGroup>(groupList.Where(x => x.GUBUN == (int)CONTACT_TYPE.COMPANY));
                 PublicGroupList = new ObservableCollection<ContactGroup>(groupList.Where(x => x.GUBUN == (int)CONTACT_TYPE.PUBLIC));
                 PrivateGroupList = new ObservableCollection<ContactGroup>(groupList.Where(x => x.GUBUN == (int)CONTACT_TYPE.PRIVATE));
 
@@ -1306,7 +1306,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
                 case CONTACT_TYPE.ALL:
                     IsTotalChecked = true;
                     break;
-                case CONTACT_TYPE.COMMON:
+                case CONTACT_TYPE.COMPANY:
                     IsCompChecked = true;
                     break;
                 case CONTACT_TYPE.PUBLIC:

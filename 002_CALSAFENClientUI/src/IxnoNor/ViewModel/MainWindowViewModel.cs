@@ -168,7 +168,7 @@ namespace CALSAFEN.Client.UI.ViewModels
         }
         private void MinimizeCmd(object parameter)
         {
-            Common.Variables.MainMenuType = EnumVars.MENU_TYPE.NONE;
+            Common.Variables.MainMenuType = EnumVars.MENU_TYPE.MINE;
             if (MinimizeButtonClick != null)
             {
                 MinimizeButtonClick(this, new RoutedEventArgs());
@@ -208,7 +208,7 @@ namespace CALSAFEN.Client.UI.ViewModels
                     Common.Variables.MainMenuType = EnumVars.MENU_TYPE.BOTTOM;
                     break;
                 case "MINE":
-                    Common.Variables.MainMenuType = EnumVars.MENU_TYPE.NONE;
+                    Common.Variables.MainMenuType = EnumVars.MENU_TYPE.MINE;
                     break;
                 default:
                     break;

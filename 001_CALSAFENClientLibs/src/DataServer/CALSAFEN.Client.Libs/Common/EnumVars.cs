@@ -14,10 +14,7 @@ namespace CALSAFEN.Client.Libs.Common
             BLACKLIST,
             INVITATION_RESPONSE,
             ALARM,
-            CALL,
-            MISSED = OUT,
-            INVITATION = INVITE_RECEIVE,
-            RESPONSEMSG = RECEIVE_SMS
+            CALL
         }
 
         public enum AUDIO_FORMAT
@@ -59,11 +56,7 @@ namespace CALSAFEN.Client.Libs.Common
         {
             Call = 1,
             SMS = 2,
-            CALL = Call,
-            PHONE = Call,
-            REC_VOICE = Call,
-            MANUAL_SEND_CALL = Call,
-            MANUAL_SEND_SMS = SMS
+            CALL = Call
         }
 
         public enum CFA_MODE
@@ -71,18 +64,13 @@ namespace CALSAFEN.Client.Libs.Common
             CFA_DISABLE,
             CFA_ALWAYS,
             CFA_BUSY,
-            CFA_NOANSWER,
-            CM_NONE = CFA_DISABLE,
-            CM_CFIM = CFA_ALWAYS,
-            CM_CFBS = CFA_BUSY,
-            CM_CFNA = CFA_NOANSWER
+            CFA_NOANSWER
         }
 
         public enum CONFIRM_TYPE
         {
             CNANCE = 1,
-            REMOVE,
-            BY_DELETE = REMOVE
+            REMOVE
         }
 
         public enum CONTACT_SYNC_RESULT
@@ -92,10 +80,7 @@ namespace CALSAFEN.Client.Libs.Common
             INNER_EXCEPTION,                    // 클라이언트 내부 exception 
             SERVER_NO_RESPONSE,                 // 구글 서버에서 진행중 계속 응답이 없음.
             NO_DATA,                            // 연락처가 0 건인 경우
-            SERVER_INNER_EXCEPTION, // 서버 내부 exception
-            Success = OK,
-            Invalid = CREDENTIAL_INVALID,
-            Error = INNER_EXCEPTION
+            SERVER_INNER_EXCEPTION              // 서버 내부 exception
         }
 
         public enum CONTACT_TYPE
@@ -104,7 +89,6 @@ namespace CALSAFEN.Client.Libs.Common
             COMPANY,    // 회사
             PUBLIC,     // 전체공유
             PRIVATE,    // 개인
-            COMMON = COMPANY
         }
 
 
@@ -115,18 +99,7 @@ namespace CALSAFEN.Client.Libs.Common
             BOOKING_SMS,
             EMOTICON,
             SHORTNUM,
-            CONTACT,
-            CONTENTPOP_MEMO = MEMO,
-            CONTENTPOP_CALL_LOG = BOOKING_PHONE,
-            CONTENTPOP_SMS_LOG = BOOKING_SMS,
-            CONTENTPOP_EMOTICON = EMOTICON,
-            CONTENTPOP_RESERVATION_SMS = SHORTNUM,
-            CONTENTPOP_CONTACT_ADD = CONTACT,
-            FILTERINGSHORTNO = SHORTNUM,
-            CALL = BOOKING_PHONE,
-            SMS = BOOKING_SMS,
-            MODIFY = BOOKING_PHONE,
-            ENTIRE_MODIFY = BOOKING_SMS
+            CONTACT
         }
 
         public enum CRM_STATUS
@@ -145,9 +118,7 @@ namespace CALSAFEN.Client.Libs.Common
             REMOVE,
             EMPTY,
             SEARCH,
-            VIEW = READ,
-            NEW = REGIST,
-            ADD = REGIST
+            VIEW = READ
         }
 
         public enum DND_MODE
@@ -174,11 +145,7 @@ namespace CALSAFEN.Client.Libs.Common
             N,  //Not Hold
             T,  //Temporary hold, remote party puts you on hold
             R,  //Hold requested, remote party requests Hold.
-            L, //Local Hold.
-            NONE = N,
-            HOLD = T,
-            RHOLD = R,
-            LHOLD = L
+            L   //Local Hold.
         }
 
         public enum LANGUAGE_TYPE
@@ -195,8 +162,7 @@ namespace CALSAFEN.Client.Libs.Common
             SERVER,
             COMPLETE,
             NONE,
-            MUC_GET_PHONENO,
-            MUC_QUERYALIVE = QUERYALIVE
+            MUC_GET_PHONENO
         }
 
         public enum LOGIN_STEP
@@ -212,16 +178,13 @@ namespace CALSAFEN.Client.Libs.Common
             ONLINE,
             LOGOUT,
             RELOGIN,
-            SHUTDOWN,
-            NONE = READY,
-            SHUT_DOWN = SHUTDOWN
+            SHUTDOWN
         }
 
         public enum LOG_STATUS
         {
             Disable = 0,
-            Enable = 2,
-            INFO = Enable
+            Enable = 2
         }
 
         public enum MEMOPOPUP_TYPE
@@ -229,21 +192,14 @@ namespace CALSAFEN.Client.Libs.Common
             SEAERCH,
             NO_SEARCH,
             MODIFY,
-            EMPTY,
-            PHONE = SEAERCH,
-            MAKE = SEAERCH,
-            RECEIVE = NO_SEARCH
+            EMPTY
         }
 
         public enum MEMO_GUBUN
         {
             ALL,
             PRIVATE,
-            PUBLIC,
-            RCV = PRIVATE,
-            SND = PUBLIC,
-            SAVE = ALL,
-            ADD = PRIVATE
+            PUBLIC
         }
 
         public enum MENU_TYPE
@@ -253,12 +209,7 @@ namespace CALSAFEN.Client.Libs.Common
             BOTTOM,
             LEFT,
             MINE, // 프로그램 좌측 메뉴 타입 미니 모드 일 경우
-            TASKBAR,
-            HORIZONTAL_TOP = TOP,
-            VERTICAL_RIGHT = RIGHT,
-            HORIZONTAL_BOTTOM = BOTTOM,
-            VERTICAL_LEFT = LEFT,
-            NONE = MINE
+            TASKBAR
         }
 
         public enum MESSAGEPOPUP_TYPE
@@ -266,11 +217,7 @@ namespace CALSAFEN.Client.Libs.Common
             CONFIRM,
             RECORD,
             MESSAGE,
-            ALERT,
-            MESSAGEPOP_CONFIRM = CONFIRM,
-            MESSAGEPOP_RECORD = RECORD,
-            MESSAGEPOP_SETTING = MESSAGE,
-            MESSAGEPOP_ERROR = ALERT
+            ALERT
         }
 
         public enum Map_Type : uint
@@ -315,8 +262,7 @@ namespace CALSAFEN.Client.Libs.Common
             PUBLIC,
             NONE,
             CALLINVITE_RECEIVE,
-            PICK_UP,
-            TEL_NO = PHONE
+            PICK_UP
         }
 
         public enum PHONE_GUBUN
@@ -399,9 +345,7 @@ namespace CALSAFEN.Client.Libs.Common
             RESERVATION, // 예약
             NAME,
             CONTACT_ALL,
-            BASIC = PHONE,
-            Contact = CONTACT,
-            SMSRESERVATION = SMS_RESERV
+            Contact = CONTACT
         }
 
         public enum SERVER_TYPE
@@ -437,8 +381,7 @@ namespace CALSAFEN.Client.Libs.Common
         {
             ALL = 0,
             SEND = 4,
-            RECEIVE = 5,
-            CALL_GUBUN_CALLBACK = ALL
+            RECEIVE = 5
         }
 
         public enum SMS_SENDING_STATUS
@@ -446,12 +389,7 @@ namespace CALSAFEN.Client.Libs.Common
             READY,
             SENDING,
             LOCK,
-            WAITING,
-            STANDBY = READY,
-            STOP = READY,
-            INIT = READY,
-            RUNNING = SENDING,
-            LOCKED = LOCK
+            WAITING
         }
 
         public enum TIMEGAP_TYPE
@@ -482,10 +420,7 @@ namespace CALSAFEN.Client.Libs.Common
             NONE,
             SIDE_WIDE,
             ICONMODE,
-            NORMAL = FULL,
-            NORMALMODE = FULL,
-            TASKBAR = HIDE,
-            TINYMODE = MINI
+            NORMAL = FULL
         }
     
 

@@ -261,7 +261,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Menu
             switch (Convert.ToString(parameter).ToUpper())
             {
                 case "PHONE":
-                    Variables.MainWindow.OnTwinkle(CALL_TYPE.PHONE, PLAY_CMD.STOP);
+                    Variables.MainWindow.OnTwinkle(CALL_TYPE.Call, PLAY_CMD.STOP);
                     PhoneIsChecked = true;
                     break;
                 case "SMS":
@@ -329,7 +329,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Menu
 
         private void ChkSizeMode()
         {
-            if (Variables.SizeMode == WINDOW_SIZE_MODE.TINYMODE || Variables.SizeMode == WINDOW_SIZE_MODE.ICONMODE || Variables.SizeMode == WINDOW_SIZE_MODE.NORMAL || Variables.SizeMode == WINDOW_SIZE_MODE.NORMALMODE)
+            if (Variables.SizeMode == WINDOW_SIZE_MODE.MINI || Variables.SizeMode == WINDOW_SIZE_MODE.ICONMODE || Variables.SizeMode == WINDOW_SIZE_MODE.NORMAL || Variables.SizeMode == WINDOW_SIZE_MODE.FULL)
             {
                 ((MainWindow)Application.Current.MainWindow).MaximizeWindow(this, null);
             }

@@ -517,7 +517,7 @@ namespace CALSAFEN.Client.UI.ViewModels
             var result = await ContactSyncManager.Instance.Sync(Settings.GOOGEL_SYNC_DATE);
             Mouse.OverrideCursor = null;
 
-            if (result.Result == Libs.Common.EnumVars.CONTACT_SYNC_RESULT.Success)
+            if (result.Result == Libs.Common.EnumVars.CONTACT_SYNC_RESULT.OK)
             {
                 message = MessageConstant.Instance.CONFIG_GOOGLE_SYNC_OK;
                 Settings.GOOGEL_SYNC_DATE = DateTime.Now;
@@ -528,11 +528,11 @@ namespace CALSAFEN.Client.UI.ViewModels
                 DialogUtil.MessageBoxShow(message, _popupTitle);
                 return;
             }
-            else if (result.Result == Libs.Common.EnumVars.CONTACT_SYNC_RESULT.Invalid)
+            else if (result.Result == Libs.Common.EnumVars.CONTACT_SYNC_RESULT.CREDENTIAL_INVALID)
             {
                 message = MessageConstant.Instance.CONFIG_VALID_GOOGLE_INVALID;
             }
-            else if (result.Result == Libs.Common.EnumVars.CONTACT_SYNC_RESULT.Error)
+            else if (result.Result == Libs.Common.EnumVars.CONTACT_SYNC_RESULT.INNER_EXCEPTION)
             {
                 message = string.Format(MessageConstant.Instance.CONFIG_GOOGLE_SYNC_FAIL, result.Message);
             }

@@ -268,10 +268,10 @@ namespace CALSAFEN.Client.UI.ViewModels.Login
             if (LoginButtonClick != null)
             {
                 LoginButtonClick(this, new RoutedEventArgs());
-                if (Common.Variables.SMSSendingStatus.Equals(EnumVars.SMS_SENDING_STATUS.RUNNING) ||
+                if (Common.Variables.SMSSendingStatus.Equals(EnumVars.SMS_SENDING_STATUS.SENDING) ||
                Common.Variables.SMSSendingStatus.Equals(EnumVars.SMS_SENDING_STATUS.WAITING))
                 {
-                    Common.Variables.SMSSendingStatus = EnumVars.SMS_SENDING_STATUS.INIT;
+                    Common.Variables.SMSSendingStatus = EnumVars.SMS_SENDING_STATUS.READY;
                 }
                 Common.Variables.LoginPhase = EnumVars.LOGIN_PHASE.NONE;
             }

@@ -462,7 +462,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact {
 
         private void ShowShortNumPopUpAction(object param) {
             ContactPhoneNum temp = (ContactPhoneNum)param;
-            ContentMessagepopupView FilePop = new ContentMessagepopupView(Libs.Common.EnumVars.CONTENTPOPUP_TYPE.FILTERINGSHORTNO);
+            ContentMessagepopupView FilePop = new ContentMessagepopupView(Libs.Common.EnumVars.CONTENTPOPUP_TYPE.SHORTNUM);
             ShortNumberPopupView shortNumberPopupView = new ShortNumberPopupView(temp);
             FilePop.ContentView = shortNumberPopupView;
             FilePop.ShowDialog();

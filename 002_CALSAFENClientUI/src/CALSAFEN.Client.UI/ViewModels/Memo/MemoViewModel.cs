@@ -390,11 +390,11 @@ namespace CALSAFEN.Client.UI.ViewModels.Memo
                     break;
 
                 case 1:
-                    MemoGubun = MEMO_GUBUN.RCV;
+                    MemoGubun = MEMO_GUBUN.PRIVATE;
                     break;
 
                 case 2:
-                    MemoGubun = MEMO_GUBUN.SND;
+                    MemoGubun = MEMO_GUBUN.PUBLIC;
                     break;
 
                 default:
@@ -620,7 +620,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Memo
         //20180530 창 프리징으로 인한 코드 수정
         public void GetContactInfo(Libs.Models.Memo item)
         {
-            List<CallLog> _contacts = Variables.ContactService.GetContactInfo(item.CALLER, PARAM_TYPE.TEL_NO);
+            List<CallLog> _contacts = Variables.ContactService.GetContactInfo(item.CALLER, PARAM_TYPE.PHONE);
             if (_contacts.Count > 0)
             {
                 item.CONTACT_ID = _contacts[0].CONTACT_ID;

@@ -58,8 +58,8 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
         {
             headerVM.RightVisiblityChanged += (s, e) => OnPropertyChanged("PanelRightVisibility");
             ScreenActivePhoneList = new ObservableCollection<CallLog>();
-            SearchType = EnumVars.SEARCH_TYPE.BASIC;
-            HoldType = EnumVars.HoldType.NONE;
+            SearchType = EnumVars.SEARCH_TYPE.PHONE;
+            HoldType = EnumVars.HoldType.N;
             _recordTimer.Tick += (s, e) => RecordTime = _recordTime.Add(_recordTimer.Interval);
         }
 
@@ -245,7 +245,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
         /// </summary>
         private void RecordCmd(object parameter)
         {
-            var popup = new MessagepopupView(EnumVars.MESSAGEPOPUP_TYPE.MESSAGEPOP_RECORD);
+            var popup = new MessagepopupView(EnumVars.MESSAGEPOPUP_TYPE.RECORD);
             if (popup.ShowDialog() != true) return;
 
             EnumVars.PLAY_CMD command;
@@ -375,7 +375,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
         {
             SetSelectionCall(sessionId);
             HoldType = holdType;
-            IsHoldChecked = holdType != EnumVars.HoldType.NONE;
+            IsHoldChecked = holdType != EnumVars.HoldType.N;
         }
 
         /// <summary>
@@ -384,7 +384,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
         public void SetInviteHold()
         {
             IsHoldChecked = !IsHoldChecked;
-            if (!IsHoldChecked) HoldType = EnumVars.HoldType.NONE;
+            if (!IsHoldChecked) HoldType = EnumVars.HoldType.N;
         }
 
         #endregion

@@ -178,7 +178,7 @@ namespace CALSAFEN.Client.UI.ViewModels.SMS
                 Variables.SMSTargetList.Add(new CallLog() { SMS_MSG = Message, PEER_ID = target.PEER_ID, CALLEE = Variables.Owner.PHONE });
             }
 
-            if (Variables.SMSSendingStatus == EnumVars.SMS_SENDING_STATUS.STANDBY)
+            if (Variables.SMSSendingStatus == EnumVars.SMS_SENDING_STATUS.READY)
             {
                 var first = Variables.SMSTargetList.First();
                 Variables.SMSTargetList.Remove(first);
@@ -203,7 +203,7 @@ namespace CALSAFEN.Client.UI.ViewModels.SMS
         /// </summary>
         private void BookingCmd(object parameter)
         {
-            var popup = new ContentMessagepopupView(EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_SMS_LOG, ScreenActiveSMSList.ToList(), Message);
+            var popup = new ContentMessagepopupView(EnumVars.CONTENTPOPUP_TYPE.BOOKING_SMS, ScreenActiveSMSList.ToList(), Message);
             popup.ShowDialog();
             if (popup.ReturnValue.Equals("ok", StringComparison.OrdinalIgnoreCase))
             {
@@ -216,7 +216,7 @@ namespace CALSAFEN.Client.UI.ViewModels.SMS
         /// </summary>
         private void EmoticonCmd(object parameter)
         {
-            new ContentMessagepopupView(EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_EMOTICON, (string emoticon) => Message += emoticon).ShowDialog();
+            new ContentMessagepopupView(EnumVars.CONTENTPOPUP_TYPE.EMOTICON, (string emoticon) => Message += emoticon).ShowDialog();
         }
 
         private void SearchTypeCmd(object parameter)
@@ -295,7 +295,7 @@ namespace CALSAFEN.Client.UI.ViewModels.SMS
         {
             int count;
             if (page < 1) page = 1;
-            if (SearchType == EnumVars.SEARCH_TYPE.SMSRESERVATION)
+            if (SearchType == EnumVars.SEARCH_TYPE.SMS_RESERV)
             {
                 count = _reservationService.GetReservationItemListCount(KeyWord, EnumVars.CALL_TYPE.SMS);
                 SMSReservationList = new ObservableCollection<ReservationItem>(_reservationService.GetReservationItemList(Variables.PageSize, page, KeyWord, EnumVars.CALL_TYPE.SMS));

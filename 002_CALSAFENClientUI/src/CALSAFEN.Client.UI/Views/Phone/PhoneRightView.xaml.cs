@@ -67,7 +67,7 @@ namespace CALSAFEN.Client.UI.Views.Phone
 
                 // 검색용 ViewModel
                 var searchVM = (AutoSearchViewModel)SearchControl.DataContext;
-                searchVM.SearchType = EnumVars.SEARCH_TYPE.BASIC;
+                searchVM.SearchType = EnumVars.SEARCH_TYPE.PHONE;
 
                 var contactVM = new ContactViewModel(isOtherMenuAddin: true);
                 FavoriteView.DataContext = contactVM;
@@ -114,7 +114,7 @@ namespace CALSAFEN.Client.UI.Views.Phone
 
                 switch (PhoneViewModel.SearchType)
                 {
-                    case EnumVars.SEARCH_TYPE.BASIC:
+                    case EnumVars.SEARCH_TYPE.PHONE:
                         PhoneViewModel.TryPageChange(phonePagingView.pagingVM.CurrentPage);
                         break;
                     case EnumVars.SEARCH_TYPE.RESERVATION:
@@ -136,7 +136,7 @@ namespace CALSAFEN.Client.UI.Views.Phone
         {
             switch (PhoneViewModel.SearchType)
             {
-                case EnumVars.SEARCH_TYPE.BASIC:
+                case EnumVars.SEARCH_TYPE.PHONE:
                     phonePagingView.pagingVM.CurrentPage = _page;
                     break;
                 case EnumVars.SEARCH_TYPE.RESERVATION:
@@ -152,7 +152,7 @@ namespace CALSAFEN.Client.UI.Views.Phone
         {
             ((AutoSearchViewModel)BookingPopupSearchControl.DataContext).ClearText();
 
-            var result = DialogUtil.ContentReservationPopupShow(EnumVars.CONTENTPOPUP_TYPE.MODIFY,
+            var result = DialogUtil.ContentReservationPopupShow(EnumVars.CONTENTPOPUP_TYPE.BOOKING_PHONE,
                                                        item.ExtraKey01,
                                                        string.IsNullOrWhiteSpace(item.PhoneNumber) ? item.InputText : item.PhoneNumber,
                                                        string.IsNullOrWhiteSpace(item.PhoneNumber) ? new SearchItem { PhoneNumber = item.InputText } : item);
@@ -177,7 +177,7 @@ namespace CALSAFEN.Client.UI.Views.Phone
 
             switch (PhoneViewModel.SearchType)
             {
-                case EnumVars.SEARCH_TYPE.BASIC:
+                case EnumVars.SEARCH_TYPE.PHONE:
                     _page = phonePagingView.pagingVM.CurrentPage;
                     break;
                 case EnumVars.SEARCH_TYPE.RESERVATION:
@@ -231,7 +231,7 @@ namespace CALSAFEN.Client.UI.Views.Phone
             {
                 PagingView pagingView = null;
 
-                if (PhoneViewModel.SearchType == EnumVars.SEARCH_TYPE.BASIC)
+                if (PhoneViewModel.SearchType == EnumVars.SEARCH_TYPE.PHONE)
                 {
                     pagingView = phonePagingView;
                 }
@@ -256,7 +256,7 @@ namespace CALSAFEN.Client.UI.Views.Phone
 
         private void OnDeleteCheckedItem(object s, RoutedEventArgs e)
         {
-            if (PhoneViewModel.SearchType == EnumVars.SEARCH_TYPE.BASIC)
+            if (PhoneViewModel.SearchType == EnumVars.SEARCH_TYPE.PHONE)
             {
                 var items = PhoneViewModel.PhoneList.Where(x => x.IsSelected).ToList();
                 

@@ -49,7 +49,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Alarm
 
             try
             {
-                if (this._alarmPopupType == EnumVars.ALARMPOPUP_TYPE.MISSED) // 부재중
+                if (this._alarmPopupType == EnumVars.ALARMPOPUP_TYPE.OUT) // 부재중
                 {
                     CheckPrevAlarmPopup();
                     title = MessageConstant.Instance.POPUP_ALARM_TITLE_MISSED;
@@ -102,7 +102,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Alarm
                             break;
                     }
                 }
-                else if (this._alarmPopupType == EnumVars.ALARMPOPUP_TYPE.INVITATION) // 초대
+                else if (this._alarmPopupType == EnumVars.ALARMPOPUP_TYPE.INVITE_RECEIVE) // 초대
                 {
                     CheckPrevAlarmPopup();
 
@@ -134,7 +134,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Alarm
                     imagePath = "\\Images\\ico8.png";
                     temp = new InviteReceiveView((CallLog)this._objItem, this._paramType, 1);
                 }
-                else if (this._alarmPopupType == EnumVars.ALARMPOPUP_TYPE.RESPONSEMSG) // 응답메시지 팝업
+                else if (this._alarmPopupType == EnumVars.ALARMPOPUP_TYPE.RECEIVE_SMS) // 응답메시지 팝업
                 {
                     CheckPrevAlarmPopup();
                     title = MessageConstant.Instance.POPUP_ALARM_TITLE_RESPONSE_MSG;

@@ -96,7 +96,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Content
 
         private void PageInit()
         {
-            if (this._type == EnumVars.CALL_TYPE.REC_VOICE)
+            if (this._type == EnumVars.CALL_TYPE.Call)
             {
                 this.txtReserveHelp.Text = MessageConstant.Instance.POPUP_ALARM_RESERVATION_PHONE_HELP;
                 this.lbHelp1.Text = MessageConstant.Instance.POPUP_ALARM_RESERVATION_CONTENT;

@@ -283,7 +283,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Notice
             board.WRITER = Variables.Owner.USER_ID;
             board.NAME = Variables.Owner.USER_NAME;
             BoardItem = board;
-            SetVisibility(false, EnumVars.DATA_MODE.NEW);
+            SetVisibility(false, EnumVars.DATA_MODE.REGIST);
         }
 
         private void ModifyModeAction(object param)
@@ -447,7 +447,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Notice
                         ModifyVisibility = Visibility.Collapsed;
                         ReadVisibility = Visibility.Visible;
                         break;
-                    case EnumVars.DATA_MODE.NEW:
+                    case EnumVars.DATA_MODE.REGIST:
                         ModifyVisibility = Visibility.Visible;
                         ReadVisibility = Visibility.Collapsed;
                         RegistModeButtonVisibility = Visibility.Visible;

@@ -30,7 +30,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Content
 
         private PublicMemoService _crmMemoService;
         private string _phoneNo = string.Empty;
-        private MEMO_GUBUN _memoGubun = MEMO_GUBUN.SAVE;
+        private MEMO_GUBUN _memoGubun = MEMO_GUBUN.PRIVATE;
         private MEMOPOPUP_TYPE _memoPopupType;
         private MemoService _memoService = new MemoService();
         private MemoViewModel _memoviewmodel = new MemoViewModel();
@@ -67,7 +67,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Content
             searchVM = (CALSAFEN.Client.UI.ViewModels.AutoSearchViewModel)SearchControl.DataContext;
             searchVM.SearchType = SEARCH_TYPE.NAME;
 
-            if (_memoPopupType == MEMOPOPUP_TYPE.PHONE)
+            if (_memoPopupType == MEMOPOPUP_TYPE.SEAERCH)
             {
                 gdSearch.Visibility = System.Windows.Visibility.Visible;
                 gdNotRegisteredAndNoSearch.Visibility = System.Windows.Visibility.Hidden;
@@ -290,7 +290,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Content
             memo.CONTACT_ID = 0;
             memo.IS_OPEN = cboContactType.SelectedIndex;
 
-            if (_memoGubun == MEMO_GUBUN.ADD)
+            if (_memoGubun == MEMO_GUBUN.PUBLIC)
             {
                 _crmMemoService.Regist(memo);
                 Variables.ckDownload = false;
@@ -306,10 +306,10 @@ namespace CALSAFEN.Client.UI.Views.Popup.Content
             switch (cboContactType.SelectedIndex)
             {
                 case 0:
-                    _memoGubun = MEMO_GUBUN.SAVE;
+                    _memoGubun = MEMO_GUBUN.PRIVATE;
                     break;
                 case 1:
-                    _memoGubun = MEMO_GUBUN.ADD;
+                    _memoGubun = MEMO_GUBUN.PUBLIC;
                     break;
                 default:
                     break;

@@ -111,32 +111,32 @@ namespace CALSAFEN.Client.UI.Views.Popup.Content
 
             switch (this._contentPopupType)
             {
-                case EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_CALL_LOG:
+                case EnumVars.CONTENTPOPUP_TYPE.BOOKING_PHONE:
                     title = MessageConstant.Instance.POPUP_TITLE_BOOKING_PHONE;
                     imagePath = "\\Images\\ico10.png";
                     break;
 
-                case EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_SMS_LOG:
+                case EnumVars.CONTENTPOPUP_TYPE.BOOKING_SMS:
                     title = MessageConstant.Instance.POPUP_TITLE_BOOKING_SMS;
                     imagePath = "\\Images\\ico10.png";
                     break;
 
-                case EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_EMOTICON:
+                case EnumVars.CONTENTPOPUP_TYPE.EMOTICON:
                     title = MessageConstant.Instance.POPUP_TITLE_EMOTICON;
                     imagePath = "\\Images\\ico11.png";
                     break;
 
-                case EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_MEMO:
+                case EnumVars.CONTENTPOPUP_TYPE.MEMO:
                     title = MessageConstant.Instance.POPUP_TITLE_MEMO;
                     imagePath = "\\Images\\ico2.png";
                     break;
 
-                case EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_RESERVATION_SMS:
+                case EnumVars.CONTENTPOPUP_TYPE.SHORTNUM:
                     title = MessageConstant.Instance.POPUP_TITLE_SHORTNUM;   
                     imagePath = "\\Images\\ico10.png";
                     break;
 
-                case EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_CONTACT_ADD:
+                case EnumVars.CONTENTPOPUP_TYPE.CONTACT:
                     title = MessageConstant.Instance.POPUP_TITLE_ADD_CONTACT;
                     imagePath = "\\Images\\ico9.png";
                     break;
@@ -153,23 +153,23 @@ namespace CALSAFEN.Client.UI.Views.Popup.Content
             // 타이틀 바 텍스트 설정
             this.SetTitleBar();
 
-            if (this._contentPopupType == EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_MEMO)
+            if (this._contentPopupType == EnumVars.CONTENTPOPUP_TYPE.MEMO)
             {
                 ui_cclContents.Content = new MemoPopupView(this._phoneNo, this._memoPopupRType);
             }
-            else if (this._contentPopupType == EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_EMOTICON)
+            else if (this._contentPopupType == EnumVars.CONTENTPOPUP_TYPE.EMOTICON)
             {
                 ui_cclContents.Content = new EmoticonView(this._callBackEmoticonAction);
             }
-            else if (this._contentPopupType == EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_SMS_LOG)
+            else if (this._contentPopupType == EnumVars.CONTENTPOPUP_TYPE.BOOKING_SMS)
             {
-                ui_cclContents.Content = new BookingPopupView(this._reservID, this._phoneNo, this._list, this._message, this._searchItem, EnumVars.CALL_TYPE.MANUAL_SEND_SMS);
+                ui_cclContents.Content = new BookingPopupView(this._reservID, this._phoneNo, this._list, this._message, this._searchItem, EnumVars.CALL_TYPE.SMS);
             }
-            else if (this._contentPopupType == EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_CALL_LOG)
+            else if (this._contentPopupType == EnumVars.CONTENTPOPUP_TYPE.BOOKING_PHONE)
             {
-                ui_cclContents.Content = new BookingPopupView(this._reservID, this._phoneNo, this._list, this._message, this._searchItem, EnumVars.CALL_TYPE.MANUAL_SEND_CALL);
+                ui_cclContents.Content = new BookingPopupView(this._reservID, this._phoneNo, this._list, this._message, this._searchItem, EnumVars.CALL_TYPE.Call);
             }
-            else if (this._contentPopupType == EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_CONTACT_ADD)
+            else if (this._contentPopupType == EnumVars.CONTENTPOPUP_TYPE.CONTACT)
             {
                 ui_cclContents.Content = new ContactAddPopupView(this._phoneNo, this._callBackAction);
             }
@@ -206,7 +206,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Content
 
         private void WindowBase_Closed(object sender, EventArgs e)
         {
-            if (_contentPopupType == EnumVars.CONTENTPOPUP_TYPE.CONTENTPOP_MEMO && _callBackAction != null)
+            if (_contentPopupType == EnumVars.CONTENTPOPUP_TYPE.MEMO && _callBackAction != null)
             {
                 _callBackAction(true);
             }

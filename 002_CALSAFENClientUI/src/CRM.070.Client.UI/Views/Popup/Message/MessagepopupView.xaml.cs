@@ -44,24 +44,24 @@ namespace CALSAFEN.Client.UI.Views.Popup.Message
         {
             string iconPath = string.Empty;
 
-            if (this._messagePopupType == EnumVars.MESSAGEPOPUP_TYPE.MESSAGEPOP_CONFIRM)
+            if (this._messagePopupType == EnumVars.MESSAGEPOPUP_TYPE.CONFIRM)
             {
                 iconPath = "\\Images\\Confirm_ico.png";
                 this.txtBlkTitle.Text = this._title;
                 ui_cclContents.Content = new ConfirmView(this._message ?? "메시지를 입력하세요");
             }
-            else if (this._messagePopupType == EnumVars.MESSAGEPOPUP_TYPE.MESSAGEPOP_RECORD)
+            else if (this._messagePopupType == EnumVars.MESSAGEPOPUP_TYPE.RECORD)
             {
                 this.txtBlkTitle.Text = "Record";
                 ui_cclContents.Content = new RecordView();
             }
-            else if (this._messagePopupType == EnumVars.MESSAGEPOPUP_TYPE.MESSAGEPOP_SETTING)
+            else if (this._messagePopupType == EnumVars.MESSAGEPOPUP_TYPE.MESSAGE)
             {
                 iconPath = "\\Images\\messagepopup _setting.png";
                 this.txtBlkTitle.Text = this._title;
                 ui_cclContents.Content = new MessageOK(this._message);
             }
-            else if (this._messagePopupType == EnumVars.MESSAGEPOPUP_TYPE.MESSAGEPOP_ERROR)
+            else if (this._messagePopupType == EnumVars.MESSAGEPOPUP_TYPE.ALERT)
             {
                 iconPath = "\\Images\\Alert_ico.png";
                 this.txtBlkTitle.Text = this._title;

@@ -332,7 +332,7 @@ namespace CALSAFEN.Client.UI.Views.Login
             Application.Current.Dispatcher.BeginInvoke(
                 new Action(() =>
                 {
-                    Variables.LoginStep = LOGIN_STEP.NONE;
+                    Variables.LoginStep = LOGIN_STEP.READY;
                     this.txtBlkLoginMsg.Text = string.Empty;
                     stb_loading.Stop();
                 }));
@@ -374,7 +374,7 @@ namespace CALSAFEN.Client.UI.Views.Login
             try
             {
                 _loginVM.LoginPWD = this.txtPWD.Password;
-                if (!Variables.LoginStep.Equals(LOGIN_STEP.NONE))
+                if (!Variables.LoginStep.Equals(LOGIN_STEP.READY))
                 {
                     Application.Current.Dispatcher.BeginInvoke(
                         new Action(() =>
@@ -420,7 +420,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                 else
                 {
                     MUC.Cmd_Finalize();
-                    MUC.Cmd_logging(LOG_STATUS.INFO, Variables.LogPath, Variables.KeepPeriodDay);
+                    MUC.Cmd_logging(LOG_STATUS.Enable, Variables.LogPath, Variables.KeepPeriodDay);
 
                     //UseIP == false
                     if (!_loginVM.IsUseIP)
@@ -472,7 +472,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                 MUC.cb_event_response_queryalive_phoneno_r -= new MUC.event_response_queryalive_phoneno_r(this.OnResponseQueryalivePhoneno);
                 MUC.set_cb_event_response_queryalive_phoneno_r(MUC.cb_event_response_queryalive_phoneno_r);
 
-                Variables.LoginPhase = LOGIN_PHASE.MUC_QUERYALIVE;
+                Variables.LoginPhase = LOGIN_PHASE.QUERYALIVE;
 
                 string oldPhone = _loginVM.Phone;
                 _loginVM.IP = str_ipaddr;
@@ -492,7 +492,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                 Application.Current.Dispatcher.BeginInvoke(
                         new Action(() =>
                         {
-                            Variables.LoginStep = LOGIN_STEP.NONE;
+                            Variables.LoginStep = LOGIN_STEP.READY;
                             this.txtBlkLoginMsg.Text = string.Empty;
                             stb_loading.Stop();
                         }));
@@ -525,7 +525,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                 Application.Current.Dispatcher.BeginInvoke(
                     new Action(() =>
                     {
-                        Variables.LoginStep = LOGIN_STEP.NONE;
+                        Variables.LoginStep = LOGIN_STEP.READY;
                         this.txtBlkLoginMsg.Text = string.Empty;
                         stb_loading.Stop();
                     }));
@@ -556,7 +556,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                     // Provider
                     if (4 != provider_type)
                     {
-                        Variables.LoginStep = LOGIN_STEP.NONE;
+                        Variables.LoginStep = LOGIN_STEP.READY;
                         Application.Current.Dispatcher.BeginInvoke(
                             new Action(() =>
                             {
@@ -571,7 +571,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                     // Server type
                     if (6 != server_type && 7 != server_type)
                     {
-                        Variables.LoginStep = LOGIN_STEP.NONE;
+                        Variables.LoginStep = LOGIN_STEP.READY;
                         Application.Current.Dispatcher.BeginInvoke(
                             new Action(() =>
                             {
@@ -589,7 +589,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                         Application.Current.Dispatcher.BeginInvoke(
                             new Action(() =>
                             {
-                                Variables.LoginStep = LOGIN_STEP.NONE;
+                                Variables.LoginStep = LOGIN_STEP.READY;
                                 stb_loading.Stop();
                                 this.txtBlkLoginMsg.Text = string.Empty;
                                 DialogUtil.AlertMessageBoxShow(
@@ -626,7 +626,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                                 break;
 
                             case LOGIN_PHASE.MUC_GET_PHONENO:
-                            case LOGIN_PHASE.MUC_QUERYALIVE:
+                            case LOGIN_PHASE.QUERYALIVE:
                                 errorMessage = MessageConstant.Instance.LOGIN_FAIL_PHASE_QUERYALIVE;
                                 break;
 
@@ -634,7 +634,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                                 errorMessage = MessageConstant.Instance.LOGIN_FAIL_MSG;
                                 break;
                         }
-                        Variables.LoginStep = LOGIN_STEP.NONE;
+                        Variables.LoginStep = LOGIN_STEP.READY;
                         DialogUtil.AlertMessageBoxShow(
                             errorMessage, MessageConstant.Instance.LOGIN_FAIL_TITLE);
                     }), DispatcherPriority.Background, null);
@@ -729,7 +729,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                 Application.Current.Dispatcher.BeginInvoke(
                     new Action(() =>
                     {
-                        Variables.LoginStep = LOGIN_STEP.NONE;
+                        Variables.LoginStep = LOGIN_STEP.READY;
                         stb_loading.Stop();
                         this.txtBlkLoginMsg.Text = string.Empty;
 
@@ -757,7 +757,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                 {
                     if (!LoginService.Instance.IsRetryLogin)
                     {
-                        Variables.LoginStep = LOGIN_STEP.NONE;
+                        Variables.LoginStep = LOGIN_STEP.READY;
                         stb_loading.Stop();
                         this.txtBlkLoginMsg.Text = string.Empty;
                         DialogUtil.AlertMessageBoxShow(
@@ -816,7 +816,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                     Application.Current.Dispatcher.BeginInvoke(
                         new Action(() =>
                         {
-                            Variables.LoginStep = LOGIN_STEP.NONE;
+                            Variables.LoginStep = LOGIN_STEP.READY;
                             stb_loading.Stop();
                             this.txtBlkLoginMsg.Text = string.Empty;
 
@@ -830,7 +830,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                 Application.Current.Dispatcher.BeginInvoke(
                     new Action(() =>
                     {
-                        Variables.LoginStep = LOGIN_STEP.NONE;
+                        Variables.LoginStep = LOGIN_STEP.READY;
                         this.txtBlkLoginMsg.Text = string.Empty;
                         stb_loading.Stop();
                     }));
@@ -865,7 +865,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                     Application.Current.Dispatcher.BeginInvoke(
                         new Action(() =>
                         {
-                            Variables.LoginStep = LOGIN_STEP.NONE;
+                            Variables.LoginStep = LOGIN_STEP.READY;
                             stb_loading.Stop();
                             this.txtBlkLoginMsg.Text = string.Empty;
 
@@ -881,7 +881,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                 Application.Current.Dispatcher.BeginInvoke(
                     new Action(() =>
                     {
-                        Variables.LoginStep = LOGIN_STEP.NONE;
+                        Variables.LoginStep = LOGIN_STEP.READY;
                         this.txtBlkLoginMsg.Text = string.Empty;
                         stb_loading.Stop();
                     }));
@@ -922,7 +922,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                 Application.Current.Dispatcher.BeginInvoke(
                     new Action(() =>
                     {
-                        Variables.LoginStep = LOGIN_STEP.NONE;
+                        Variables.LoginStep = LOGIN_STEP.READY;
                         this.txtBlkLoginMsg.Text = string.Empty;
                         stb_loading.Stop();
                     }));
@@ -1002,7 +1002,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                 Application.Current.Dispatcher.BeginInvoke(
                     new Action(() =>
                     {
-                        Variables.LoginStep = LOGIN_STEP.NONE;
+                        Variables.LoginStep = LOGIN_STEP.READY;
                         this.txtBlkLoginMsg.Text = string.Empty;
                         stb_loading.Stop();
                     }));

@@ -80,7 +80,7 @@ namespace CALSAFEN.Client.UI.Views.SMS
                     SMSViewModel.DisplayName = displayname;
 
                     //display log
-                    lstBoxContent.ItemsSource = Variables.CallLogService.GetSMSMsgLogList(SMSViewModel.ScreenActiveSMSList[0].PEER_ID, Libs.Common.EnumVars.SMS_GUBUN.CALL_GUBUN_CALLBACK);
+                    lstBoxContent.ItemsSource = Variables.CallLogService.GetSMSMsgLogList(SMSViewModel.ScreenActiveSMSList[0].PEER_ID, Libs.Common.EnumVars.SMS_GUBUN.ALL);
                     lstBoxContent.SelectedIndex = 0;
                     if (lstBoxContent.Items.Count > 0)
                     {

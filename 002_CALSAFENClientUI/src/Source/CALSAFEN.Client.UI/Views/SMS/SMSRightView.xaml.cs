@@ -101,7 +101,7 @@ namespace CALSAFEN.Client.UI.Views.SMS
                     case SEARCH_TYPE.SMS:
                         SMSViewModel.TryPageChange(smsPagingView.pagingVM.CurrentPage);
                         break;
-                    case SEARCH_TYPE.SMSRESERVATION:
+                    case SEARCH_TYPE.SMS_RESERV:
                         SMSViewModel.TryPageChange(smsReservationPagingView.pagingVM.CurrentPage);
                         break;
                     default:
@@ -124,7 +124,7 @@ namespace CALSAFEN.Client.UI.Views.SMS
                 case SEARCH_TYPE.SMS:
                     this.smsPagingView.pagingVM.CurrentPage = _page;
                     break;
-                case SEARCH_TYPE.SMSRESERVATION:
+                case SEARCH_TYPE.SMS_RESERV:
                     this.smsReservationPagingView.pagingVM.CurrentPage = _page;
                     break;
                 default:
@@ -136,7 +136,7 @@ namespace CALSAFEN.Client.UI.Views.SMS
         {
             ((AutoSearchViewModel)this.BookingPopupSearchControl.DataContext).ClearText();
 
-            string resultDialog = DialogUtil.ContentReservationPopupShow(CONTENTPOPUP_TYPE.ENTIRE_MODIFY, item.ExtraKey01, string.IsNullOrWhiteSpace(item.PhoneNumber) ?item.InputText : item.PhoneNumber, string.IsNullOrWhiteSpace(item.PhoneNumber) ? new SearchItem() { PhoneNumber = item.InputText } : item, MEMOPOPUP_TYPE.EMPTY);
+            string resultDialog = DialogUtil.ContentReservationPopupShow(CONTENTPOPUP_TYPE.BOOKING_SMS, item.ExtraKey01, string.IsNullOrWhiteSpace(item.PhoneNumber) ?item.InputText : item.PhoneNumber, string.IsNullOrWhiteSpace(item.PhoneNumber) ? new SearchItem() { PhoneNumber = item.InputText } : item, MEMOPOPUP_TYPE.EMPTY);
             if (resultDialog.Equals("ok", StringComparison.OrdinalIgnoreCase))
             {
                 OnSearch(1);
@@ -156,7 +156,7 @@ namespace CALSAFEN.Client.UI.Views.SMS
                 case SEARCH_TYPE.SMS:
                     targetPage = smsPagingView.pagingVM.CurrentPage;
                     break;
-                case SEARCH_TYPE.SMSRESERVATION:
+                case SEARCH_TYPE.SMS_RESERV:
                     targetPage = smsReservationPagingView.pagingVM.CurrentPage;
                     break;
                 default:
@@ -203,7 +203,7 @@ namespace CALSAFEN.Client.UI.Views.SMS
                         {
                             view = smsPagingView;
                         }
-                        else if (SMSViewModel.SearchType == SEARCH_TYPE.SMSRESERVATION)
+                        else if (SMSViewModel.SearchType == SEARCH_TYPE.SMS_RESERV)
                         {
                             view = smsReservationPagingView;
                         }
@@ -239,7 +239,7 @@ namespace CALSAFEN.Client.UI.Views.SMS
                     DialogUtil.MessageBoxShow(MessageConstant.Instance.POPUP_SELECT_NOITEM_BODY, MessageConstant.Instance.POPUP_SELECT_NOITEM_TITLE);
                 }
             }
-            else if (SMSViewModel.SearchType == SEARCH_TYPE.SMSRESERVATION)
+            else if (SMSViewModel.SearchType == SEARCH_TYPE.SMS_RESERV)
             {
                 var deleteLst = SMSViewModel.SMSReservationList.Where(x => x.IsSelected).ToList();
                 if (deleteLst.Count > 0)
@@ -264,7 +264,7 @@ namespace CALSAFEN.Client.UI.Views.SMS
             {
                 SMSPhoneLst = SMSViewModel.SMSList.Where(x => x.IsSelected).Select(x => x.PEER_ID).ToList();
             }
-            else if (SMSViewModel.SearchType == SEARCH_TYPE.SMSRESERVATION)
+            else if (SMSViewModel.SearchType == SEARCH_TYPE.SMS_RESERV)
             {
                 SMSPhoneLst = SMSViewModel.SMSReservationList.Where(x => x.IsSelected).Select(x => x.PEER_ID).ToList();
             }
