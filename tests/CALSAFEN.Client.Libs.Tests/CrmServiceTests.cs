@@ -232,5 +232,27 @@ namespace CALSAFEN.Client.Libs.Tests
             Assert.True(PushObserver.Instance.IsByCompulsionLogOut);
             PushObserver.Instance.IsByCompulsionLogOut = false;
         }
+
+        [Fact]
+        public void ConferenceRequestOfAnotherUserReachesPushObserverAsAPickup()
+        {
+            _crm.Login(USER);
+            var pickup = new TaskCompletionSource<PushParameter>();
+            PushObserver.Instance.PushReceived = (s, e) => pickup.TrySetResult(e);
+
+            using (var other = new WebSocketSharp.WebSocket(_crm.Server.Url))
+            {
+                var answered = new TaskCompletionSource<string>();
+                other.OnMessage += (s, e) => answered.TrySetResult(e.Data);
+                other.Connect();
+                other.Send(new JObject { ["CMD"] = "REGISTER", ["REQ_ID"] = "1", ["ID"] = "07022222222", ["PASS"] = SHA1Encryptor.Encrypt("1234") }.ToString());
+                CrmServerFixture.Wait(answered);
+                other.Send(new JObject { ["CMD"] = "CALL_CONFERNCE", ["REQ_ID"] = "2", ["RECEIVERS"] = new JArray(USER) }.ToString());
+
+                var push = CrmServerFixture.Wait(pickup);
+                Assert.Equal("07022222222", push.SENDER);
+                Assert.Equal(USER, push.PHONENUM);
+            }
+        }
     }
 }
