@@ -52,6 +52,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Message
             }
             else if (this._messagePopupType == EnumVars.MESSAGEPOPUP_TYPE.RECORD)
             {
+                iconPath = "\\Images\\Confirm_ico.png";
                 this.txtBlkTitle.Text = "Record";
                 ui_cclContents.Content = new RecordView();
             }
