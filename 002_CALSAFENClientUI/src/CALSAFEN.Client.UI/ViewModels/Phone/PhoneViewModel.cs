@@ -22,15 +22,13 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
     /// <summary>
     /// 전화 화면: 회선(통화 중인 전화), 다이얼 패드, 통화 제어(MUC), 통화 기록과 전화 예약
     /// </summary>
-    public class PhoneViewModel : ViewModelBase
+    public class PhoneViewModel : HistoryViewModelBase
     {
         /// <summary>
         /// 전화기의 회선 수
         /// </summary>
         private const int LINE_COUNT = 2;
 
-        private readonly CallLogService _callLogService = new CallLogService();
-        private readonly ReservationService _reservationService = new ReservationService();
         private readonly DispatcherTimer _recordTimer = new DispatcherTimer() { Interval = TimeSpan.FromSeconds(1) };
 
         private object _panelRightView;
@@ -38,27 +36,12 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
         private bool _isRecordChecked;
         private bool _isHoldChecked;
         private TimeSpan _recordTime;
-        private int _phoneGubun;
-        private bool _isAllChecked;
-        private ObservableCollection<CallLog> _phoneList = new ObservableCollection<CallLog>();
-        private ObservableCollection<ReservationItem> _phoneReservationList = new ObservableCollection<ReservationItem>();
 
         public event PropertyChangedEventHandler KeyButtonClick;
-        public event RoutedEventHandler GubunButtonClick;
-        public event RoutedEventHandler SearchTypeButtonClick;
-        public event RoutedEventHandler DeleteCheckedItemsButtonClick;
-        public event EventHandler<ReservationItem> ShowReservationPopupButtonClick;
-        public event PropertyChangedEventHandler PageChangeCompleted;
-        public event PropertyChangedEventHandler QuickDialButtonClick;
-        public event PropertyChangedEventHandler QuickSMSButtonClick;
-        public event PropertyChangedEventHandler QuickMemoButtonClick;
-        public event EventHandler<ContactArgument> QuickContactButtonClick;
 
-        public PhoneViewModel(HeaderMenuViewModel headerVM)
+        public PhoneViewModel(HeaderMenuViewModel headerVM) : base(headerVM, EnumVars.CALL_TYPE.CALL, EnumVars.SEARCH_TYPE.PHONE, EnumVars.SEARCH_TYPE.RESERVATION)
         {
-            headerVM.RightVisiblityChanged += (s, e) => OnPropertyChanged("PanelRightVisibility");
             ScreenActivePhoneList = new ObservableCollection<CallLog>();
-            SearchType = EnumVars.SEARCH_TYPE.PHONE;
             HoldType = EnumVars.HoldType.N;
             _recordTimer.Tick += (s, e) => RecordTime = _recordTime.Add(_recordTimer.Interval);
         }
@@ -70,13 +53,6 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
             get { return _panelRightView; }
             set { _panelRightView = value; OnPropertyChanged("PanelRightView"); }
         }
-
-        public Visibility PanelRightVisibility
-        {
-            get { return Variables.PanelRightVisibility; }
-        }
-
-        public ContactViewModel ContactVM { get; set; }
 
         /// <summary>
         /// 회선 목록. SESSION_ID 가 -1 인 항목은 번호를 입력 중인 회선이다.
@@ -127,47 +103,11 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
             set { _recordTime = value; OnPropertyChanged("RecordTime"); }
         }
 
-        /// <summary>
-        /// 통화 기록 구분: 0 전체, 1 발신, 2 수신, 3 부재 (EnumVars.PHONE_GUBUN)
-        /// </summary>
-        public int PhoneGubun
-        {
-            get { return _phoneGubun; }
-            set { _phoneGubun = value; OnPropertyChanged("PhoneGubun"); }
-        }
+        public int PhoneGubun { get { return Gubun; } }
 
-        /// <summary>
-        /// BASIC 통화 기록, RESERVATION 전화 예약
-        /// </summary>
-        public EnumVars.SEARCH_TYPE SearchType { get; set; }
+        public ObservableCollection<CallLog> PhoneList { get { return HistoryList; } }
 
-        public string KeyWord { get; set; }
-
-        public ObservableCollection<CallLog> PhoneList
-        {
-            get { return _phoneList; }
-            set { _phoneList = value; OnPropertyChanged("PhoneList"); }
-        }
-
-        public ObservableCollection<ReservationItem> PhoneReservationList
-        {
-            get { return _phoneReservationList; }
-            set { _phoneReservationList = value; OnPropertyChanged("PhoneReservationList"); }
-        }
-
-        public bool IsAllChecked
-        {
-            get { return _isAllChecked; }
-            set
-            {
-                _isAllChecked = value;
-                foreach (var item in PhoneList) item.IsSelected = value;
-                foreach (var item in PhoneReservationList) item.IsSelected = value;
-                PhoneList = new ObservableCollection<CallLog>(PhoneList);
-                PhoneReservationList = new ObservableCollection<ReservationItem>(PhoneReservationList);
-                OnPropertyChanged("IsAllChecked");
-            }
-        }
+        public ObservableCollection<ReservationItem> PhoneReservationList { get { return ReservationList; } }
 
         #endregion
 
@@ -186,14 +126,6 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
         public ICommand RecordCommand { get { return new RelayCommand(RecordCmd); } }
         public ICommand CfaCommand { get { return new RelayCommand(CfaCmd); } }
         public ICommand SelectCallCommand { get { return new RelayCommand(p => SelectedCall = p as CallLog ?? SelectedCall); } }
-        public ICommand GubunCommand { get { return new RelayCommand(GubunCmd); } }
-        public ICommand SearchTypeCommand { get { return new RelayCommand(SearchTypeCmd); } }
-        public ICommand DeleteCheckedItemsCommand { get { return new RelayCommand(p => DeleteCheckedItemsButtonClick?.Invoke(this, new RoutedEventArgs())); } }
-        public ICommand ShowReservationPopupCommand { get { return new RelayCommand(p => ShowReservationPopupButtonClick?.Invoke(this, (ReservationItem)p)); } }
-        public ICommand QuickDialCommand { get { return new RelayCommand(p => QuickDialButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
-        public ICommand QuickSMSCommand { get { return new RelayCommand(p => QuickSMSButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
-        public ICommand QuickMemoCommand { get { return new RelayCommand(p => QuickMemoButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
-        public ICommand QuickContactCommand { get { return new RelayCommand(p => QuickContactButtonClick?.Invoke(this, new ContactArgument() { PhoneNumber = (string)p })); } }
 
         /// <summary>
         /// 입력 중인 회선의 번호로 건다. 번호가 없으면 마지막 번호로 다시 건다.
@@ -276,19 +208,6 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
                 MUC.Cmd_cfa(EnumVars.CFA_MODE.CFA_DISABLE);
             else
                 MUC.Cmd_cfa(EnumVars.CFA_MODE.CFA_ALWAYS, Variables.Owner.TRANS_PHONE, Variables.CfaDelaySecond);
-        }
-
-        private void GubunCmd(object parameter)
-        {
-            PhoneGubun = Convert.ToInt32(parameter);
-            GubunButtonClick?.Invoke(this, new RoutedEventArgs());
-        }
-
-        private void SearchTypeCmd(object parameter)
-        {
-            SearchType = (EnumVars.SEARCH_TYPE)Enum.Parse(typeof(EnumVars.SEARCH_TYPE), (string)parameter);
-            KeyWord = string.Empty;
-            SearchTypeButtonClick?.Invoke(this, new RoutedEventArgs());
         }
 
         #endregion
@@ -416,38 +335,6 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
         #endregion
 
         #region Call history and reservations
-
-        /// <summary>
-        /// 통화 기록(BASIC) 또는 전화 예약(RESERVATION)의 한 페이지를 읽고, 전체 건수를 PageChangeCompleted 로 알린다.
-        /// </summary>
-        public void TryPageChange(int page)
-        {
-            int count;
-            if (page < 1) page = 1;
-            if (SearchType == EnumVars.SEARCH_TYPE.RESERVATION)
-            {
-                count = _reservationService.GetReservationItemListCount(KeyWord, EnumVars.CALL_TYPE.CALL);
-                PhoneReservationList = new ObservableCollection<ReservationItem>(_reservationService.GetReservationItemList(Variables.PageSize, page, KeyWord, EnumVars.CALL_TYPE.CALL));
-            }
-            else
-            {
-                count = _callLogService.GetCallLogCount(KeyWord, (int)EnumVars.CALL_TYPE.CALL, PhoneGubun);
-                PhoneList = new ObservableCollection<CallLog>(_callLogService.GetCallLogList(Variables.PageSize, page, KeyWord, (int)EnumVars.CALL_TYPE.CALL, PhoneGubun));
-            }
-            PageChangeCompleted?.Invoke(this, new PropertyChangedEventArgs(count.ToString()));
-        }
-
-        public void TryDeleteItem(List<CallLog> items, int page)
-        {
-            _callLogService.RemoveCallLogs(items);
-            TryPageChange(page);
-        }
-
-        public void TryDeleteReservationItem(List<ReservationItem> items, int page)
-        {
-            _reservationService.RemoveList(items);
-            TryPageChange(page);
-        }
 
         /// <summary>
         /// 연락처가 바뀐 뒤 다시 읽는다.

@@ -20,44 +20,21 @@ namespace CALSAFEN.Client.UI.ViewModels.SMS
     /// <summary>
     /// 문자 화면: 받는 사람, 보낼 내용, 보내기(대기열), 보낸/받은 문자 기록과 문자 예약
     /// </summary>
-    public class SMSViewModel : ViewModelBase
+    public class SMSViewModel : HistoryViewModelBase
     {
-        private readonly CallLogService _callLogService = new CallLogService();
-        private readonly ReservationService _reservationService = new ReservationService();
-
         private string _displayName;
         private string _message = string.Empty;
-        private int _smsGubun;
-        private bool _isAllChecked;
-        private ObservableCollection<CallLog> _smsList = new ObservableCollection<CallLog>();
-        private ObservableCollection<ReservationItem> _smsReservationList = new ObservableCollection<ReservationItem>();
 
         public event PropertyChangedEventHandler ScreenActiveSMSListChanged;
         public event EventHandler<string> SetFocusButtonClick;
-        public event RoutedEventHandler GubunButtonClick;
-        public event RoutedEventHandler SearchTypeButtonClick;
-        public event RoutedEventHandler DeleteCheckedItemsButtonClick;
         public event RoutedEventHandler SendSMSCheckedItemsButtonClick;
-        public event EventHandler<ReservationItem> ShowReservationPopupButtonClick;
-        public event PropertyChangedEventHandler PageChangeCompleted;
-        public event PropertyChangedEventHandler QuickSMSButtonClick;
-        public event PropertyChangedEventHandler QuickMemoButtonClick;
-        public event PropertyChangedEventHandler QuickDialButtonClick;
-        public event EventHandler<ContactArgument> QuickContactButtonClick;
 
-        public SMSViewModel(HeaderMenuViewModel headerVM)
+        public SMSViewModel(HeaderMenuViewModel headerVM) : base(headerVM, EnumVars.CALL_TYPE.SMS, EnumVars.SEARCH_TYPE.SMS, EnumVars.SEARCH_TYPE.SMS_RESERV)
         {
-            headerVM.RightVisiblityChanged += (s, e) => OnPropertyChanged("PanelRightVisibility");
             ScreenActiveSMSList = new ObservableCollection<CallLog>();
-            SearchType = EnumVars.SEARCH_TYPE.SMS;
         }
 
         #region Properties
-
-        public Visibility PanelRightVisibility
-        {
-            get { return Variables.PanelRightVisibility; }
-        }
 
         /// <summary>
         /// 받는 사람
@@ -82,49 +59,9 @@ namespace CALSAFEN.Client.UI.ViewModels.SMS
             set { _message = value ?? string.Empty; OnPropertyChanged("Message"); }
         }
 
-        public ContactViewModel ContactVM { get; set; }
+        public ObservableCollection<CallLog> SMSList { get { return HistoryList; } }
 
-        /// <summary>
-        /// SMS 기록, SMSRESERVATION 문자 예약
-        /// </summary>
-        public EnumVars.SEARCH_TYPE SearchType { get; set; }
-
-        public string KeyWord { get; set; }
-
-        /// <summary>
-        /// 기록 구분: 0 전체, 4 보낸 문자, 5 받은 문자 (EnumVars.SMS_GUBUN)
-        /// </summary>
-        public int SMSGubun
-        {
-            get { return _smsGubun; }
-            set { _smsGubun = value; OnPropertyChanged("SMSGubun"); }
-        }
-
-        public ObservableCollection<CallLog> SMSList
-        {
-            get { return _smsList; }
-            set { _smsList = value; OnPropertyChanged("SMSList"); }
-        }
-
-        public ObservableCollection<ReservationItem> SMSReservationList
-        {
-            get { return _smsReservationList; }
-            set { _smsReservationList = value; OnPropertyChanged("SMSReservationList"); }
-        }
-
-        public bool IsAllChecked
-        {
-            get { return _isAllChecked; }
-            set
-            {
-                _isAllChecked = value;
-                foreach (var item in SMSList) item.IsSelected = value;
-                foreach (var item in SMSReservationList) item.IsSelected = value;
-                SMSList = new ObservableCollection<CallLog>(SMSList);
-                SMSReservationList = new ObservableCollection<ReservationItem>(SMSReservationList);
-                OnPropertyChanged("IsAllChecked");
-            }
-        }
+        public ObservableCollection<ReservationItem> SMSReservationList { get { return ReservationList; } }
 
         #endregion
 
@@ -139,15 +76,7 @@ namespace CALSAFEN.Client.UI.ViewModels.SMS
         public ICommand NewSMSCommand { get { return new RelayCommand(NewSMSCmd); } }
         public ICommand BookingCommand { get { return new RelayCommand(BookingCmd); } }
         public ICommand EmoticonCommand { get { return new RelayCommand(EmoticonCmd); } }
-        public ICommand GubunCommand { get { return new RelayCommand(p => { SMSGubun = Convert.ToInt32(p); GubunButtonClick?.Invoke(this, new RoutedEventArgs()); }); } }
-        public ICommand SearchTypeCommand { get { return new RelayCommand(SearchTypeCmd); } }
-        public ICommand DeleteCheckedItemsCommand { get { return new RelayCommand(p => DeleteCheckedItemsButtonClick?.Invoke(this, new RoutedEventArgs())); } }
         public ICommand SendSMSCheckedItemsCommand { get { return new RelayCommand(p => SendSMSCheckedItemsButtonClick?.Invoke(this, new RoutedEventArgs())); } }
-        public ICommand ShowReservationPopupCommand { get { return new RelayCommand(p => ShowReservationPopupButtonClick?.Invoke(this, (ReservationItem)p)); } }
-        public ICommand QuickDialCommand { get { return new RelayCommand(p => QuickDialButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
-        public ICommand QuickSMSCommand { get { return new RelayCommand(p => QuickSMSButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
-        public ICommand QuickMemoCommand { get { return new RelayCommand(p => QuickMemoButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
-        public ICommand QuickContactCommand { get { return new RelayCommand(p => QuickContactButtonClick?.Invoke(this, new ContactArgument() { PhoneNumber = (string)p })); } }
 
         private void ScreenActiveSMSAddCmd(object parameter)
         {
@@ -219,13 +148,6 @@ namespace CALSAFEN.Client.UI.ViewModels.SMS
             new ContentMessagepopupView(EnumVars.CONTENTPOPUP_TYPE.EMOTICON, (string emoticon) => Message += emoticon).ShowDialog();
         }
 
-        private void SearchTypeCmd(object parameter)
-        {
-            SearchType = (EnumVars.SEARCH_TYPE)Enum.Parse(typeof(EnumVars.SEARCH_TYPE), (string)parameter);
-            KeyWord = string.Empty;
-            SearchTypeButtonClick?.Invoke(this, new RoutedEventArgs());
-        }
-
         #endregion
 
         #region Recipients
@@ -287,38 +209,6 @@ namespace CALSAFEN.Client.UI.ViewModels.SMS
         #endregion
 
         #region History and reservations
-
-        /// <summary>
-        /// 문자 기록(SMS) 또는 문자 예약(SMSRESERVATION)의 한 페이지를 읽고, 전체 건수를 PageChangeCompleted 로 알린다.
-        /// </summary>
-        public void TryPageChange(int page)
-        {
-            int count;
-            if (page < 1) page = 1;
-            if (SearchType == EnumVars.SEARCH_TYPE.SMS_RESERV)
-            {
-                count = _reservationService.GetReservationItemListCount(KeyWord, EnumVars.CALL_TYPE.SMS);
-                SMSReservationList = new ObservableCollection<ReservationItem>(_reservationService.GetReservationItemList(Variables.PageSize, page, KeyWord, EnumVars.CALL_TYPE.SMS));
-            }
-            else
-            {
-                count = _callLogService.GetCallLogCount(KeyWord, (int)EnumVars.CALL_TYPE.SMS, SMSGubun);
-                SMSList = new ObservableCollection<CallLog>(_callLogService.GetCallLogList(Variables.PageSize, page, KeyWord, (int)EnumVars.CALL_TYPE.SMS, SMSGubun));
-            }
-            PageChangeCompleted?.Invoke(this, new PropertyChangedEventArgs(count.ToString()));
-        }
-
-        public void TryDeleteItem(List<CallLog> items, int page)
-        {
-            _callLogService.RemoveCallLogs(items);
-            TryPageChange(page);
-        }
-
-        public void TryDeleteReservationItem(List<ReservationItem> items, int page)
-        {
-            _reservationService.RemoveList(items);
-            TryPageChange(page);
-        }
 
         public void OnRefreshView()
         {

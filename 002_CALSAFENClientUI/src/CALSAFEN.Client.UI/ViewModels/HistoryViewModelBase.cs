@@ -1,0 +1,146 @@
+using CALSAFEN.Client.Libs.Common;
+using CALSAFEN.Client.Libs.Models;
+using CALSAFEN.Client.Libs.Service;
+using CALSAFEN.Client.UI.Command;
+using CALSAFEN.Client.UI.Common;
+using CALSAFEN.Client.UI.ViewModels.Contact;
+using CALSAFEN.Client.UI.ViewModels.Menu;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Input;
+
+namespace CALSAFEN.Client.UI.ViewModels
+{
+    /// <summary>
+    /// 전화와 문자 화면의 오른쪽: 기록(CallLogService)과 예약(ReservationService)의 목록, 검색, 삭제, 바로가기 버튼
+    /// </summary>
+    public class HistoryViewModelBase : ViewModelBase
+    {
+        private readonly CallLogService _callLogService = new CallLogService();
+        private readonly ReservationService _reservationService = new ReservationService();
+        private readonly EnumVars.CALL_TYPE _callType;
+        private readonly EnumVars.SEARCH_TYPE _reservationSearchType;
+        private int _gubun;
+        private bool _isAllChecked;
+        private ObservableCollection<CallLog> _historyList = new ObservableCollection<CallLog>();
+        private ObservableCollection<ReservationItem> _reservationList = new ObservableCollection<ReservationItem>();
+
+        public event RoutedEventHandler GubunButtonClick;
+        public event RoutedEventHandler SearchTypeButtonClick;
+        public event RoutedEventHandler DeleteCheckedItemsButtonClick;
+        public event EventHandler<ReservationItem> ShowReservationPopupButtonClick;
+        public event PropertyChangedEventHandler PageChangeCompleted;
+        public event PropertyChangedEventHandler QuickDialButtonClick;
+        public event PropertyChangedEventHandler QuickSMSButtonClick;
+        public event PropertyChangedEventHandler QuickMemoButtonClick;
+        public event EventHandler<ContactArgument> QuickContactButtonClick;
+
+        /// <param name="callType">기록의 CALL_TYPE 이자 예약의 TYPE</param>
+        /// <param name="historySearchType">기록을 보는 SearchType</param>
+        /// <param name="reservationSearchType">예약을 보는 SearchType</param>
+        public HistoryViewModelBase(HeaderMenuViewModel headerVM, EnumVars.CALL_TYPE callType, EnumVars.SEARCH_TYPE historySearchType, EnumVars.SEARCH_TYPE reservationSearchType)
+        {
+            headerVM.RightVisiblityChanged += (s, e) => OnPropertyChanged("PanelRightVisibility");
+            _callType = callType;
+            _reservationSearchType = reservationSearchType;
+            SearchType = historySearchType;
+        }
+
+        public Visibility PanelRightVisibility
+        {
+            get { return Variables.PanelRightVisibility; }
+        }
+
+        public ContactViewModel ContactVM { get; set; }
+
+        public EnumVars.SEARCH_TYPE SearchType { get; set; }
+
+        public string KeyWord { get; set; }
+
+        /// <summary>
+        /// 기록 구분 (CallLog.GUBUN, 0 전체)
+        /// </summary>
+        public int Gubun
+        {
+            get { return _gubun; }
+            set { _gubun = value; OnPropertyChanged("Gubun"); }
+        }
+
+        public ObservableCollection<CallLog> HistoryList
+        {
+            get { return _historyList; }
+            set { _historyList = value; OnPropertyChanged("HistoryList"); }
+        }
+
+        public ObservableCollection<ReservationItem> ReservationList
+        {
+            get { return _reservationList; }
+            set { _reservationList = value; OnPropertyChanged("ReservationList"); }
+        }
+
+        public bool IsAllChecked
+        {
+            get { return _isAllChecked; }
+            set
+            {
+                _isAllChecked = value;
+                foreach (var item in HistoryList) item.IsSelected = value;
+                foreach (var item in ReservationList) item.IsSelected = value;
+                HistoryList = new ObservableCollection<CallLog>(HistoryList);
+                ReservationList = new ObservableCollection<ReservationItem>(ReservationList);
+                OnPropertyChanged("IsAllChecked");
+            }
+        }
+
+        public ICommand GubunCommand { get { return new RelayCommand(p => { Gubun = Convert.ToInt32(p); GubunButtonClick?.Invoke(this, new RoutedEventArgs()); }); } }
+        public ICommand SearchTypeCommand { get { return new RelayCommand(SearchTypeCmd); } }
+        public ICommand DeleteCheckedItemsCommand { get { return new RelayCommand(p => DeleteCheckedItemsButtonClick?.Invoke(this, new RoutedEventArgs())); } }
+        public ICommand ShowReservationPopupCommand { get { return new RelayCommand(p => ShowReservationPopupButtonClick?.Invoke(this, (ReservationItem)p)); } }
+        public ICommand QuickDialCommand { get { return new RelayCommand(p => QuickDialButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
+        public ICommand QuickSMSCommand { get { return new RelayCommand(p => QuickSMSButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
+        public ICommand QuickMemoCommand { get { return new RelayCommand(p => QuickMemoButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
+        public ICommand QuickContactCommand { get { return new RelayCommand(p => QuickContactButtonClick?.Invoke(this, new ContactArgument() { PhoneNumber = (string)p })); } }
+
+        private void SearchTypeCmd(object parameter)
+        {
+            SearchType = (EnumVars.SEARCH_TYPE)Enum.Parse(typeof(EnumVars.SEARCH_TYPE), (string)parameter);
+            KeyWord = string.Empty;
+            SearchTypeButtonClick?.Invoke(this, new RoutedEventArgs());
+        }
+
+        /// <summary>
+        /// 기록 또는 예약의 한 페이지를 읽고, 전체 건수를 PageChangeCompleted 로 알린다.
+        /// </summary>
+        public void TryPageChange(int page)
+        {
+            int count;
+            if (page < 1) page = 1;
+            if (SearchType == _reservationSearchType)
+            {
+                count = _reservationService.GetReservationItemListCount(KeyWord, _callType);
+                ReservationList = new ObservableCollection<ReservationItem>(_reservationService.GetReservationItemList(Variables.PageSize, page, KeyWord, _callType));
+            }
+            else
+            {
+                count = _callLogService.GetCallLogCount(KeyWord, (int)_callType, Gubun);
+                HistoryList = new ObservableCollection<CallLog>(_callLogService.GetCallLogList(Variables.PageSize, page, KeyWord, (int)_callType, Gubun));
+            }
+            PageChangeCompleted?.Invoke(this, new PropertyChangedEventArgs(count.ToString()));
+        }
+
+        public void TryDeleteItem(List<CallLog> items, int page)
+        {
+            _callLogService.RemoveCallLogs(items);
+            TryPageChange(page);
+        }
+
+        public void TryDeleteReservationItem(List<ReservationItem> items, int page)
+        {
+            _reservationService.RemoveList(items);
+            TryPageChange(page);
+        }
+    }
+}
