@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 
@@ -129,6 +130,21 @@ namespace CALSAFEN.Client.UI.ViewModels
                 HistoryList = new ObservableCollection<CallLog>(_callLogService.GetCallLogList(Variables.PageSize, page, KeyWord, (int)_callType, Gubun));
             }
             PageChangeCompleted?.Invoke(this, new PropertyChangedEventArgs(count.ToString()));
+        }
+
+        /// <summary>
+        /// 번호로 연락처를 찾아 이름과 연락처 정보를 채운다. 없으면 미등록.
+        /// </summary>
+        public void GetContactInfo(CallLog call)
+        {
+            var info = string.IsNullOrWhiteSpace(call.PEER_ID) ? null :
+                Variables.ContactService.GetContactInfo(call.PEER_ID.Replace("-", ""), EnumVars.PARAM_TYPE.PHONE).FirstOrDefault();
+            call.IsExisted = info != null;
+            call.NAME = info != null ? info.NAME : MessageConstant.Instance.CONTACT_NOT_EXIST;
+            call.CONTACT_ID = info != null ? info.CONTACT_ID : -1;
+            call.FLAG = info != null ? info.FLAG : -1;
+            call.FAVORITE = info != null && info.FAVORITE;
+            call.SHORNUM = info != null ? info.SHORNUM : 0;
         }
 
         public void TryDeleteItem(List<CallLog> items, int page)

@@ -260,21 +260,6 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
             if (SelectedCall == call) SelectedCall = ScreenActivePhoneList.FirstOrDefault();
         }
 
-        /// <summary>
-        /// 번호로 연락처를 찾아 이름과 연락처 정보를 채운다. 없으면 미등록.
-        /// </summary>
-        public void GetContactInfo(CallLog call)
-        {
-            var info = string.IsNullOrWhiteSpace(call.PEER_ID) ? null :
-                Variables.ContactService.GetContactInfo(call.PEER_ID.Replace("-", ""), EnumVars.PARAM_TYPE.PHONE).FirstOrDefault();
-            call.IsExisted = info != null;
-            call.NAME = info != null ? info.NAME : MessageConstant.Instance.CONTACT_NOT_EXIST;
-            call.CONTACT_ID = info != null ? info.CONTACT_ID : -1;
-            call.FLAG = info != null ? info.FLAG : -1;
-            call.FAVORITE = info != null && info.FAVORITE;
-            call.SHORNUM = info != null ? info.SHORNUM : 0;
-        }
-
         public CallLog GetContactInfoByShortNum(int shortNum)
         {
             return Variables.ContactService.GetContactInfoByFavorite(shortNum);

@@ -194,13 +194,6 @@ namespace CALSAFEN.Client.UI.ViewModels.SMS
             ScreenActivceSMSAdd(new List<string>() { peerId });
         }
 
-        public void GetContactInfo(CallLog call)
-        {
-            var info = Variables.ContactService.GetContactInfo(call.PEER_ID, EnumVars.PARAM_TYPE.PHONE).FirstOrDefault();
-            call.NAME = info != null ? info.NAME : MessageConstant.Instance.CONTACT_NOT_EXIST;
-            call.CONTACT_ID = info != null ? info.CONTACT_ID : -1;
-        }
-
         public void OnScreenActiveSMSListChanged(object sender, PropertyChangedEventArgs e)
         {
             ScreenActiveSMSListChanged?.Invoke(sender, e);
