@@ -143,11 +143,11 @@ namespace CrmServer
                 case "GET_CONTACTS":
                     var contacts = new JArray(Since(List("CONTACTS"), (string)request["DATE"]));
                     var paged = Page(contacts, (int)request["PAGE_SIZE"], (int)request["PAGE"]);
-                    response["TOTAL_PAGE"] = paged["TOTAL_PAGE"];
+                    response["TOTAL_PAGE"] = (contacts.Count + (int)request["PAGE_SIZE"] - 1) / (int)request["PAGE_SIZE"];
                     response["DATAS"] = paged["LIST"];
                     break;
                 case "GET_MEMO_FULL":
-                    response["DATAS"] = new JObject { ["LIST"] = new JArray(Memos().Where(x => string.IsNullOrEmpty((string)request["KEY"]) || Date(x["MDATE"]) > Date(request["KEY"]))) };
+                    response["DATAS"] = new JObject { ["LIST"] = new JArray(Memos().Where(x => string.IsNullOrEmpty((string)request["KEY"]) || Date(x["MDATE"]) >= Date(request["KEY"]))) };
                     break;
                 case "GET_MEMO":
                     response["DATAS"] = new JArray(Memos().Where(x => (int)x["IS_DELETED"] == 0 && (string)x["CALLER"] == (string)request["CALLER"]));
@@ -249,7 +249,7 @@ namespace CrmServer
             return new JObject
             {
                 ["CUR_PAGE"] = page,
-                ["TOTAL_PAGE"] = (list.Count + pageSize - 1) / pageSize,
+                ["TOTAL_PAGE"] = list.Count, // a row count: the notice, board and memo lists put it in the pager's TotalRowCnt
                 ["LIST"] = new JArray(list.Skip((page - 1) * pageSize).Take(pageSize))
             };
         }

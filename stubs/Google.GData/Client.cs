@@ -1,6 +1,8 @@
 // Stand-in for Google.GData.Client (the Google GData client library is not served by any registry).
-// Only the members CALSAFEN calls. Google's sign-in is a plain stand-in that hands out tokens; no network is used.
+// Only the members CALSAFEN calls. Google's sign-in is a plain stand-in (a local approval page, then tokens); no network is used.
 using System;
+using System.Collections.Generic;
+using System.IO;
 
 namespace Google.GData.Client
 {
@@ -50,22 +52,32 @@ namespace Google.GData.Client
     }
 
     /// <summary>
-    /// Sign-in stand-in: every code is accepted and exchanged for a token of one stand-in account.
+    /// Sign-in stand-in: the authorization URL leads to a local page standing for Google's approval page
+    /// (the URL's fragment names it), whose title carries a new code as "Success code=...", as Google's does.
+    /// Only a code handed out so is exchanged, once, for a token of one stand-in account.
     /// </summary>
     public static class OAuthUtil
     {
         public const string ACCOUNT = "calsafen.user@gmail.com";
 
+        const string APPROVAL = "https://accounts.google.com/o/oauth2/approval";
+
+        static readonly HashSet<string> _codes = new HashSet<string>();
+
         public static string CreateOAuth2AuthorizationUrl(OAuth2Parameters parameters)
         {
-            return string.Format("https://accounts.google.com/o/oauth2/auth?client_id={0}&redirect_uri={1}&scope={2}&response_type=code",
-                Uri.EscapeDataString(parameters.ClientId ?? ""), Uri.EscapeDataString(parameters.RedirectUri ?? ""), Uri.EscapeDataString(parameters.Scope ?? ""));
+            var code = Guid.NewGuid().ToString("N");
+            lock (_codes) _codes.Add(code);
+            var page = Path.Combine(Path.GetTempPath(), "google-approval-" + code + ".html");
+            File.WriteAllText(page, "<html><head><title>Success code=" + code + "</title></head><body>Google sign-in stand-in: signed in as " + ACCOUNT + "</body></html>");
+            return new Uri(page).AbsoluteUri + "#" + APPROVAL;
         }
 
         public static void GetAccessToken(OAuth2Parameters parameters)
         {
-            if (string.IsNullOrEmpty(parameters.AccessCode))
-                throw new InvalidCredentialsException("invalid_grant");
+            lock (_codes)
+                if (parameters.AccessCode == null || !_codes.Remove(parameters.AccessCode))
+                    throw new InvalidCredentialsException("invalid_grant");
             parameters.RefreshToken = "refresh-" + Guid.NewGuid().ToString("N");
             RefreshAccessToken(parameters);
         }

@@ -6,6 +6,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -75,12 +76,26 @@ namespace CALSAFEN.Client.Libs.Tests
             Assert.Equal("choi@example.com", imported.EmailList.Single().EMAIL);
         }
 
+        /// <summary>
+        /// What the Config page's Browser does: open the sign-in URL, take the code from the approval page's title.
+        /// </summary>
+        static string SignInToGoogle()
+        {
+            var url = new Uri(ContactSyncManager.Instance.GetGoogleAuthUrl());
+            Assert.Contains("https://accounts.google.com/o/oauth2/approval", url.ToString());
+            var title = Regex.Match(File.ReadAllText(url.LocalPath), "<title>(.*)</title>").Groups[1].Value;
+            Assert.StartsWith("Success code=", title);
+            return title.Replace("Success code=", "");
+        }
+
         [Fact]
         public async Task GoogleSyncBringsContactsBothWays()
         {
             var settings = TestData.EnsureSettings();
             var manager = ContactSyncManager.Instance;
-            var token = manager.RequestGoogleToken(false, "auth-code", true);
+            var code = SignInToGoogle();
+            Assert.Null(manager.RequestGoogleToken(false, code + "x", true));
+            var token = manager.RequestGoogleToken(false, code, true);
             Assert.False(string.IsNullOrEmpty(settings.GetGoogleToken().ACCESS_TOKEN));
             Assert.Equal(token.GOOGLE_ID, settings.GetGoogleToken().GOOGLE_ID);
 
@@ -116,7 +131,7 @@ namespace CALSAFEN.Client.Libs.Tests
         {
             var settings = TestData.EnsureSettings();
             var manager = ContactSyncManager.Instance;
-            var google = new GoogleContactHelper(manager.RequestGoogleToken(false, "auth-code", true));
+            var google = new GoogleContactHelper(manager.RequestGoogleToken(false, SignInToGoogle(), true));
             var service = new ContactService();
             var since = DateTime.Now.AddSeconds(-1);
 

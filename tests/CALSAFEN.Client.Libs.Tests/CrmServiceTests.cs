@@ -51,7 +51,7 @@ namespace CALSAFEN.Client.Libs.Tests
             _crm.Login(USER);
             var service = new NoticeService();
             var list = CrmServerFixture.Call<NoticeListResponse>(h => service.ListRequestCompleted = h, () => service.GetNoticeList("", 2, 1));
-            Assert.Equal(2, list.DATAS.TOTAL_PAGE);
+            Assert.Equal(3, list.DATAS.TOTAL_PAGE);
             Assert.Equal(new[] { 3, 2 }, list.DATAS.LIST.Select(x => x.ID));
 
             var found = CrmServerFixture.Call<NoticeListResponse>(h => service.ListRequestCompleted = h, () => service.GetNoticeList("안내", 10, 1));
@@ -139,6 +139,8 @@ namespace CALSAFEN.Client.Libs.Tests
             var local = memos.GetMemoList(10, 1, caller).Single();
             Assert.Equal("call back", local.BODY);
             Assert.Equal(1, local.IS_OPEN);
+            // the next download asks from the newest local date, in whole seconds: a memo of that second still comes
+            Assert.Contains(CrmServerFixture.Call<GetMemoListResponse>(h => crmMemos.RequestListCompleted = h, () => crmMemos.Get_Memo_FULL(memos.GetMemoDate())).DATAS.LIST, x => x.ID == stored.ID);
 
             stored.BODY = "called";
             CrmServerFixture.Call<Response>(h => crmMemos.RegistCompleted = h, () => crmMemos.Regist(stored));

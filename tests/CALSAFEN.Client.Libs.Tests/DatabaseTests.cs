@@ -43,7 +43,7 @@ namespace CALSAFEN.Client.Libs.Tests
 
             var service = new ContactService();
             var name = TestData.Unique("kim");
-            var phone = TestData.UniquePhone();
+            var phone = "070" + TestData.UniquePhone().Substring(3);
             var contact = TestData.NewContact(name, phone);
             contact.GROUP_ID = group._ID;
             contact._ID = service.Regist(contact);
@@ -201,6 +201,7 @@ namespace CALSAFEN.Client.Libs.Tests
             var privateCount = service.GetGubunCount((int)EnumVars.MEMO_GUBUN.PRIVATE - 1);
             Assert.Contains(service.GetGubunMemoList(100, 1, "", (int)EnumVars.MEMO_GUBUN.PRIVATE - 1), x => x.ID == memo.ID);
             Assert.DoesNotContain(service.GetGubunMemoList(100, 1, "", (int)EnumVars.MEMO_GUBUN.PUBLIC - 1), x => x.ID == memo.ID);
+            Assert.DoesNotContain(service.GetGubunMemoList(100, 1, name, (int)EnumVars.MEMO_GUBUN.PUBLIC - 1), x => x.ID == memo.ID);
             Assert.Equal(1, service.GetSearchCount(phone, -1));
             Assert.Equal(memo.ID, service.GetSerchMemoList(10, 1, phone, (int)EnumVars.MEMO_GUBUN.PRIVATE - 1).Single().ID);
 

@@ -174,7 +174,7 @@ namespace CALSAFEN.Client.Libs.Service
             {
                 sb.AppendLine("WHERE");
                 sb.AppendLine("(");
-                sb.AppendFormat("    A.CALLER LIKE '%{0}%' OR B.FULL_NAME LIKE '%{0}%' OR A.BODY LIKE '%{0}%' OR A.IS_OPEN = {1}", EscapeText(searchText, '\''),Gubun);
+                sb.AppendFormat("    A.CALLER LIKE '%{0}%' OR B.FULL_NAME LIKE '%{0}%' OR A.BODY LIKE '%{0}%') AND (A.IS_OPEN = {1}", EscapeText(searchText, '\''),Gubun);
                 sb.AppendLine(")");
             }else {
                 sb.AppendLine("WHERE");

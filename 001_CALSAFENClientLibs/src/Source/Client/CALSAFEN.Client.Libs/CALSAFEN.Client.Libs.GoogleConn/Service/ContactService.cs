@@ -686,8 +686,8 @@ namespace CALSAFEN.Client.Libs.Service
 
             if (!String.IsNullOrEmpty(searchText))
             {
-                int num;
-                if (Int32.TryParse(searchText, out num))
+                long num;
+                if (Int64.TryParse(searchText, out num))
                 {
                     cmdText1 += string.Format(" AND _ID IN (SELECT CONTACT_ID FROM TB_CONTACTS_PHONENUM WHERE REPLACE(PHONENUM,'-','')LIKE '%{0}%')", searchText);
                 }
@@ -841,8 +841,8 @@ namespace CALSAFEN.Client.Libs.Service
 
                 if (!String.IsNullOrEmpty(searchText))
                 {
-                    int num;
-                    if (Int32.TryParse(searchText, out num))
+                    long num;
+                    if (Int64.TryParse(searchText, out num))
                     {
                         cmdText += string.Format(" AND A._ID IN (SELECT CONTACT_ID FROM TB_CONTACTS_PHONENUM WHERE REPLACE(PHONENUM,'-','')LIKE '%{0}%')", searchText);
                     }
