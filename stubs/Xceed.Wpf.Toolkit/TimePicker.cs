@@ -1,5 +1,5 @@
 // Stand-in for the Extended WPF Toolkit's TimePicker (Xceed.Wpf.Toolkit), which no registry serves.
-// A text box that shows Value as HH:mm and takes a typed time back into Value, raising ValueChanged.
+// A text box that shows Value as HH:mm and takes a typed time (HH:mm, HHmm, Hmm or H) back into Value, raising ValueChanged.
 using System;
 using System.Globalization;
 using System.Windows;
@@ -34,8 +34,11 @@ namespace Xceed.Wpf.Toolkit
         protected override void OnLostFocus(RoutedEventArgs e)
         {
             base.OnLostFocus(e);
+            // the booking popup lets only digits in: "1530", "930" and "15" are taken as well as "15:30"
+            var digits = Text.Replace(":", "");
+            digits = digits.Length > 2 ? digits.PadLeft(4, '0') : digits.PadLeft(2, '0') + "00";
             DateTime time;
-            if (DateTime.TryParseExact(Text, "HH:mm", CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
+            if (Text.Length > 0 && DateTime.TryParseExact(digits, "HHmm", CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
             {
                 var day = Value ?? DateTime.Today;
                 Value = new DateTime(day.Year, day.Month, day.Day, time.Hour, time.Minute, 0);

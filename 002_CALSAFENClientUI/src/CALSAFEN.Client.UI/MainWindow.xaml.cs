@@ -935,7 +935,6 @@ namespace CALSAFEN.Client.UI
                             _call.COMPANY_ID = Variables.Owner.COMPANY_ID;
                             _call.CALLEE = Variables.Owner.PHONE;
                             PhoneViewModel.GetContactInfo(_call);
-                            PhoneViewModel.ScreenActivePhoneList.Add(_call);
 
                             PhoneViewModel.RefreshStatus();
                         }
@@ -1120,6 +1119,7 @@ namespace CALSAFEN.Client.UI
                     }
 
                     _call.CALL_STATUS = 1; // 통화
+                    _call.IsHeld = false;
                     _call.GUBUN = _call.MAKE_GUBUN;
                     Variables.CallLogService.UpdateCallLog(_call);
 

@@ -77,5 +77,10 @@ namespace CALSAFEN.Client.Libs.Models
         public string ShortNumFromUser { get; set; }
         [JsonIgnore]
         public bool IsSelected { get; set; }
+        /// <summary>
+        /// 보류 중인 회선 (보류 알림이 온 뒤, 보류가 풀리거나 다시 통화하기 전까지)
+        /// </summary>
+        [JsonIgnore]
+        public bool IsHeld { get; set; }
     }
 }

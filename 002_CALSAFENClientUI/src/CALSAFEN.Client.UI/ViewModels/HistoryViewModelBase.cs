@@ -23,6 +23,7 @@ namespace CALSAFEN.Client.UI.ViewModels
         private readonly CallLogService _callLogService = new CallLogService();
         private readonly ReservationService _reservationService = new ReservationService();
         private readonly EnumVars.CALL_TYPE _callType;
+        private readonly EnumVars.SEARCH_TYPE _historySearchType;
         private readonly EnumVars.SEARCH_TYPE _reservationSearchType;
         private int _gubun;
         private bool _isAllChecked;
@@ -47,7 +48,7 @@ namespace CALSAFEN.Client.UI.ViewModels
             headerVM.RightVisiblityChanged += (s, e) => OnPropertyChanged("PanelRightVisibility");
             _callType = callType;
             _reservationSearchType = reservationSearchType;
-            SearchType = historySearchType;
+            SearchType = _historySearchType = historySearchType;
         }
 
         public Visibility PanelRightVisibility
@@ -58,6 +59,20 @@ namespace CALSAFEN.Client.UI.ViewModels
         public ContactViewModel ContactVM { get; set; }
 
         public EnumVars.SEARCH_TYPE SearchType { get; set; }
+
+        /// <summary>
+        /// 기록(0)/예약(1) 탭: 고른 탭이 SearchType 이 되어, 페이징과 삭제가 보이는 목록에 간다.
+        /// </summary>
+        public int SearchTypeIndex
+        {
+            get { return SearchType == _reservationSearchType ? 1 : 0; }
+            set
+            {
+                SearchType = value == 1 ? _reservationSearchType : _historySearchType;
+                KeyWord = string.Empty;
+                SearchTypeButtonClick?.Invoke(this, new RoutedEventArgs());
+            }
+        }
 
         public string KeyWord { get; set; }
 
@@ -97,20 +112,12 @@ namespace CALSAFEN.Client.UI.ViewModels
         }
 
         public ICommand GubunCommand { get { return new RelayCommand(p => { Gubun = Convert.ToInt32(p); GubunButtonClick?.Invoke(this, new RoutedEventArgs()); }); } }
-        public ICommand SearchTypeCommand { get { return new RelayCommand(SearchTypeCmd); } }
         public ICommand DeleteCheckedItemsCommand { get { return new RelayCommand(p => DeleteCheckedItemsButtonClick?.Invoke(this, new RoutedEventArgs())); } }
         public ICommand ShowReservationPopupCommand { get { return new RelayCommand(p => ShowReservationPopupButtonClick?.Invoke(this, (ReservationItem)p)); } }
         public ICommand QuickDialCommand { get { return new RelayCommand(p => QuickDialButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
         public ICommand QuickSMSCommand { get { return new RelayCommand(p => QuickSMSButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
         public ICommand QuickMemoCommand { get { return new RelayCommand(p => QuickMemoButtonClick?.Invoke(this, new PropertyChangedEventArgs((string)p))); } }
-        public ICommand QuickContactCommand { get { return new RelayCommand(p => QuickContactButtonClick?.Invoke(this, new ContactArgument() { PhoneNumber = (string)p })); } }
-
-        private void SearchTypeCmd(object parameter)
-        {
-            SearchType = (EnumVars.SEARCH_TYPE)Enum.Parse(typeof(EnumVars.SEARCH_TYPE), (string)parameter);
-            KeyWord = string.Empty;
-            SearchTypeButtonClick?.Invoke(this, new RoutedEventArgs());
-        }
+        public ICommand QuickContactCommand { get { return new RelayCommand(p => QuickContactButtonClick?.Invoke(this, new ContactArgument() { PhoneNumber = ((CallLog)p).PEER_ID, ContactID = ((CallLog)p).CONTACT_ID })); } }
 
         /// <summary>
         /// 기록 또는 예약의 한 페이지를 읽고, 전체 건수를 PageChangeCompleted 로 알린다.

@@ -65,9 +65,12 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
             set { _selectedCall = value; OnPropertyChanged("SelectedCall"); }
         }
 
+        /// <summary>
+        /// 보류하지 않은 회선이 통화 중이다. 보류 중에는 빈 회선에 번호를 입력해 건다(돌려주기, 3자 통화).
+        /// </summary>
         public bool IsCalling
         {
-            get { return ScreenActivePhoneList.Any(x => x.SESSION_ID > -1); }
+            get { return ScreenActivePhoneList.Any(x => x.SESSION_ID > -1 && !x.IsHeld); }
         }
 
         public bool IsMute
@@ -150,7 +153,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
 
         private void DisconnectCmd(object parameter)
         {
-            if (!IsCalling)
+            if (!ScreenActivePhoneList.Any(x => x.SESSION_ID > -1))
             {
                 RemoveDisconnectedScreenActivePhoneItem();
                 RefreshStatus();
@@ -278,6 +281,8 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
         public void SetHoldStatus(int sessionId, EnumVars.HoldType holdType)
         {
             SetSelectionCall(sessionId);
+            var call = GetSelectedCall(sessionId);
+            if (call != null) call.IsHeld = holdType != EnumVars.HoldType.N;
             HoldType = holdType;
             IsHoldChecked = holdType != EnumVars.HoldType.N;
         }
@@ -288,7 +293,9 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
         public void SetInviteHold()
         {
             IsHoldChecked = !IsHoldChecked;
-            if (!IsHoldChecked) HoldType = EnumVars.HoldType.N;
+            if (IsHoldChecked) return;
+            HoldType = EnumVars.HoldType.N;
+            if (SelectedCall != null) SelectedCall.IsHeld = false;
         }
 
         #endregion

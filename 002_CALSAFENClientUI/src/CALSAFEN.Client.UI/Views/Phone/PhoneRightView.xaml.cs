@@ -78,6 +78,7 @@ namespace CALSAFEN.Client.UI.Views.Phone
 
 
                 PhoneViewModel.ContactVM = contactVM;
+                contactTab.DataContext = contactVM;
 
                 searchVM.SearchEvent += this.OnSearchEvent;
             }
@@ -303,6 +304,7 @@ namespace CALSAFEN.Client.UI.Views.Phone
         {
             // 상단 연락처탭(즐겨찾기,주소록) 초기화 이벤트 발행
             PhoneViewModel.OnPropertyChanged(nameof(PhoneViewModel.PhoneGubun));
+            PhoneViewModel.ContactVM.TabBind(PhoneViewModel.ContactVM.TabSelectedIndex);
         }
     }
 }

@@ -133,6 +133,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Content
 
                 this.tpkHour.Value = ReservationPopupViewModel.Reservation.RESERV_TIME;
                 this.tpkMinute.Value = ReservationPopupViewModel.Reservation.RESERV_TIME;
+                this.tglbtnMeridian.Content = ReservationPopupViewModel.Reservation.RESERV_TIME.Hour > 11 ? MessageConstant.Instance.COMMON_PM : MessageConstant.Instance.COMMON_AM;
 
                 ReservationPopupViewModel.MESSAGE = ReservationPopupViewModel.Reservation.RESERV_TXT;
 

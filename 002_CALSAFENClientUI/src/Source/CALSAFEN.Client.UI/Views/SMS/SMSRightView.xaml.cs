@@ -72,6 +72,7 @@ namespace CALSAFEN.Client.UI.Views.SMS
                 contactVM.PagingVM = pagingVM;
 
                 SMSViewModel.ContactVM = contactVM;
+                contactTab.DataContext = contactVM;
             }
             catch (Exception ex)
             {
@@ -271,6 +272,12 @@ namespace CALSAFEN.Client.UI.Views.SMS
 
             SMSViewModel.IsAllChecked = false;
             SMSViewModel.ScreenActivceSMSAdd(SMSPhoneLst);
+        }
+
+        // 상단 연락처탭(즐겨찾기,주소록)을 화면이 열릴 때 읽는다
+        private void smsRightView_Loaded(object sender, RoutedEventArgs e)
+        {
+            SMSViewModel.ContactVM.TabBind(SMSViewModel.ContactVM.TabSelectedIndex);
         }
         #endregion
     }
