@@ -168,6 +168,10 @@ namespace CALSAFEN.Client.UI.Views.Common
             if( groups == null ) return; 
 
             groups.Where( grp => grp.IsModifyMode ).ToList().ForEach( grp => { grp.GROUP_NAME = grp.OriginalGROUP_NAME; grp.IsModifyMode = false; } );
+
+            // 고른 그룹의 연락처로 목록을 거른다
+            if (e.AddedItems.Count > 0)
+                ((ContactViewModel)this.DataContext).SelectGroupCommand.Execute(e.AddedItems[0]);
         }
     }
 }

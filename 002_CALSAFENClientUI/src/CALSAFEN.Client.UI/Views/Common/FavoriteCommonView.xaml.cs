@@ -79,7 +79,7 @@ namespace CALSAFEN.Client.UI.Views.Common
 
                 Logger.WriteDebugLog(this.GetType(), "MOUSE_MOVE:" + selectedContact.FULL_NAME);
 
-                DataObject dataObject = new DataObject(DRAG_DATA, selectedContact);
+                DataObject dataObject = new DataObject(DRAG_DATA, new System.Collections.Generic.List<Contact>() { selectedContact });
                 DragDrop.DoDragDrop(dataGridRow, dataObject, DragDropEffects.Move);
 
                 ContactViewModel contactViewModel = (ContactViewModel)this.DataContext;
