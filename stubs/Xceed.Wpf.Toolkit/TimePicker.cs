@@ -1,5 +1,5 @@
 // Stand-in for the Extended WPF Toolkit's TimePicker (Xceed.Wpf.Toolkit), which no registry serves.
-// A text box that shows Value as HH:mm and takes a typed time (HH:mm, HHmm, Hmm or H) back into Value, raising ValueChanged.
+// A text box that shows Value as HH:mm and takes a typed time (HH:mm, or digits only: HHmm, Hmm, HH, H) back into Value, raising ValueChanged.
 using System;
 using System.Globalization;
 using System.Windows;
