@@ -53,7 +53,9 @@ namespace CrmServer
                 foreach (var push in pushes)
                 {
                     Sessions.SendTo(push.Item2.ToString(Newtonsoft.Json.Formatting.None), push.Item1);
-                    if (push.Item3) Sessions.CloseSession(push.Item1);
+                    // closed a moment later: a websocket-sharp client drops a message still queued when its socket closes
+                    var id = push.Item1;
+                    if (push.Item3) System.Threading.Tasks.Task.Delay(500).ContinueWith(t => Sessions.CloseSession(id));
                 }
             }
 
