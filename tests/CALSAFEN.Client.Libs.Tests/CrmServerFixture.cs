@@ -18,8 +18,9 @@ namespace CALSAFEN.Client.Libs.Tests
         public CrmServerFixture()
         {
             // websocket-sharp dispatches on the thread pool, where closing sockets and LoginService's response watch
-            // block threads; Mono's pool grows slowly from one thread a core, and a starved pool can outlast Wait.
-            System.Threading.ThreadPool.SetMinThreads(16, 16);
+            // block threads; Mono's pool grows slowly from one thread a core, adds none while the CPU is busy, and a starved
+            // pool stalls every socket until a close times out (5 s), outlasting Wait.
+            System.Threading.ThreadPool.SetMinThreads(64, 64);
             // The test's App.config points WS_URL at a loopback port; App.config is read once per process.
             var url = new Uri(ConfigReader.WEB_SOCKET_URL);
             Server = new CrmServer.CrmServer(url.Port, System.IO.File.ReadAllText("seed.json"));

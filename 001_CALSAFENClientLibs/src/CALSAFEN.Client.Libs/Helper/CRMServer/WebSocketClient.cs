@@ -77,15 +77,23 @@ namespace CALSAFEN.Client.Libs.Helper.CRMServer
             socket.OnError += (s, e) =>
             {
                 Logger.WriteErrorLog(GetType(), e.Message, e.Exception);
-                if (_opened) RaiseException?.Invoke(this, EventArgs.Empty);
+                if (_opened && socket == _socket) RaiseException?.Invoke(this, EventArgs.Empty);
             };
             socket.OnClose += (s, e) =>
             {
-                if (socket != _socket) return;
-                _callbacks.Clear();
-                if (!_opened)
+                bool opened, closing;
+                lock (_lock)
+                {
+                    // with the socket check: a Connect under way swaps the socket and resets the flags together,
+                    // and the new socket's requests are waiting only after the swap
+                    if (socket != _socket) return;
+                    opened = _opened;
+                    closing = _closing;
+                    _callbacks.Clear();
+                }
+                if (!opened)
                     ServerNotStarted?.Invoke(this, EventArgs.Empty);
-                else if (!_closing)
+                else if (!closing)
                     PushObserver.Instance.ConnectionClosed();
             };
             socket.Connect();
