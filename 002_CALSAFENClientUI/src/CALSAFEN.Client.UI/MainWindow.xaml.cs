@@ -1519,7 +1519,10 @@ namespace CALSAFEN.Client.UI
                 Logger.WriteDebugLog(this.GetType(), "OnReceiveMessage Action start");
 
                 if (ret_code != 0)
-                    throw new Exception("Error from OnReceiveMessage");
+                {
+                    Logger.WriteErrorLog(this.GetType(), "Error from OnReceiveMessage");
+                    return;
+                }
 
                 CallLog _call = new CallLog();
                 if (dial_str.Length < 5)

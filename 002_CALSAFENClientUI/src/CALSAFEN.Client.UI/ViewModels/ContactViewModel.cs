@@ -205,7 +205,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
             {
                 _selectedGroupItem = value;
 
-                if (_selectedItem != null)
+                if (_selectedGroupItem != null)
                 {
                     _page = 1;
                     _groupID = _selectedGroupItem._ID;
@@ -794,7 +794,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
                 var phoneList = new List<string>();
                 Action<string> addPhoneAction = (s) => phoneList.Add(s);
 
-                _contactList.Where(x => x.IsSelected).ToList()
+                _contactList.Where(x => x.IsSelected && x.SelectPhone != null).ToList()
                     .ForEach(x => { addPhoneAction(x.SelectPhone.PHONENUM); });
 
                 GetMainWindow().OnQuickSMSByList(phoneList);
@@ -836,13 +836,20 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
             Mouse.OverrideCursor = Cursors.Wait;
 
             // GG Sync 처리
-            await Task.Factory.StartNew(() =>
+            try
             {
-                foreach (var item in list)
+                await Task.Factory.StartNew(() =>
                 {
-                    ContactSyncManager.Instance.RemoveContact(item._ID, item.GG_CONTACT_ID, Variables.Owner.GOOGLE_SYNC);
-                }
-            });
+                    foreach (var item in list)
+                    {
+                        ContactSyncManager.Instance.RemoveContact(item._ID, item.GG_CONTACT_ID, Variables.Owner.GOOGLE_SYNC);
+                    }
+                });
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteErrorLog(GetType(), ex.Message, ex);
+            }
             Mouse.OverrideCursor = null;
         }
 
@@ -1194,7 +1201,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
             PagingVM.TotalRowCnt = GetContactCount(_groupID, _contactID, ContactType, _isFavorite, _searchText, _isBlackList);
             FavoriteContactSource = GetContactList(_pageSize, _page, _groupID, _contactID, ContactType, _isFavorite, _searchText, _isBlackList);
 
-            if (PagingVM.TotalRowCnt > 0 && FavoriteContactSource.Count == 0)
+            if (PagingVM.TotalRowCnt > 0 && FavoriteContactSource.Count == 0 && PagingVM.CurrentPage > 1)
             {
                 PagingVM.CurrentPage--;
             }
@@ -1258,7 +1265,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
 
         private ObservableCollection<Libs.Models.Contact> GetContactList(int pageSize, int page, long groupID, long contactID, CONTACT_TYPE contactType, bool favorite, string searchText = "", bool isBlackList = false)
         {
-            ObservableCollection<Libs.Models.Contact> result = null;
+            ObservableCollection<Libs.Models.Contact> result = new ObservableCollection<Libs.Models.Contact>();
             try
             {
                 result = new ObservableCollection<Libs.Models.Contact>(_contactService.GetContactList(pageSize, page, groupID, contactID, contactType, favorite, searchText, isBlackList));

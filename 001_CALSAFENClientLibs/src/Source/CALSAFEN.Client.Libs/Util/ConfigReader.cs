@@ -53,5 +53,38 @@ namespace CALSAFEN.Client.Libs.Util
                 return _reader.GetValue("LOG_PATH", typeof(string)).ToString();
             }
         }
+
+        /// <summary>
+        /// 로컬 로그인(아이디 0: 인증 없이 메인 화면) 허용
+        /// </summary>
+        public static bool LOCAL_LOGIN
+        {
+            get
+            {
+                return bool.Parse(_reader.GetValue("LOCAL_LOGIN", typeof(string)).ToString());
+            }
+        }
+
+        /// <summary>
+        /// 테스트 로그인(아이디 1: 단말 등록 없이 CRM 로그인)의 전화번호. 비어 있으면 쓰지 않는다
+        /// </summary>
+        public static string TEST_PHONE
+        {
+            get
+            {
+                return _reader.GetValue("TEST_PHONE", typeof(string)).ToString();
+            }
+        }
+
+        /// <summary>
+        /// 테스트 로그인의 MAC 주소
+        /// </summary>
+        public static string TEST_MAC
+        {
+            get
+            {
+                return _reader.GetValue("TEST_MAC", typeof(string)).ToString();
+            }
+        }
     }
 }

@@ -629,7 +629,7 @@ namespace CALSAFEN.Client.UI.ViewModels
 
             if (result.Value)
             {
-                FileInfo fileInfo = new FileInfo("ContactSample.csv");
+                FileInfo fileInfo = new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ContactSample.csv"));
                 fileInfo.CopyTo(dialog.FileName, true);
             }
         }
@@ -1018,7 +1018,7 @@ namespace CALSAFEN.Client.UI.ViewModels
 
         private void AddReceiverAction(object param)
         {
-            if (CompanyUserList == null)
+            if (CompanyUserList == null || ReceiverList == null)
             {
                 return;
             }
@@ -1040,7 +1040,7 @@ namespace CALSAFEN.Client.UI.ViewModels
 
         private void RemoveReceiverAction(object param)
         {
-            if (ReceiverList == null)
+            if (ReceiverList == null || CompanyUserList == null)
             {
                 return;
             }

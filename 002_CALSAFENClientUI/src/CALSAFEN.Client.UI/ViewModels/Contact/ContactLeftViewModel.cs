@@ -326,7 +326,11 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact {
         private async Task Remove() {
 
             Mouse.OverrideCursor = Cursors.Wait;
-            await Task.Factory.StartNew(RemoveContactWork);
+            try {
+                await Task.Factory.StartNew(RemoveContactWork);
+            } catch (Exception ex) {
+                Logger.WriteErrorLog(GetType(), ex.Message, ex);
+            }
 
             Mouse.OverrideCursor = null;
         }
@@ -399,6 +403,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact {
                     _closeAction();
                 }
             } catch (Exception ex) {
+                Mouse.OverrideCursor = null;
 
                 if (_callBackAction != null) {
                     _callBackAction(false);

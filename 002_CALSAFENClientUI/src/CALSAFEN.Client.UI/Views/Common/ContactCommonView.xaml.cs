@@ -77,7 +77,7 @@ namespace CALSAFEN.Client.UI.Views.Common
                 // Start Oeparation
                 List<Contact> selectedContacts = ((ContactViewModel)this.DataContext).FavoriteContactSource.ToList<Contact>().Where(x => x.IsSelected == true).ToList<Contact>();
                 Contact selectedContact = (Contact)grdContact.SelectedItem;
-                if (!selectedContacts.Any(x => x._ID == selectedContact._ID)) selectedContacts.Add(selectedContact);
+                if (selectedContact != null && !selectedContacts.Any(x => x._ID == selectedContact._ID)) selectedContacts.Add(selectedContact);
                 DataObject dataObject = new DataObject(DRAG_DATA, selectedContacts);
                 DragDrop.DoDragDrop(grdContact, dataObject, DragDropEffects.Copy);
 

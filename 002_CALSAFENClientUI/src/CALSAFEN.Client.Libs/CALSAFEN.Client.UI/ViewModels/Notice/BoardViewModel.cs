@@ -225,7 +225,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Notice
         private void SelectCheckBoxAction(object param)
         {
             var isChecked = (bool)param;
-            SelectedItem.IsSelected = isChecked;
+            if (SelectedItem != null) SelectedItem.IsSelected = isChecked;
         }
 
         private void GoListAction(object param)

@@ -393,7 +393,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                 OnStartTick();
 
                 //로컬로그인
-                if (_loginVM.LoginID == "0")
+                if (_loginVM.LoginID == "0" && ConfigReader.LOCAL_LOGIN)
                 {
                     #region LocalLogin
                     MUC.Cmd_Finalize();
@@ -405,16 +405,16 @@ namespace CALSAFEN.Client.UI.Views.Login
                     this.OnWindowCloseButtonClick(this, null);
                     #endregion
                 }
-                else if (_loginVM.LoginID == "1")
+                else if (_loginVM.LoginID == "1" && !string.IsNullOrEmpty(ConfigReader.TEST_PHONE))
                 {
                     MUC.Cmd_Finalize();
                     MUC.Initialize(1, 7531, 64);
 
-                    _loginVM.Phone = "07022222222";
-                    _loginVM.MacAddr = "1234";
+                    _loginVM.Phone = ConfigReader.TEST_PHONE;
+                    _loginVM.MacAddr = ConfigReader.TEST_MAC;
 
                     _beforeLogin = false;
-                    LoginService.Instance.Connect("07022222222", this.txtPWD.Password.Trim(), "1234"
+                    LoginService.Instance.Connect(ConfigReader.TEST_PHONE, this.txtPWD.Password.Trim(), ConfigReader.TEST_MAC
                         , "", "", "");
                 }
                 else
@@ -796,7 +796,7 @@ namespace CALSAFEN.Client.UI.Views.Login
 
                     LogoDownload(e.DATAS.LOGO_URL);
 
-                    if (_loginVM.LoginID == "1")
+                    if (_loginVM.LoginID == "1" && !string.IsNullOrEmpty(ConfigReader.TEST_PHONE))
                     {
                         this.OnLoginCompleted();
                     }
