@@ -104,7 +104,7 @@ namespace CALSAFEN.Client.Libs.Tests
             var googlePhone = TestData.UniquePhone();
             var googleContact = new Google.Contacts.Contact() { Name = new Google.GData.Extensions.Name() { FullName = googleName } };
             googleContact.Phonenumbers.Add(new Google.GData.Extensions.PhoneNumber() { Value = googlePhone, Rel = "http://schemas.google.com/g/2005#mobile" });
-            googleContact.Emails.Add(new Google.GData.Extensions.EMail("g@example.com") { Rel = "http://schemas.google.com/g/2005#home" });
+            googleContact.Emails.Add(new Google.GData.Extensions.EMail("g.kim-lee@example.com") { Rel = "http://schemas.google.com/g/2005#home" });
             google.RegistContact(googleContact);
 
             var service = new ContactService();
@@ -113,17 +113,21 @@ namespace CALSAFEN.Client.Libs.Tests
             local.EmailList.Add(new Models.ContactEmail() { EMAIL = "local@example.com", REL_ID = 2 });
             var localID = service.Regist(local);
 
+            // a token without an expiry date is refreshed before the sync; the account's Google ID stays
+            settings.ModifyGoogleToken(token.ACCESS_TOKEN, token.REFRESH_TOKEN, null, null);
             var result = await manager.Sync(DateTime.Now.AddMinutes(-1));
             Assert.True(EnumVars.CONTACT_SYNC_RESULT.OK == result.Result, result.Message);
 
             var pulled = service.GetContactList(10, 1, 0, 0, EnumVars.CONTACT_TYPE.PRIVATE, searchText: googleName).Single();
             Assert.Equal(googlePhone, pulled.PhoneList.Single().PHONENUM);
-            Assert.Equal("g@example.com", pulled.EmailList.Single().EMAIL);
+            Assert.Equal("g.kim-lee@example.com", pulled.EmailList.Single().EMAIL);
 
             var pushedID = service.GetContact(localID).GG_CONTACT_ID;
             var pushed = google.GetContact(pushedID);
             Assert.Equal(localName, pushed.Title);
             Assert.Equal("local@example.com", pushed.Emails.Single().Address);
+            Assert.Contains(token.GOOGLE_ID, pushed.GroupMembership.Single().HRef);
+            Assert.Equal(token.GOOGLE_ID, settings.GetGoogleToken().GOOGLE_ID);
         }
 
         [Fact]
@@ -144,6 +148,12 @@ namespace CALSAFEN.Client.Libs.Tests
             var pulledID = service.GetSyncTargetContactList(new[] { googleID }).Single()._ID;
             var pushedID = service.GetContact(localID).GG_CONTACT_ID;
 
+            // a Google contact that is already here adds nothing more
+            var again = TestData.NewContact(TestData.Unique("g"), TestData.UniquePhone() + "5");
+            again.GG_CONTACT_ID = googleID;
+            service.SyncContactByGoogleContact(new System.Collections.Generic.List<Models.Contact>() { again });
+            Assert.Equal(0, TestData.Scalar("SELECT COUNT(1) FROM TB_CONTACTS_PHONENUM WHERE PHONENUM = '" + again.PhoneList[0].PHONENUM + "'"));
+
             // changed on each side, a second apart, then synchronized
             System.Threading.Thread.Sleep(1100);
             since = DateTime.Now;
@@ -163,15 +173,21 @@ namespace CALSAFEN.Client.Libs.Tests
             since = DateTime.Now;
             google.RemoveContact(google.GetContact(googleID));
             service.SetRemoveFlag(localID);
+            var neverSynced = TestData.NewContact(TestData.Unique("n"), TestData.UniquePhone());
+            var neverSyncedID = service.Regist(neverSynced);
+            service.SetRemoveFlag(neverSyncedID);
             System.Threading.Thread.Sleep(1100);
             await manager.Sync(since);
             Assert.Null(service.GetContact(pulledID));
             Assert.Null(google.GetContact(pushedID));
+            Assert.Null(service.GetContact(neverSyncedID));
+            Assert.DoesNotContain(google.GetContactList(since, 1, false), x => x.Title == neverSynced.FULL_NAME);
 
             settings.GoogleTokenInitialize();
             var token = settings.GetGoogleToken();
             Assert.Equal("", token.ACCESS_TOKEN);
             Assert.Equal("", token.GOOGLE_ID);
+            Assert.Equal(EnumVars.CONTACT_SYNC_RESULT.CREDENTIAL_INVALID, (await manager.Sync(since)).Result);
         }
     }
 }

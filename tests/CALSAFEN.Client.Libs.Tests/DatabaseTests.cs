@@ -46,6 +46,8 @@ namespace CALSAFEN.Client.Libs.Tests
             var phone = "070" + TestData.UniquePhone().Substring(3);
             var contact = TestData.NewContact(name, phone);
             contact.GROUP_ID = group._ID;
+            Assert.True(contact.IsValid(null));
+            Assert.False(TestData.NewContact(name, "010-12ab").IsValid(null));
             contact._ID = service.Regist(contact);
             Assert.True(contact._ID > 0);
 
@@ -56,12 +58,18 @@ namespace CALSAFEN.Client.Libs.Tests
             Assert.Equal(name, service.GetContactListByName(3, name, false).Single().Name);
             Assert.Equal(1, service.GetContactCount(0, 0, EnumVars.CONTACT_TYPE.PRIVATE, searchText: phone));
 
-            found.COMPANY = "CALSAFEN";
+            found.COMPANY = "CAL'SAFEN";
             found.PhoneList.Add(new ContactPhoneNum() { PHONENUM = TestData.UniquePhone() + "9", REL_ID = 2 });
             service.ModifyContact(found);
+            service.ModifyContact(found);
             var changed = service.GetContact(contact._ID);
-            Assert.Equal("CALSAFEN", changed.COMPANY);
+            Assert.Equal("CAL'SAFEN", changed.COMPANY);
             Assert.Equal(2, changed.PhoneList.Count);
+
+            // a contact without a phone is still found by its name
+            var phoneless = TestData.NewContact(TestData.Unique("nophone"));
+            phoneless._ID = service.Regist(phoneless);
+            Assert.Equal(phoneless._ID, service.GetContactInfo(phoneless.FULL_NAME, EnumVars.PARAM_TYPE.NAME).Single().CONTACT_ID);
 
             service.RemoveContact(contact._ID);
             Assert.Empty(service.GetContactList(10, 1, group._ID, 0, EnumVars.CONTACT_TYPE.PRIVATE));
@@ -204,6 +212,7 @@ namespace CALSAFEN.Client.Libs.Tests
             Assert.DoesNotContain(service.GetGubunMemoList(100, 1, name, (int)EnumVars.MEMO_GUBUN.PUBLIC - 1), x => x.ID == memo.ID);
             Assert.Equal(1, service.GetSearchCount(phone, -1));
             Assert.Equal(memo.ID, service.GetSerchMemoList(10, 1, phone, (int)EnumVars.MEMO_GUBUN.PRIVATE - 1).Single().ID);
+            Assert.Equal(0, service.GetPublicID(memo.ID));
 
             Assert.True(service.RemoveMemo(memo.ID));
             Assert.Equal(privateCount - 1, service.GetGubunCount((int)EnumVars.MEMO_GUBUN.PRIVATE - 1));
@@ -215,13 +224,14 @@ namespace CALSAFEN.Client.Libs.Tests
         {
             var service = new ReservationService();
             var phone = TestData.UniquePhone();
+            var other = "011" + phone.Substring(3);
             var due = DateTime.Now.AddDays(3);
 
             // BookingPopupView saves TYPE = (int)CALL_TYPE of the popup: MANUAL_SEND_CALL or MANUAL_SEND_SMS
             foreach (var type in new[] { EnumVars.CALL_TYPE.Call, EnumVars.CALL_TYPE.SMS })
             {
                 var reservation = new Reservation() { TYPE = (int)type, RESERV_DAY = due.Date, RESERV_TIME = due, RESERV_TXT = type == EnumVars.CALL_TYPE.SMS ? "send it" : "call back", CDATE = DateTime.Now };
-                Assert.True(service.SaveReservation(reservation, new List<ReservationItem>() { new ReservationItem() { PEER_ID = phone } }));
+                Assert.True(service.SaveReservation(reservation, new List<ReservationItem>() { new ReservationItem() { PEER_ID = phone }, new ReservationItem() { PEER_ID = other } }));
             }
 
             // ReservationJob asks for CALL (alarm) and SMS (sent) reservations due now
@@ -237,6 +247,7 @@ namespace CALSAFEN.Client.Libs.Tests
 
             Assert.True(service.RemoveList(new List<ReservationItem>() { listed }));
             Assert.Equal(0, service.GetReservationItemListCount(phone, EnumVars.CALL_TYPE.CALL));
+            Assert.Equal(call.RESERV_ID, service.GetReservationItemList(10, 1, other, EnumVars.CALL_TYPE.CALL).Single().RESERV_ID);
             Assert.Equal(1, service.GetReservationItemListCount(phone, EnumVars.CALL_TYPE.SMS));
         }
 

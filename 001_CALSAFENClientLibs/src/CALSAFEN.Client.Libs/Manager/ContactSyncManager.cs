@@ -71,7 +71,9 @@ namespace CALSAFEN.Client.Libs.Manager
             _googleToken = _settingService.GetGoogleToken();
             if (_googleToken.EXPIRE_DATE <= DateTime.Now)
             {
-                _googleToken = RequestGoogleToken(true, _googleToken.REFRESH_TOKEN, string.IsNullOrEmpty(_googleToken.GOOGLE_ID));
+                string googleID = _googleToken.GOOGLE_ID;
+                _googleToken = RequestGoogleToken(true, _googleToken.REFRESH_TOKEN, string.IsNullOrEmpty(googleID)) ?? new GoogleToken();
+                if (string.IsNullOrEmpty(_googleToken.GOOGLE_ID)) _googleToken.GOOGLE_ID = googleID;
             }
         }
 
@@ -259,7 +261,7 @@ namespace CALSAFEN.Client.Libs.Manager
             string googleID;
             var localContacts = _contactDBService.GetModifiedContactList(lastSyncDate);
 
-            var insertContacts = localContacts.Where(x => string.IsNullOrEmpty(x.GG_CONTACT_ID));
+            var insertContacts = localContacts.Where(x => string.IsNullOrEmpty(x.GG_CONTACT_ID) && !x.IS_DELETED);
             var deleteContacts = localContacts.Where(x => x.IS_DELETED == true);
             var synchronizeContacts = localContacts.Where(x => !string.IsNullOrEmpty(x.GG_CONTACT_ID) && !x.IS_DELETED);
 
@@ -274,7 +276,7 @@ namespace CALSAFEN.Client.Libs.Manager
 
             foreach (Models.Contact item in deleteContacts)
             {
-                googleContact = _googleContcatHelper.GetContact(item.GG_CONTACT_ID);
+                googleContact = string.IsNullOrEmpty(item.GG_CONTACT_ID) ? null : _googleContcatHelper.GetContact(item.GG_CONTACT_ID);
                 if (googleContact != null)
                 {
                     _googleContcatHelper.RemoveContact(googleContact);
@@ -634,7 +636,7 @@ namespace CALSAFEN.Client.Libs.Manager
                 }
 
 
-            });
+            }).Unwrap();
         }
         public void RemoveContact(long contactID, string googleID, bool googleSync)
         {

@@ -71,7 +71,7 @@ namespace CALSAFEN.Client.Libs.Models
             get { return null; }
         }
 
-        private string[] _requriedProperties = new string[] { "REL_ID", "FULL_NAME" };
+        private string[] _requriedProperties = new string[] { "REL_ID", "PHONENUM" };
         public string this[string columnName]
         {
             get 

@@ -258,8 +258,8 @@ sb.AppendLine("Where    1=1");
                 foreach (ReservationItem item in list)
                 {
                     qry = string.Format(@"
-                                Delete from TB_RESERV_TARGET where reserv_id = {0};
-                            ", item.RESERV_ID);
+                                Delete from TB_RESERV_TARGET where reserv_id = {0} and PHONENUM = '{1}';
+                            ", item.RESERV_ID, (item.PEER_ID ?? "").Replace("'", "''"));
 
                     this.Database.ExecuteNonQuery(qry);
                 }

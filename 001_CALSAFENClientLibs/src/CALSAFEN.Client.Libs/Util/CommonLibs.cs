@@ -97,7 +97,7 @@ namespace CALSAFEN.Client.Libs.Util
         
         public static Key ResolveKey(char charToResolve)
         {
-            return KeyInterop.KeyFromVirtualKey(VkKeyScan(charToResolve));
+            return KeyInterop.KeyFromVirtualKey(VkKeyScan(charToResolve) & 0xff);
         }
 
         public static char GetCharFromKey(Key key)

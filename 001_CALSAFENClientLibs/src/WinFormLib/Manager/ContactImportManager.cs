@@ -168,6 +168,7 @@ namespace CALSAFEN.Client.Libs.Manager
                 catch (Exception e)
                 {
                     Logger.WriteErrorLog(this.GetType( ), e.Message, e);
+                    throw;
                 }
             });
         }

@@ -426,26 +426,26 @@ namespace CALSAFEN.Client.Libs.Common
 
         public enum Phone_REL_TYPE
         {
-            HOME = REL_TYPE.HOME,
-            WORK = REL_TYPE.WORK,
-            OTHER = REL_TYPE.OTHER,
-            MOBILE = REL_TYPE.MOBILE,
-            MAIN = REL_TYPE.MAIN,
-            HOME_FAX = REL_TYPE.HOME_FAX,
-            WORK_FAX = REL_TYPE.WORK_FAX
+            HOME = (int)REL_TYPE.HOME,
+            WORK = (int)REL_TYPE.WORK,
+            OTHER = (int)REL_TYPE.OTHER,
+            MOBILE = (int)REL_TYPE.MOBILE,
+            MAIN = (int)REL_TYPE.MAIN,
+            HOME_FAX = (int)REL_TYPE.HOME_FAX,
+            WORK_FAX = (int)REL_TYPE.WORK_FAX
         }
 
         public enum Website_REL_TYPE
         {
-            PROFILE = REL_TYPE.PROFILE,
-            BLOG = REL_TYPE.BLOG,
-            HOME_PAGE = REL_TYPE.HOME_PAGE,
-            WORK_SITE = REL_TYPE.WORK_SITE
+            PROFILE = (int)REL_TYPE.PROFILE,
+            BLOG = (int)REL_TYPE.BLOG,
+            HOME_PAGE = (int)REL_TYPE.HOME_PAGE,
+            WORK_SITE = (int)REL_TYPE.WORK_SITE
         }
 
         public enum RECORD_AUDIO_FORMAT
         {
-            WAV = AUDIO_FORMAT.WAV
+            WAV = (int)AUDIO_FORMAT.WAV
         }
 
         public enum RECORD_MIX_TYPE

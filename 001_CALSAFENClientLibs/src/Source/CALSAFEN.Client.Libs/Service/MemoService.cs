@@ -357,7 +357,7 @@ namespace CALSAFEN.Client.Libs.Service
                 Logger.WriteErrorLog(this.GetType(), ex.Message, ex);
             }
 
-            retVal = list[0].PBLIC_ID;
+            if (list.Count > 0) retVal = list[0].PBLIC_ID;
             return retVal;
         }
 

@@ -339,7 +339,7 @@ namespace CALSAFEN.Client.Libs.Service
             sb.AppendLine("SET");
             sb.AppendFormat("    GOOGLE_TOKEN='{0}',", EscapeSql(accessToken));
             sb.AppendFormat("    GOOGLE_REFRESH_TOKEN='{0}',", EscapeSql(refreshToken));
-            sb.AppendFormat("    GOOGLE_EXPIRE_DT='{0}'", expireDate.Value.ToString("yyyy-MM-dd HH:mm:ss"));
+            sb.AppendFormat("    GOOGLE_EXPIRE_DT={0}", expireDate.HasValue ? "'" + expireDate.Value.ToString("yyyy-MM-dd HH:mm:ss") + "'" : "null");
 
             if (!string.IsNullOrEmpty(email))
             {

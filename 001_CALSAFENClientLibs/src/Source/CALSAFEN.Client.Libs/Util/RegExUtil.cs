@@ -47,7 +47,7 @@ namespace CALSAFEN.Client.Libs.Util
             if(string.IsNullOrWhiteSpace(email))
                 return false;
 
-            string reg = @"^([A-Za-z0-9_]{1,15})(@{1})([A-Za-z0-9_]{1,15})(\.{1})([A-Za-z0-9_]{2,10})(\.{1}[A-Za-z]{2,10})?(.{1}[A-Za-z]{2,10})?$";
+            string reg = @"^([A-Za-z0-9_.+-]{1,64})(@{1})([A-Za-z0-9_-]{1,63})(\.{1})([A-Za-z0-9_]{2,10})(\.{1}[A-Za-z]{2,10})?(\.{1}[A-Za-z]{2,10})?$";
             var regex = new Regex(reg); // 이메일 정규식
             Match m = regex.Match(email);
             return m.Success;

@@ -107,7 +107,7 @@ namespace CALSAFEN.Client.Libs.Manager
                     }
 
                     SettingService service = new SettingService();
-                    service.ModifySyncDate(false, DateTime.Now);
+                    if (fResponse.Result == EnumVars.CONTACT_SYNC_RESULT.OK) service.ModifySyncDate(false, DateTime.Now);
                     RaiseSyncCompleted(fResponse);
                 }
                 if (string.IsNullOrEmpty(errorMsg))

@@ -129,7 +129,7 @@ namespace CALSAFEN.Client.Libs.CRMService
                 WebSocketClient.Instance.Close();
             }
             _isRetryLogin = true;
-            Connect();
+            Connect(companyID: _companyID, companyName: _companyName);
         }
 
         public void LogOut()

@@ -572,7 +572,7 @@ namespace CALSAFEN.Client.Libs.Service
             string query = string.Format(cmdText, contact.TYPE, contact.FULL_NAME.Replace("'", "''"), contact.NICK_NAME,
                 contact.COMPANY, contact.POSITION, contact.FAVORITE ? 1 : 0, contact.MEMO, EscapeSql(contact.GG_CONTACT_ID));
 
-            this.Database.ExecuteNonQuery(query);
+            if (this.Database.ExecuteNonQuery(query) == 0) return;
 
             contactID = this.Database.GetInsertedKey();
             this.RegistContactPhone(contactID, contact.PhoneList);
@@ -1062,13 +1062,13 @@ namespace CALSAFEN.Client.Libs.Service
 
             contactID = contact._ID;
 
-            contact.FULL_NAME = String.IsNullOrEmpty(contact.FULL_NAME) ? "" : contact.FULL_NAME.Replace("'", "''");
-            contact.NICK_NAME = String.IsNullOrEmpty(contact.NICK_NAME) ? "" : contact.NICK_NAME.Replace("'", "''");
-            contact.COMPANY = String.IsNullOrEmpty(contact.COMPANY) ? "" : contact.COMPANY.Replace("'", "''");
-            contact.MEMO = String.IsNullOrEmpty(contact.MEMO) ? "" : contact.MEMO.Replace("'", "''");
+            string name = String.IsNullOrEmpty(contact.FULL_NAME) ? "" : contact.FULL_NAME.Replace("'", "''");
+            string nick = String.IsNullOrEmpty(contact.NICK_NAME) ? "" : contact.NICK_NAME.Replace("'", "''");
+            string comp = String.IsNullOrEmpty(contact.COMPANY) ? "" : contact.COMPANY.Replace("'", "''");
+            string memo = String.IsNullOrEmpty(contact.MEMO) ? "" : contact.MEMO.Replace("'", "''");
 
-            query = string.Format(cmdText, contact.GROUP_ID, contact.FAVORITE ? 1 : 0, contact.SPAM ? 1 : 0, contact.FULL_NAME, contact.NICK_NAME,
-                    contact.COMPANY, EscapeSql(contact.POSITION), contact.MEMO, contactID);
+            query = string.Format(cmdText, contact.GROUP_ID, contact.FAVORITE ? 1 : 0, contact.SPAM ? 1 : 0, name, nick,
+                    comp, EscapeSql(contact.POSITION), memo, contactID);
 
             Logger.WriteDebugLog(this.GetType(), query);
 
@@ -1723,7 +1723,7 @@ namespace CALSAFEN.Client.Libs.Service
             try
             {
                 StringBuilder sb = new StringBuilder(256);
-                sb.Append("Select  B.REL_ID, A._iD, ifnull(A.[FULL_NAME],'미등록') FULL_NAME, B.[PHONENUM], ifnull(A.[FAVORITE],0) FAVORITE, ifnull(B.[SHORTNUM],0) SHORTNUM, ifnull(A.[COMPANY],'') COMPANY  ");
+                sb.Append("Select  ifnull(B.REL_ID,0) REL_ID, A._iD, ifnull(A.[FULL_NAME],'미등록') FULL_NAME, B.[PHONENUM], ifnull(A.[FAVORITE],0) FAVORITE, ifnull(B.[SHORTNUM],0) SHORTNUM, ifnull(A.[COMPANY],'') COMPANY  ");
                 sb.Append("FROM    TB_CONTACTS A   ");
                 sb.Append("        Left Join TB_CONTACTS_PHONENUM B On A._iD = B.[CONTACT_ID]   ");
                 sb.Append("Where   (A.ISDELETED=0 OR A.ISDELETED IS NULL) ");
