@@ -34,6 +34,7 @@ namespace CALSAFEN.Client.Libs.Tests
             Assert.Equal("0000", accepted.SVC_RT);
             Assert.Equal(1, accepted.DATAS.USER_ID);
             Assert.Equal("1001", accepted.DATAS.COID);
+            Assert.Equal(100, Enumerable.Range(0, 100).Select(x => RequestIDGenerator.Get()).Distinct().Count());
         }
 
         [Fact]
@@ -106,6 +107,15 @@ namespace CALSAFEN.Client.Libs.Tests
             var contact = new ContactService().GetContactList(10, 1, 0, 0, EnumVars.CONTACT_TYPE.PUBLIC, searchText: "박거래").Single();
             Assert.Equal("영업", contact.GROUP_NAME);
             Assert.Contains(contact.PhoneList, x => x.PHONENUM == "01011112222" && x.REL_ID == 4);
+
+            // a later sync merges the server's copy into it; what only this client keeps stays
+            TestData.Scalar("UPDATE TB_CONTACTS SET NICK_NAME = 'pk' WHERE _ID = " + contact._ID);
+            done = new TaskCompletionSource<ContactSyncResponse>();
+            PublicContactManager.Instance.ContactSync(new DateTime(2026, 11, 1));
+            Assert.Equal(EnumVars.CONTACT_SYNC_RESULT.OK, CrmServerFixture.Wait(done).Result);
+            var merged = new ContactService().GetContact(contact._ID);
+            Assert.Equal("pk", merged.NICK_NAME);
+            Assert.Equal("annulled order", merged.MEMO);
         }
 
         /// <summary>

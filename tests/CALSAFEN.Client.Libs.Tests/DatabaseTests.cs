@@ -88,6 +88,19 @@ namespace CALSAFEN.Client.Libs.Tests
             groups.ModifyGroup(group);
             Assert.Equal(group.GROUP_NAME, groups.GetGroupList().Single(x => x._ID == group._ID).GROUP_NAME);
 
+            // Google sync renames and adds groups; a name with an apostrophe stays as it is when saved again
+            var synced = TestData.Unique("it's");
+            var added = new List<ContactGroup>() { new ContactGroup() { GUBUN = 3, GROUP_NAME = TestData.Unique("o'") } };
+            var addedName = added[0].GROUP_NAME;
+            var renamed = groups.GetGroupList().Single(x => x._ID == group._ID);
+            renamed.GROUP_NAME = synced;
+            groups.ModifyGroupSync(renamed);
+            groups.ModifyGroupSync(renamed);
+            groups.RegistGroupsWithNotExists(added);
+            Assert.Equal(synced, groups.GetGroupList().Single(x => x._ID == group._ID).GROUP_NAME);
+            Assert.Equal(addedName, added[0].GROUP_NAME);
+            Assert.Single(groups.GetGroupList(), x => x.GROUP_NAME == addedName);
+
             var service = new ContactService();
             var phone = TestData.UniquePhone();
             var contact = TestData.NewContact(TestData.Unique("jung"), phone);

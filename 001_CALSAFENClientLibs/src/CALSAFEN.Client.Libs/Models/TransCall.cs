@@ -10,7 +10,7 @@ namespace CALSAFEN.Client.Libs.Models
         [JsonIgnore]
         public bool ACTIVE { get { return IS_ACTIVE.Equals(1); } }
         public DateTime START_DT { get; set; }
-        DateTime END_DT { get; set; }
+        public DateTime END_DT { get; set; }
         public string TRANS_PHONE { get; set; }
     }
 }

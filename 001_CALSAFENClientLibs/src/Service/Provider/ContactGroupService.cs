@@ -117,6 +117,7 @@ namespace CALSAFEN.Client.Libs.Service
             catch (Exception ex)
             {
                 Logger.WriteErrorLog(this.GetType(), ex.Message, ex);
+                throw;
             }
             return groupList;
         }
@@ -162,8 +163,8 @@ namespace CALSAFEN.Client.Libs.Service
             {
                 foreach (ContactGroup group in groupList)
                 {
-                    group.GROUP_NAME = string.IsNullOrWhiteSpace(group.GROUP_NAME) ? "" : group.GROUP_NAME.Replace("'", "''");
-                    Database.ExecuteNonQuery(string.Format(sql, group.GUBUN, group.GROUP_NAME, EscapeSql(group.GG_GROUP_ID)));
+                    string name = string.IsNullOrWhiteSpace(group.GROUP_NAME) ? "" : group.GROUP_NAME.Replace("'", "''");
+                    Database.ExecuteNonQuery(string.Format(sql, group.GUBUN, name, EscapeSql(group.GG_GROUP_ID)));
                 }
                 ts.Complete();
             }
@@ -171,9 +172,9 @@ namespace CALSAFEN.Client.Libs.Service
 
         public void ModifyGroupSync(ContactGroup group)
         {
-            group.GROUP_NAME = string.IsNullOrWhiteSpace(group.GROUP_NAME) ? "" : group.GROUP_NAME.Replace("'", "''");
+            string name = string.IsNullOrWhiteSpace(group.GROUP_NAME) ? "" : group.GROUP_NAME.Replace("'", "''");
             string sql = string.Format("UPDATE TB_GROUP SET NAME='{0}' WHERE _ID={1}",
-                                        group.GROUP_NAME, group._ID);
+                                        name, group._ID);
             Database.ExecuteNonQuery(sql);
         }
 
@@ -291,10 +292,10 @@ namespace CALSAFEN.Client.Libs.Service
                         }
                         tran.Complete();
                     }
-                    result = true;
                 }
                 catch (Exception ex)
                 {
+                    result = false;
                     Logger.WriteErrorLog(this.GetType(), ex.Message);
                 }
                 return result;

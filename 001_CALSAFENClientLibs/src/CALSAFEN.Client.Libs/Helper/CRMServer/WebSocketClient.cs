@@ -27,8 +27,6 @@ namespace CALSAFEN.Client.Libs.Helper.CRMServer
 
         private bool _closing;
 
-        private long _sequence;
-
         public event EventHandler Opened;
 
         public event EventHandler RaiseException;
@@ -110,7 +108,7 @@ namespace CALSAFEN.Client.Libs.Helper.CRMServer
         public void Request<T>(T request, Action<string> callback) where T : BaseRequest
         {
             if (string.IsNullOrEmpty(request.REQ_ID))
-                request.REQ_ID = RequestIDGenerator.Get() + Interlocked.Increment(ref _sequence);
+                request.REQ_ID = RequestIDGenerator.Get();
 
             var json = JsonConvert.SerializeObject(request);
             var socket = _socket;

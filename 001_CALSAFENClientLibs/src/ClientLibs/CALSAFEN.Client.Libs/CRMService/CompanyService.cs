@@ -18,7 +18,9 @@ namespace CALSAFEN.Client.Libs.CRMService
             }
             catch (Exception ex)
             {
+                WebSocketClient.Instance.Opened -= OnOpened;
                 Logger.WriteErrorLog(GetType(), ex.Message, ex);
+                if (RequestCompleted != null) RequestCompleted(this, new CompanyResponse { SVC_RT = "-1", SVC_MSG = "CAN NOT CONNECTED SERVER" });
             }
         }
 

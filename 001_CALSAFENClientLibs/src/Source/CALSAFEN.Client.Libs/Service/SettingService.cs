@@ -371,7 +371,7 @@ namespace CALSAFEN.Client.Libs.Service
 
             using (IDataReader dr = Database.ExecuteReader(sql))
             {
-                dr.Read();
+                if (!dr.Read()) return token;
 
                 token.GOOGLE_ID = dr["GOOGLE_ID"].ToString();
                 token.ACCESS_TOKEN = dr["GOOGLE_TOKEN"].ToString();

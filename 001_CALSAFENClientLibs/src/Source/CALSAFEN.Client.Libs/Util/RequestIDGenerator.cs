@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 
 namespace CALSAFEN.Client.Libs.Util
 {
@@ -7,9 +8,11 @@ namespace CALSAFEN.Client.Libs.Util
     /// </summary>
     public class RequestIDGenerator
     {
+        private static long _sequence;
+
         public static string Get()
         {
-            return DateTime.Now.ToString("HHmmssffff");
+            return DateTime.Now.ToString("yyyyMMddHHmmssffff") + Interlocked.Increment(ref _sequence);
         }
     }
 }

@@ -108,8 +108,9 @@ namespace CALSAFEN.Client.Libs.CRMService
                 while(true)
                 {
                     System.Threading.Thread.Sleep(500);
-                    if (_requestTime == null) break;
-                    TimeSpan diff = DateTime.Now - _requestTime.Value;
+                    DateTime? requestTime = _requestTime;
+                    if (requestTime == null) break;
+                    TimeSpan diff = DateTime.Now - requestTime.Value;
                     if (diff.TotalSeconds >= 5 && ServerTimeOut != null)
                     {
                         _requestTime = null;

@@ -64,7 +64,7 @@ namespace CALSAFEN.Client.Libs.Service
             string cmdText = @"SELECT 
                                   A.COMPANY, TYPE, A.NAME, DIVISION, A.POSITION,  
                                   EXTENTION, EMAIL, MOBILE, COMPPHONE, HOMEPHONE, FAX, 
-                                  A.ADDRESS, A.MEMO, ifnull(DELETED,0) DELETED, ifnull(B._ID,0) CONTACT_ID, A.PUB_ID
+                                  A.ADDRESS, A.MEMO, ifnull(DELETED,0) DELETED, ifnull(B._ID,0) CONTACT_ID, A.PUB_ID, B.NICK_NAME, B.GG_CONTACT_ID
                                 FROM
                                     TB_PUBCONTACTS A     
                                     LEFT OUTER JOIN TB_CONTACTS B ON A.PUB_ID = B.[PUB_ID]";
@@ -88,6 +88,8 @@ namespace CALSAFEN.Client.Libs.Service
                         contact.GROUP_NAME = reader["DIVISION"].ToString();
                         contact.POSITION = reader["POSITION"].ToString();
                         contact.MEMO = reader["MEMO"].ToString();
+                        contact.NICK_NAME = reader["NICK_NAME"].ToString();
+                        contact.GG_CONTACT_ID = reader["GG_CONTACT_ID"].ToString();
                         contact.PUBLIC_CONTACT_ID = Int32.Parse(reader["PUB_ID"].ToString());
 
                         String relDefault = reader["HOMEPHONE"].ToString();
@@ -286,6 +288,14 @@ namespace CALSAFEN.Client.Libs.Service
 
 
         /// <summary>
+        /// 서버가 빈 값으로 보내는 "null" 은 빈 문자열로, 나머지는 SQL 용으로
+        /// </summary>
+        private static string PublicValue(string value)
+        {
+            return value == "null" ? "" : value.Replace("'", "''");
+        }
+
+        /// <summary>
         /// 연락처 리스트를 신규 동록후 통합 연락처를 갱신
         /// </summary>
         /// <param name="contactList"></param>
@@ -315,19 +325,19 @@ namespace CALSAFEN.Client.Libs.Service
 
                         sql = string.Format(cmdText,
                                 item.ID,
-                                item.COMPANY.Replace("null", "").Replace("'", "''"),
+                                PublicValue(item.COMPANY),
                                 item.TYPE,
-                                item.NAME.Replace("null", "").Replace("'", "''"),
-                                item.DEVISION.Replace("null", "").Replace("'", "''"),
-                                item.POSITION.Replace("null", "").Replace("'", "''"),
-                                item.EXTENSION.Replace("null", "").Replace("'", "''"),
-                                item.EMAIL.Replace("null", "").Replace("'", "''"),
-                                item.MOBILE.Replace("null", "").Replace("'", "''"),
-                                item.COMP_PHONE.Replace("null", "").Replace("'", "''"),
-                                item.HOME_PHONE.Replace("null", "").Replace("'", "''"),
-                                item.FAX.Replace("null", "").Replace("'", "''"),
+                                PublicValue(item.NAME),
+                                PublicValue(item.DEVISION),
+                                PublicValue(item.POSITION),
+                                PublicValue(item.EXTENSION),
+                                PublicValue(item.EMAIL),
+                                PublicValue(item.MOBILE),
+                                PublicValue(item.COMP_PHONE),
+                                PublicValue(item.HOME_PHONE),
+                                PublicValue(item.FAX),
                                 item.ADDRESS,
-                                item.MEMO.Replace("null", "").Replace("'", "''"),
+                                PublicValue(item.MEMO),
                                 item.DELETED.Equals("Y") ? 1 : 0,
                                 item.CDATE.ToString("yyyy-MM-dd HH:mm:ss"),
                                 item.MDATE.ToString("yyyy-MM-dd HH:mm:ss"));
@@ -680,7 +690,7 @@ namespace CALSAFEN.Client.Libs.Service
             }
             else
             { 
-                cmdText1 = string.Format(@"{0} AND ISDELETED IS NULL
+                cmdText1 = string.Format(@"{0} AND (ISDELETED IS NULL OR ISDELETED=0)
                                             AND _ID={1}", cmdText, contactID);
             }
 

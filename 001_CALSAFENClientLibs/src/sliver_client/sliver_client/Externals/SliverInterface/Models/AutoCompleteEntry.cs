@@ -9,7 +9,7 @@ namespace CALSAFEN.Client.Libs.Models
         {
             get
             {
-                if (this.keywordStrings == null)
+                if (this.keywordStrings == null || this.keywordStrings.Length == 0)
                 {
                     this.keywordStrings = new string[] { this.displayString };
                 }
