@@ -943,7 +943,7 @@ namespace CALSAFEN.Client.UI
                     {
                         _call = PhoneViewModel.GetSelectedCall(session_id);
                         if (_call == null)
-                            _call = PhoneViewModel.GetAvailableScreenActivePhoneItem();
+                            _call = PhoneViewModel.GetAvailableScreenActivePhoneItem() ?? new CallLog();
 
                         PhoneViewModel.RemoveDisconnectedScreenActivePhoneItem();
                         if (dial_str.Length < 5)

@@ -766,7 +766,7 @@ namespace CALSAFEN.Client.UI.UC
         //keepPeriodDay : 보관 기간 일단위
         public static void Cmd_logging(EnumVars.LOG_STATUS val, String path, Int32 keepPeriodDay = 30)
         {
-            String logPath = Directory.GetCurrentDirectory() + "\\Logs";
+            String logPath = Path.Combine(Directory.GetCurrentDirectory(), path);
             muc_log_path_r(logPath, keepPeriodDay);
             muc_log_enable_r((Int32)val);
         }

@@ -25,6 +25,7 @@ namespace CALSAFEN.Client.UI.Common
             }
             catch (System.Exception ex)
             {
+                sched = null;
                 Logger.WriteErrorLog(typeof(CrmScheduler), ex.Message);
             }
         }

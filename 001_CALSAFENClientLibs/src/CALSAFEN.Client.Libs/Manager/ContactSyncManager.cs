@@ -633,6 +633,7 @@ namespace CALSAFEN.Client.Libs.Manager
                 catch (Exception ex)
                 {
                     Logger.WriteErrorLog(this.GetType(), ex.Message, ex);
+                    throw;
                 }
 
 

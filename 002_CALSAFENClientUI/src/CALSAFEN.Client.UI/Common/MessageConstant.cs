@@ -77,6 +77,7 @@ namespace CALSAFEN.Client.UI.Common
             { "CONTACT_NAME", new[] { "이름", "Name" } },
             { "CONTACT_NOT_EXIST", new[] { "미등록", "Unregistered" } },
             { "CONTACT_NO_SELECT", new[] { "연락처를 선택하세요.", "Select a contact." } },
+            { "CONTACT_SAVE_FAIL", new[] { "연락처 저장에 실패했습니다. ({0})", "The contact could not be saved. ({0})" } },
             { "CONTACT_TITLE", new[] { "연락처", "Contacts" } },
             { "CONTACT_TYPE_ALL", new[] { "전체", "All" } },
             { "CONTACT_TYPE_COMPANY", new[] { "회사", "Company" } },
@@ -245,6 +246,7 @@ namespace CALSAFEN.Client.UI.Common
         public string CONTACT_NAME { get { return Get("CONTACT_NAME"); } }
         public string CONTACT_NOT_EXIST { get { return Get("CONTACT_NOT_EXIST"); } }
         public string CONTACT_NO_SELECT { get { return Get("CONTACT_NO_SELECT"); } }
+        public string CONTACT_SAVE_FAIL { get { return Get("CONTACT_SAVE_FAIL"); } }
         public string CONTACT_TITLE { get { return Get("CONTACT_TITLE"); } }
         public string CONTACT_TYPE_ALL { get { return Get("CONTACT_TYPE_ALL"); } }
         public string CONTACT_TYPE_COMPANY { get { return Get("CONTACT_TYPE_COMPANY"); } }

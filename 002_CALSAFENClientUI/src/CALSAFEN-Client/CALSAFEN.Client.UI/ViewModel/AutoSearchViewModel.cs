@@ -44,6 +44,7 @@ namespace CALSAFEN.Client.UI.ViewModels
             this._textBox.GotFocus += new RoutedEventHandler(_textBox_GotFocus);
             this._textBox.LostFocus += new RoutedEventHandler(_textBox_LostFocus);
             this._textBox.KeyUp += new KeyEventHandler(this._textBox_KeyUp);
+            this._textBox.TextChanged += new TextChangedEventHandler(this._textBox_TextChanged);
             this._textBox.MouseLeftButtonDown += new MouseButtonEventHandler(_textBox_MouseLeftButtonDown);
             this._keypressTimer = new System.Timers.Timer();
             this._keypressTimer.Elapsed += new ElapsedEventHandler(this.OnTimerTick);
@@ -79,7 +80,7 @@ namespace CALSAFEN.Client.UI.ViewModels
             {
                 if (e.Key == Key.Down)
                 {
-                    if (this.SearchedList.Count > 0)
+                    if (this.SearchedList != null && this.SearchedList.Count > 0)
                     {
                         this.IsDropDownOpen = true;
                         this._comboBox.Focus();
@@ -95,8 +96,9 @@ namespace CALSAFEN.Client.UI.ViewModels
                     this._keypressTimer.Start();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                Logger.WriteErrorLog(this.GetType(), ex.Message, ex);
             }
         }
 
@@ -256,7 +258,7 @@ namespace CALSAFEN.Client.UI.ViewModels
             {
                 var selectedItem = this._selectedItem;
                 this._searchedList.Clear();
-                this.SearchedList.Add(selectedItem);
+                if (selectedItem != null) this.SearchedList.Add(selectedItem);
                 this._selectedItem = selectedItem;
             }
 

@@ -384,6 +384,7 @@ namespace CALSAFEN.Client.UI.ViewModels
                     rKey.DeleteValue("CRMPro", false);
                 }
             }
+            rKey.Close();
         }
 
         private void SaveAction(object param)

@@ -358,6 +358,8 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact {
                 result = true;
             } catch (Exception ex) {
                 Logger.WriteErrorLog(GetType(), ex.Message, ex);
+                DialogUtil.AlertMessageBoxShow(string.Format(MessageConstant.Instance.CONTACT_SAVE_FAIL, ex.Message), MessageConstant.Instance.CONTACT_TITLE);
+                ContactItem = _originContact;
             }
 
             return result;
@@ -407,6 +409,8 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact {
 
                 if (_callBackAction != null) {
                     _callBackAction(false);
+                } else {
+                    DialogUtil.AlertMessageBoxShow(string.Format(MessageConstant.Instance.CONTACT_SAVE_FAIL, ex.Message), MessageConstant.Instance.CONTACT_TITLE);
                 }
 
                 Logger.WriteErrorLog(GetType(), ex.Message, ex);
@@ -577,7 +581,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact {
                 return message;
             }
 
-            if (!_phoneList.Any(x => !string.IsNullOrEmpty(x.PHONENUM))) {
+            if (!_phoneList.Any(x => !string.IsNullOrWhiteSpace(x.PHONENUM))) {
                 message = MessageConstant.Instance.CONTACT_VALID_PHONE_NOTEXISTS;
                 return message;
             }

@@ -131,18 +131,19 @@ namespace CALSAFEN.Client.UI.ViewModels.Phone
         public ICommand SelectCallCommand { get { return new RelayCommand(p => SelectedCall = p as CallLog ?? SelectedCall); } }
 
         /// <summary>
-        /// 입력 중인 회선의 번호로 건다. 번호가 없으면 마지막 번호로 다시 건다.
+        /// 입력 중인 회선의 번호로 건다. 번호가 없으면 마지막 번호로 다시 건다. 빈 회선이 없으면 걸지 않는다.
         /// </summary>
         private void DialCmd(object parameter)
         {
             var call = GetAvailableScreenActivePhoneItem();
+            if (call == null) return;
             var argument = parameter as ContactArgument;
-            if (call != null && argument != null && !string.IsNullOrWhiteSpace(argument.PhoneNumber))
+            if (argument != null && !string.IsNullOrWhiteSpace(argument.PhoneNumber))
             {
                 call.PEER_ID = argument.PhoneNumber.Replace("-", "");
             }
 
-            if (call == null || string.IsNullOrWhiteSpace(call.PEER_ID))
+            if (string.IsNullOrWhiteSpace(call.PEER_ID))
             {
                 MUC.Cmd_Redial(Variables.HeadSetStatus);
                 return;

@@ -20,7 +20,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Message
 
         #region Constructor
 
-        public MessagepopupView(EnumVars.MESSAGEPOPUP_TYPE _messagePopupType) : this(_messagePopupType, "", "")
+        public MessagepopupView(EnumVars.MESSAGEPOPUP_TYPE _messagePopupType) : this(_messagePopupType, null, "")
         {
         }
 

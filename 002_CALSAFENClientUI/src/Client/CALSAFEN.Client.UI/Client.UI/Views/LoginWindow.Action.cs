@@ -402,6 +402,7 @@ namespace CALSAFEN.Client.UI.Views.Login
                     _mainWin = new MainWindow();
                     _mainWin.Show();
 
+                    this.OnStopTick();
                     this.OnWindowCloseButtonClick(this, null);
                     #endregion
                 }
@@ -798,6 +799,7 @@ namespace CALSAFEN.Client.UI.Views.Login
 
                     if (_loginVM.LoginID == "1" && !string.IsNullOrEmpty(ConfigReader.TEST_PHONE))
                     {
+                        this.OnStopTick();
                         this.OnLoginCompleted();
                     }
                     else
@@ -840,6 +842,7 @@ namespace CALSAFEN.Client.UI.Views.Login
 
                 LoginResponse _e = new LoginResponse();
                 _e.SVC_RT = "1002";
+                _e.SVC_MSG = MessageConstant.Instance.LOGIN_FAIL_MSG;
                 this.OnCRMServerLoginCompleted(this, _e);
             }
         }
@@ -1009,6 +1012,7 @@ namespace CALSAFEN.Client.UI.Views.Login
 
                 LoginResponse e = new LoginResponse();
                 e.SVC_RT = "1002";
+                e.SVC_MSG = MessageConstant.Instance.LOGIN_FAIL_MSG;
                 this.OnCRMServerLoginCompleted(this, e);
             }
         }
