@@ -1074,6 +1074,10 @@ namespace CALSAFEN.Client.UI.ViewModels
                 _crmService.GetGroupUserList();
                 return;
             }
+            if (_originCompanyUserList == null)
+            {
+                return;
+            }
 
             var users = _originCompanyUserList
                 .Where(x => x.NAME.Contains(key) || x.PHONE.Contains(key));

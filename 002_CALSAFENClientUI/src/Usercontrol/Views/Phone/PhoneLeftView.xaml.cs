@@ -146,6 +146,7 @@ namespace CALSAFEN.Client.UI.Views.Phone
 
                 foreach (var contact in contacts)
                 {
+                    if (contact.SelectPhone == null) continue;
                     MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
                     mainWindow.OnQuickDial(this, new PropertyChangedEventArgs(contact.SelectPhone.PHONENUM));
                 }

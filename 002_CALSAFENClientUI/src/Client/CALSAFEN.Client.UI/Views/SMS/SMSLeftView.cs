@@ -115,6 +115,7 @@ namespace CALSAFEN.Client.UI.Views.SMS
 
                 foreach (var item in items)
                 {
+                    if (item.SelectPhone == null) continue;
                     Variables.MainWindow.OnQuickSMS(this, new System.ComponentModel.PropertyChangedEventArgs(item.SelectPhone.PHONENUM));
                 }
             }
