@@ -28,7 +28,7 @@ namespace CALSAFEN.Client.Libs.Tests
             var group = TestData.Unique("friends");
             var phone = TestData.UniquePhone();
             var path = Path.GetTempFileName();
-            File.WriteAllText(path, ContactExportManaager.HEADER + "\n"
+            File.WriteAllText(path, ContactExportManager.HEADER + "\n"
                 + Row(name, "pk", "\"ACME, Inc.\"", group, "1", "\"line1\nline2\"", phone, "7") + "\n"
                 + Row("", "nameless") + "\n", new UTF8Encoding(true));
 
@@ -65,7 +65,7 @@ namespace CALSAFEN.Client.Libs.Tests
             var id = service.Regist(contact);
 
             var path = Path.GetTempFileName();
-            await ContactExportManaager.Instance.Export(path);
+            await ContactExportManager.Instance.Export(path);
             Assert.Contains(name, File.ReadAllText(path));
             service.RemoveContact(id);
 

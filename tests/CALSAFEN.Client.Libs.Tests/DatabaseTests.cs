@@ -224,7 +224,7 @@ namespace CALSAFEN.Client.Libs.Tests
             Assert.DoesNotContain(service.GetGubunMemoList(100, 1, "", (int)EnumVars.MEMO_GUBUN.PUBLIC - 1), x => x.ID == memo.ID);
             Assert.DoesNotContain(service.GetGubunMemoList(100, 1, name, (int)EnumVars.MEMO_GUBUN.PUBLIC - 1), x => x.ID == memo.ID);
             Assert.Equal(1, service.GetSearchCount(phone, -1));
-            Assert.Equal(memo.ID, service.GetSerchMemoList(10, 1, phone, (int)EnumVars.MEMO_GUBUN.PRIVATE - 1).Single().ID);
+            Assert.Equal(memo.ID, service.GetSearchMemoList(10, 1, phone, (int)EnumVars.MEMO_GUBUN.PRIVATE - 1).Single().ID);
             Assert.Equal(0, service.GetPublicID(memo.ID));
 
             Assert.True(service.RemoveMemo(memo.ID));

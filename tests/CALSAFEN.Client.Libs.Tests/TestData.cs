@@ -29,7 +29,7 @@ namespace CALSAFEN.Client.Libs.Tests
         public static Contact NewContact(string name, params string[] phones)
         {
             var contact = new Contact() { TYPE = 3, FULL_NAME = name };
-            contact.Initalize();
+            contact.Initialize();
             foreach (var phone in phones)
                 contact.PhoneList.Add(new ContactPhoneNum() { PHONENUM = phone, REL_ID = 4 });
             return contact;

@@ -96,7 +96,7 @@ namespace CALSAFEN.Client.Libs.CRMService
 
         public void CommentRegist(BoardComment comment)
         {
-            CommentRegistDataRquest request = new CommentRegistDataRquest()
+            CommentRegistDataRequest request = new CommentRegistDataRequest()
             {
                 CMD = "SET_CMT",
                 COMMENT = comment
@@ -156,7 +156,7 @@ namespace CALSAFEN.Client.Libs.CRMService
             public long ID { get; set; }
         }
 
-        class CommentRegistDataRquest : BaseRequest
+        class CommentRegistDataRequest : BaseRequest
         {
             public BoardComment COMMENT { get; set; }
         }

@@ -84,7 +84,7 @@ namespace CALSAFEN.Client.Libs.CRMService
 
         public void GetMemo(string caller)
         {
-            PublicMemGetRequest request = new PublicMemGetRequest()
+            PublicMemoGetRequest request = new PublicMemoGetRequest()
             {
                 CMD = "GET_MEMO",
                 CALLER = caller
@@ -136,7 +136,7 @@ namespace CALSAFEN.Client.Libs.CRMService
             public Memo MEMO { get; set; }
         }
 
-        class PublicMemGetRequest : BaseRequest
+        class PublicMemoGetRequest : BaseRequest
         { 
             public string CALLER { get; set; }
         }

@@ -163,7 +163,7 @@ namespace CALSAFEN.Client.Libs.Manager
                     groupService.RegistGroupsWithNotExists(compList);
 
                     // 연락처 DB 등록
-                    contactService.RegistContatacList(contactList, false);
+                    contactService.RegistContactList(contactList, false);
                 }
                 catch (Exception e)
                 {

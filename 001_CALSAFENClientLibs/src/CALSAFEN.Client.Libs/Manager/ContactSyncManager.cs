@@ -27,7 +27,7 @@ namespace CALSAFEN.Client.Libs.Manager
         public static ContactSyncManager Instance { get { return lazyInstance.Value; } }
         #endregion
                 
-        private GoogleContactHelper _googleContcatHelper;
+        private GoogleContactHelper _googleContactHelper;
         private ContactService _contactDBService;
         private ContactGroupService _groupDBService;
         private SettingService _settingService;
@@ -81,7 +81,7 @@ namespace CALSAFEN.Client.Libs.Manager
         {
             var response = new ContactSyncResponse();
             CheckGoogleToken();
-            _googleContcatHelper = new GoogleContactHelper(_googleToken); 
+            _googleContactHelper = new GoogleContactHelper(_googleToken); 
             await Task.Factory.StartNew(() =>
             {
                 try
@@ -126,7 +126,7 @@ namespace CALSAFEN.Client.Libs.Manager
 
         private void PrivateGroupSync(DateTime? lastSyncDate, int page)
         {
-            List<Group> googleGroupList = _googleContcatHelper.GetGroupList(lastSyncDate, page);
+            List<Group> googleGroupList = _googleContactHelper.GetGroupList(lastSyncDate, page);
 
             if (googleGroupList.Count > 0)
             {
@@ -171,23 +171,23 @@ namespace CALSAFEN.Client.Libs.Manager
         private void GoogleGroupSync(DateTime? lastSyncDate)
         {
             Group googleGroup;
-            IEnumerable<CALSAFEN.Client.Libs.Models.ContactGroup> g = _groupDBService.GetModifedGroupList(lastSyncDate);
+            IEnumerable<CALSAFEN.Client.Libs.Models.ContactGroup> g = _groupDBService.GetModifiedGroupList(lastSyncDate);
 
             foreach (CALSAFEN.Client.Libs.Models.ContactGroup group in g)
             {
                 if (string.IsNullOrEmpty(group.GG_GROUP_ID))
                 {
-                    googleGroup = _googleContcatHelper.RegistGroup(group.GROUP_NAME);
+                    googleGroup = _googleContactHelper.RegistGroup(group.GROUP_NAME);
                     _groupDBService.ModifyGoogleID(group._ID, googleGroup.Self.Split('/').Last());
                 }
                 else
                 {
-                    googleGroup = _googleContcatHelper.GetGroup(group.GG_GROUP_ID);
+                    googleGroup = _googleContactHelper.GetGroup(group.GG_GROUP_ID);
                     if (googleGroup != null)
                     {
                         if (group.ISDELETED)
                         {
-                            _googleContcatHelper.RemoveGroup(googleGroup);
+                            _googleContactHelper.RemoveGroup(googleGroup);
                             _groupDBService.RemoveGroup(group._ID); 
                         }
                         else
@@ -195,7 +195,7 @@ namespace CALSAFEN.Client.Libs.Manager
                             if (group.MDATE > googleGroup.Updated)
                             {
                                 googleGroup.Title = group.GROUP_NAME;
-                                _googleContcatHelper.ModifyGroup(googleGroup);
+                                _googleContactHelper.ModifyGroup(googleGroup);
                             }
                         }
                     }
@@ -209,7 +209,7 @@ namespace CALSAFEN.Client.Libs.Manager
 
         private void PrivateContactSync(DateTime? lastSyncDate, int page)
         {
-            List<Google.Contacts.Contact> googleContcatList = _googleContcatHelper.GetContactList(lastSyncDate, page, false);
+            List<Google.Contacts.Contact> googleContcatList = _googleContactHelper.GetContactList(lastSyncDate, page, false);
 
             if (googleContcatList.Count > 0)
             {
@@ -269,17 +269,17 @@ namespace CALSAFEN.Client.Libs.Manager
             {
                 googleContact = new Google.Contacts.Contact();
                 SetGoogleContact(item, googleContact);
-                googleContact = _googleContcatHelper.RegistContact(googleContact);
+                googleContact = _googleContactHelper.RegistContact(googleContact);
                 googleID = googleContact.Self.Split('/').Last();
                 _contactDBService.SetGoogleContactID(item._ID, googleID);
             }
 
             foreach (Models.Contact item in deleteContacts)
             {
-                googleContact = string.IsNullOrEmpty(item.GG_CONTACT_ID) ? null : _googleContcatHelper.GetContact(item.GG_CONTACT_ID);
+                googleContact = string.IsNullOrEmpty(item.GG_CONTACT_ID) ? null : _googleContactHelper.GetContact(item.GG_CONTACT_ID);
                 if (googleContact != null)
                 {
-                    _googleContcatHelper.RemoveContact(googleContact);
+                    _googleContactHelper.RemoveContact(googleContact);
                 }
 
                 _contactDBService.RemoveContact(item._ID);
@@ -287,13 +287,13 @@ namespace CALSAFEN.Client.Libs.Manager
 
             foreach (Models.Contact item in synchronizeContacts)
             {
-                googleContact = _googleContcatHelper.GetContact(item.GG_CONTACT_ID);
+                googleContact = _googleContactHelper.GetContact(item.GG_CONTACT_ID);
                 if (googleContact != null)
                 {
                     if (item.MODDATE != null && item.MODDATE.Value > googleContact.Updated)
                     {
                         SetGoogleContact(item, googleContact);
-                        _googleContcatHelper.ModifyContact(googleContact);
+                        _googleContactHelper.ModifyContact(googleContact);
                     }
                 }
             }

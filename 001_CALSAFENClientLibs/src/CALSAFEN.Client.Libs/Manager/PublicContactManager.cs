@@ -56,7 +56,7 @@ namespace CALSAFEN.Client.Libs.Manager
         public void ContactSync(DateTime? date)
         {
             _calledSyncCompleted = false;
-            _dbService.RemovePublicContats();
+            _dbService.RemovePublicContacts();
             _requestPage = 1;
             _syncDate = date;
             string cDate = _syncDate.HasValue ? _syncDate.Value.ToString("yyyy-MM-dd") : string.Empty;
@@ -165,7 +165,7 @@ namespace CALSAFEN.Client.Libs.Manager
                         }
                     }
                 }
-                _dbService.RegistContatacList(contactList, true);
+                _dbService.RegistContactList(contactList, true);
             }
             catch (Exception ex)
             {

@@ -8,7 +8,7 @@ namespace CALSAFEN.Client.Libs.Models
 {
     public class Contact : BaseModel, IDataErrorInfo
     {
-        public void Initalize()
+        public void Initialize()
         {
             this.PhoneList = new List<ContactPhoneNum>();
             this.EmailList = new List<ContactEmail>();

@@ -71,7 +71,7 @@ namespace CALSAFEN.Client.Libs.Models
             get { return null; }
         }
 
-        private string[] _requriedProperties = new string[] { "REL_ID", "PHONENUM" };
+        private string[] _requiredProperties = new string[] { "REL_ID", "PHONENUM" };
         public string this[string columnName]
         {
             get 
@@ -117,7 +117,7 @@ namespace CALSAFEN.Client.Libs.Models
         public bool IsValid()
         {
             bool retBool;
-            foreach (string item in _requriedProperties)
+            foreach (string item in _requiredProperties)
             {
                 retBool = string.IsNullOrEmpty(CheckValidate(item));
                 if(retBool == false)

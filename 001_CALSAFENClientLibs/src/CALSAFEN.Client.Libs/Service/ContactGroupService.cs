@@ -87,7 +87,7 @@ namespace CALSAFEN.Client.Libs.Service
             return groupList;
         }
 
-        public List<ContactGroup> GetModifedGroupList(DateTime? lastSyncDate)
+        public List<ContactGroup> GetModifiedGroupList(DateTime? lastSyncDate)
         {
             var groupList = new List<ContactGroup>();
             string sql = @"SELECT _ID, NAME, ifnull(GG_GROUP_ID,'') GG_GROUP_ID, ifnull(ISDELETED, 0) ISDELETED, CDATE, MDATE FROM TB_GROUP WHERE GUBUN=3";

@@ -47,7 +47,7 @@ namespace CALSAFEN.Client.Libs.Service
         /// <summary>
         /// 서버 게시판 연락처 모두 제거
         /// </summary>
-        public void RemovePublicContats()
+        public void RemovePublicContacts()
         {
             this.Database.ExecuteNonQuery("DELETE FROM TB_PUBCONTACTS");
         }
@@ -413,7 +413,7 @@ namespace CALSAFEN.Client.Libs.Service
 
                         contact.WebSiteList = GetWebSiteList(contact._ID);
 
-                        contact.AddressList = GetAddresList(contact._ID);
+                        contact.AddressList = GetAddressList(contact._ID);
 
                         result.Add(contact);
                     }
@@ -776,7 +776,7 @@ namespace CALSAFEN.Client.Libs.Service
 
                         contact.WebSiteList = GetWebSiteList(contact._ID);
 
-                        contact.AddressList = GetAddresList(contact._ID);
+                        contact.AddressList = GetAddressList(contact._ID);
 
                     }
                 }
@@ -901,7 +901,7 @@ namespace CALSAFEN.Client.Libs.Service
 
                         contact.WebSiteList = GetWebSiteList(contact._ID);
 
-                        contact.AddressList = GetAddresList(contact._ID);
+                        contact.AddressList = GetAddressList(contact._ID);
 
                         result.Add(contact);
                     }
@@ -923,7 +923,7 @@ namespace CALSAFEN.Client.Libs.Service
         /// 연락처 다수 등록 
         /// </summary>
         /// <param name="contactList"></param>
-        public void RegistContatacList(List<Contact> contactList, bool isPublicContact = false)
+        public void RegistContactList(List<Contact> contactList, bool isPublicContact = false)
         {
             using (TransactionScope ts = new TransactionScope())
             {
@@ -1339,7 +1339,7 @@ namespace CALSAFEN.Client.Libs.Service
         /// </summary>
         /// <param name="contactID"></param>
         /// <returns></returns>
-        private List<ContactAddress> GetAddresList(long contactID)
+        private List<ContactAddress> GetAddressList(long contactID)
         {
             List<ContactAddress> result = new List<ContactAddress>();
 

@@ -215,7 +215,7 @@ namespace CALSAFEN.Client.Libs.Service
             return list;
         }
 
-        public List<Memo> GetSerchMemoList(int pageSize, int page, string searchText, int Gubun)
+        public List<Memo> GetSearchMemoList(int pageSize, int page, string searchText, int Gubun)
         {
             List<Memo> list = new List<Memo>();
 

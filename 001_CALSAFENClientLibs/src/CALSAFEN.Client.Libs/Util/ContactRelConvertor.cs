@@ -14,9 +14,9 @@ namespace CALSAFEN.Client.Libs.Util
         /// 스트링을 EnumVars.REL_TYPE으로 변환한다.
         /// </summary>
         /// <param name="rel"></param>
-        /// <param name="isWebSiste"></param>
+        /// <param name="isWebSite"></param>
         /// <returns></returns>
-        public static EnumVars.REL_TYPE EnumFromString(string rel, bool isWebSiste = false)
+        public static EnumVars.REL_TYPE EnumFromString(string rel, bool isWebSite = false)
         {
             EnumVars.REL_TYPE result;
 
@@ -29,7 +29,7 @@ namespace CALSAFEN.Client.Libs.Util
                 result = EnumVars.REL_TYPE.OTHER;
             }
 
-            if (isWebSiste && rel == "work")
+            if (isWebSite && rel == "work")
             {
                 result = EnumVars.REL_TYPE.WORK_SITE;
             }

@@ -561,7 +561,7 @@ namespace CALSAFEN.Client.UI.ViewModels
             if (result.Value)
             {
                 Mouse.OverrideCursor = Cursors.Wait;
-                await ContactExportManaager.Instance.Export(dialog.FileName);
+                await ContactExportManager.Instance.Export(dialog.FileName);
                 Mouse.OverrideCursor = null;
 
                 System.Diagnostics.Process.Start(dialog.FileName);

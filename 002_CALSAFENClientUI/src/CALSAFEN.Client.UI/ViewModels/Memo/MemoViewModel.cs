@@ -477,12 +477,12 @@ namespace CALSAFEN.Client.UI.ViewModels.Memo
             if (MemoGubun == MEMO_GUBUN.ALL)
             {  
                 count = _memoService.GetSearchCount(KeyWord, -1);
-                _memos = _memoService.GetSerchMemoList(Variables.PageSize, _page, KeyWord, -1);
+                _memos = _memoService.GetSearchMemoList(Variables.PageSize, _page, KeyWord, -1);
             }
             else
             {
                 count = _memoService.GetSearchCount(KeyWord, (int)MemoGubun - 1);
-                _memos = _memoService.GetSerchMemoList(Variables.PageSize, _page, KeyWord, (int)MemoGubun - 1);
+                _memos = _memoService.GetSearchMemoList(Variables.PageSize, _page, KeyWord, (int)MemoGubun - 1);
             }
             _memos.ForEach(x =>
             {
