@@ -600,7 +600,7 @@ namespace CALSAFEN.Client.Libs.Manager
             CheckGoogleToken();
             await Task.Factory.StartNew(async () =>
             {
-                bool isGogleRegistered = false;
+                bool isGoogleRegistered = false;
                 if (googleSync)
                 {
 
@@ -617,7 +617,7 @@ namespace CALSAFEN.Client.Libs.Manager
                         {
                             contact.GG_CONTACT_ID = newContact.Self.Split('/').Last();
                         }
-                        isGogleRegistered = true;
+                        isGoogleRegistered = true;
                     }
                     catch (Exception ex)
                     {
@@ -627,7 +627,7 @@ namespace CALSAFEN.Client.Libs.Manager
                 try
                 {
                     contact._ID = _contactDBService.Regist(contact);
-                    if (googleSync && !isGogleRegistered)
+                    if (googleSync && !isGoogleRegistered)
                         await ModifyContact(contact, googleSync);
                 }
                 catch (Exception ex)

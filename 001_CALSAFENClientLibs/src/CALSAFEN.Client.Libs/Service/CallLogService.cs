@@ -27,7 +27,7 @@ namespace CALSAFEN.Client.Libs.Service
         /// <param name="callType">수신(0), 부재(1), 발신(2)</param>
         public int GetCallLogCount(string searchText, int callType, int gubun)
         {
-            int tcnt = 0;
+            int totalCount = 0;
             StringBuilder sql = new StringBuilder(256);
             sql.AppendLine("SELECT");
             sql.AppendLine("    COUNT(DISTINCT A._ID) CNT");
@@ -52,14 +52,14 @@ namespace CALSAFEN.Client.Libs.Service
                 var obj = Database.ExecuteScalar(sql.ToString());
                 if (obj != null)
                 {
-                    tcnt = int.Parse(obj.ToString());
+                    totalCount = int.Parse(obj.ToString());
                 }
             }
             catch (Exception ex)
             {
                 Logger.WriteErrorLog(GetType(), ex.Message, ex);
             }
-            return tcnt;
+            return totalCount;
         }
 
         /// <summary>
@@ -324,7 +324,7 @@ namespace CALSAFEN.Client.Libs.Service
         /// </summary>
         public bool UpdateSavedForUploadedLog()
         {
-            bool isSucess = false;
+            bool isSuccess = false;
 
             var query = "Update tb_callog Set Saved = 'true' Where ifnull(Saved, 'false') = 'false';";
 
@@ -335,14 +335,14 @@ namespace CALSAFEN.Client.Libs.Service
                     Database.ExecuteNonQuery(query);
                     scope.Complete();
                 }
-                isSucess = true;
+                isSuccess = true;
             }
             catch (Exception ex)
             {
                 Logger.WriteErrorLog(GetType(), ex.Message, ex);
             }
 
-            return isSucess;
+            return isSuccess;
         }
 
         /// <summary>

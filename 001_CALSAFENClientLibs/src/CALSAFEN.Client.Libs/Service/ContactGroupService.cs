@@ -213,9 +213,9 @@ namespace CALSAFEN.Client.Libs.Service
             }
         }
 
-        public void ModifyGoogleID(long groupID, string googleGorupID)
+        public void ModifyGoogleID(long groupID, string googleGroupID)
         {
-            string sql = string.Format("UPDATE TB_GROUP SET GG_GROUP_ID='{0}' WHERE _ID={1}", EscapeSql(googleGorupID), groupID);
+            string sql = string.Format("UPDATE TB_GROUP SET GG_GROUP_ID='{0}' WHERE _ID={1}", EscapeSql(googleGroupID), groupID);
             Database.ExecuteNonQuery(sql);
         }
 

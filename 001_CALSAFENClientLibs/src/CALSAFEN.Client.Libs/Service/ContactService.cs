@@ -1098,10 +1098,10 @@ namespace CALSAFEN.Client.Libs.Service
         /// 구글 연락처  ID SET
         /// </summary>
         /// <param name="contactID"></param>
-        /// <param name="googlID"></param>
-        public void SetGoogleContactID(long contactID, String googlID)
+        /// <param name="googleID"></param>
+        public void SetGoogleContactID(long contactID, String googleID)
         {
-            string cmdText = string.Format("UPDATE TB_CONTACTS SET GG_CONTACT_ID='{0}' WHERE _ID={1}", EscapeSql(googlID), contactID);
+            string cmdText = string.Format("UPDATE TB_CONTACTS SET GG_CONTACT_ID='{0}' WHERE _ID={1}", EscapeSql(googleID), contactID);
 
             this.Database.ExecuteNonQuery(cmdText);
         }

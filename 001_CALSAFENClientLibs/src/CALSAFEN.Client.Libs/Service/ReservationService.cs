@@ -286,7 +286,7 @@ sb.AppendLine("Where    1=1");
             return result;
         }
 
-        public bool SaveMemo(long resservID, string memo)
+        public bool SaveMemo(long reservID, string memo)
         {
             try
             {
@@ -294,7 +294,7 @@ sb.AppendLine("Where    1=1");
                 {
                     memo = string.Empty;
                 }
-                string qry = string.Format("update tb_reserve set reserv_txt = '{1}' where _id = {0}", resservID, memo.Replace("'","''"));
+                string qry = string.Format("update tb_reserve set reserv_txt = '{1}' where _id = {0}", reservID, memo.Replace("'","''"));
                 this.Database.ExecuteNonQuery(qry);
                 return true;
             }

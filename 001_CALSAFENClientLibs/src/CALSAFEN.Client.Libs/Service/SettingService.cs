@@ -157,16 +157,16 @@ namespace CALSAFEN.Client.Libs.Service
         /// <summary>
         /// 설정 정보의 연동일 수정
         /// </summary>
-        /// <param name="isGoogleSysc"></param>
+        /// <param name="isGoogleSync"></param>
         /// <param name="syncDate"></param>
         /// <returns></returns>
-        public bool ModifySyncDate(bool isGoogleSysc, DateTime syncDate)
+        public bool ModifySyncDate(bool isGoogleSync, DateTime syncDate)
         {
             bool isOk = false;
             string query = "";
             try
             {
-                query = string.Format("UPDATE TB_SETTINGS SET {0}='{1}'", isGoogleSysc ? "GOOGLE_SYNC_DATE" : "PUBCON_SYNC_DATE", syncDate.ToString("yyyy-MM-dd HH:mm:ss"));
+                query = string.Format("UPDATE TB_SETTINGS SET {0}='{1}'", isGoogleSync ? "GOOGLE_SYNC_DATE" : "PUBCON_SYNC_DATE", syncDate.ToString("yyyy-MM-dd HH:mm:ss"));
 
                 Database.ExecuteNonQuery(query);
                 isOk = true;
