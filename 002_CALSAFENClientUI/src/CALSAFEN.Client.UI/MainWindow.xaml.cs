@@ -52,12 +52,12 @@ namespace CALSAFEN.Client.UI
         private MemoService _memoService = new MemoService();
         private EventLogService _eventlogservice = new EventLogService();
         private PublicMemoService _crmMemoService = new PublicMemoService();
-        private MemoViewModel _menoViewModel = new MemoViewModel();
+        private MemoViewModel _memoViewModel = new MemoViewModel();
         public bool ckflag = true;
 
         public MainWindow()
         {
-            _crmMemoService.RequestListCompleted += _menoViewModel.RequestPublicListCompleted;
+            _crmMemoService.RequestListCompleted += _memoViewModel.RequestPublicListCompleted;
             _isShutDown = false;
             InitializeComponent();
             InitializeCursorMonitoring();
@@ -93,7 +93,7 @@ namespace CALSAFEN.Client.UI
             {
                 try
                 {
-                    PublicContactManager.Instance.ContactSync(Common.Variables.Owner.PUBLIC_CONTCTAC_SYNC_DATE);
+                    PublicContactManager.Instance.ContactSync(Common.Variables.Owner.PUBLIC_CONTACT_SYNC_DATE);
                 }
                 catch (Exception e)
                 {
@@ -261,7 +261,7 @@ namespace CALSAFEN.Client.UI
             UC.MUC.cb_event_notify_sysbootup_r += new UC.MUC.event_notify_sysbootup_r(OnSysbootup);
             UC.MUC.set_cb_event_notify_sysbootup_r(UC.MUC.cb_event_notify_sysbootup_r);
 
-            UC.MUC.cb_event_notify_sysreboot_r += new UC.MUC.event_notify_sysreboot_r(OnSysRebootup);
+            UC.MUC.cb_event_notify_sysreboot_r += new UC.MUC.event_notify_sysreboot_r(OnSysReboot);
             UC.MUC.set_cb_event_notify_sysreboot_r(UC.MUC.cb_event_notify_sysreboot_r);
 
             UC.MUC.cb_event_response_unregister_r += new UC.MUC.event_response_unregister_r(OnResponseUnregister);
@@ -284,8 +284,8 @@ namespace CALSAFEN.Client.UI
         private void SetPage()
         {
             _mainVM.MainMenu = _mainMenu;
-            string _intialPassword = Variables.Owner.USER_PW.Replace("0", "").Trim();
-            if (_intialPassword.Equals(""))
+            string _initialPassword = Variables.Owner.USER_PW.Replace("0", "").Trim();
+            if (_initialPassword.Equals(""))
             {
                 Variables.Owner.HOME_MENU = 6; //Config면 6으로 바꾸기
                 Variables.IsDefaultMucPassword = true;
@@ -1649,22 +1649,22 @@ namespace CALSAFEN.Client.UI
             return 0;
         }
 
-        private int OnSysRebootup(int ctrlid)
+        private int OnSysReboot(int ctrlid)
         {
-            Logger.WriteDebugLog(this.GetType(), "OnSysRebootup start");
+            Logger.WriteDebugLog(this.GetType(), "OnSysReboot start");
 
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
-                Logger.WriteDebugLog(this.GetType(), "OnSysRebootup Action start");
+                Logger.WriteDebugLog(this.GetType(), "OnSysReboot Action start");
                 DialogUtil.MessageBoxShow(MessageConstant.Instance.MUC_SYS_REBOOT, MessageConstant.Instance.MUC_TIMEOUT_ERROR);
                 Variables.LoginStep = Libs.Common.EnumVars.LOGIN_STEP.SHUTDOWN;
-                Logger.WriteDebugLog(this.GetType(), "OnSysRebootup Action end");
+                Logger.WriteDebugLog(this.GetType(), "OnSysReboot Action end");
 
                 // logout and shut down
                 this.OnShutDown();
 
             }), DispatcherPriority.Background, null);
-            Logger.WriteDebugLog(this.GetType(), "OnSysRebootup end");
+            Logger.WriteDebugLog(this.GetType(), "OnSysReboot end");
 
 
             return 0;

@@ -43,7 +43,7 @@ namespace CALSAFEN.Client.Libs.Models
         public DateTime? GOOGLE_TOKEN_EXPIRE_DATE { get; set; }
         public bool GOOGLE_SYNC { get; set; }
         public DateTime? GOOGEL_SYNC_DATE { get; set; }
-        public DateTime? PUBLIC_CONTCTAC_SYNC_DATE { get; set; }
+        public DateTime? PUBLIC_CONTACT_SYNC_DATE { get; set; }
         public bool AUTOEXE { get; set; }
 
         public string CURRENT_LANG { get; set; }

@@ -121,7 +121,7 @@ namespace CALSAFEN.Client.Libs.Service
                         DateTime PublicContSyncVal; // PUBCON_SYNC_DATE
                         if (DateTime.TryParse(reader["PUBCON_SYNC_DATE"].ToString(), out PublicContSyncVal))
                         {
-                            setting.PUBLIC_CONTCTAC_SYNC_DATE = PublicContSyncVal;
+                            setting.PUBLIC_CONTACT_SYNC_DATE = PublicContSyncVal;
                         }
                     }
                 }
@@ -245,8 +245,8 @@ namespace CALSAFEN.Client.Libs.Service
             sb.AppendFormat("    IP_SAVED='{0}',", setting.IP_SAVED ? "true" : "false");
             sb.AppendFormat("    PW_SAVED='{0}'", setting.PW_SAVED ? "true" : "false");
 
-            if (setting.PUBLIC_CONTCTAC_SYNC_DATE != null)
-                sb.AppendFormat("    ,PUBCON_SYNC_DATE='{0}'", setting.PUBLIC_CONTCTAC_SYNC_DATE.Value.ToString("yyyy-MM-dd HH:mm:ss"));
+            if (setting.PUBLIC_CONTACT_SYNC_DATE != null)
+                sb.AppendFormat("    ,PUBCON_SYNC_DATE='{0}'", setting.PUBLIC_CONTACT_SYNC_DATE.Value.ToString("yyyy-MM-dd HH:mm:ss"));
 
 
             try

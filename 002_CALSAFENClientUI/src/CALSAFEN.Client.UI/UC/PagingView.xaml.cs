@@ -39,8 +39,7 @@ namespace CALSAFEN.Client.UI.UC
 
         private void ChangeCurrentPage(object sender, MouseButtonEventArgs e)
         {
-            int num = Convert.ToInt32(((ListViewItem)sender).Content);
-            pagingVM.CurrentPage = num;
+            pagingVM.CurrentPage = Convert.ToInt32(((ListViewItem)sender).Content);
         }
         
         private void PageBinding()

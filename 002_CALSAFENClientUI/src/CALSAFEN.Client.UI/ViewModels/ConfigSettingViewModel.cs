@@ -72,7 +72,7 @@ namespace CALSAFEN.Client.UI.ViewModels
         public ConfigSettingViewModel()
         {
             _crmService.GroupRequestCompleted += OnGroupResponsed;
-            _crmService.GetReceiverListCompleted += OnRecieverListResponsed;
+            _crmService.GetReceiverListCompleted += OnReceiverListResponsed;
             _crmService.RegistCompleted += OnRegistResponsed;
             _versionService.RequestCompleted += OnVersionResponsed;
 
@@ -778,7 +778,7 @@ namespace CALSAFEN.Client.UI.ViewModels
                 }
 
                 string pass = Settings.NEW_PASSWORD;
-                MUC.cb_event_response_set_cfg_user_pw_r = OnPhonePasswordChangedd;
+                MUC.cb_event_response_set_cfg_user_pw_r = OnPhonePasswordChanged;
                 MUC.set_cb_event_response_set_cfg_user_pw_r(MUC.cb_event_response_set_cfg_user_pw_r);
                 MUC.Cmd_Set_Password(Settings.SEEDNUM, pass);
             }
@@ -909,13 +909,13 @@ namespace CALSAFEN.Client.UI.ViewModels
             CheckVersionCallback(response);
         }
 
-        private void OnImpoertCompleted(object sender, string result)
+        private void OnImportCompleted(object sender, string result)
         {
             Mouse.OverrideCursor = Cursors.Arrow;
         }
 
         //폰의 패스워드 변경하기
-        private int OnPhonePasswordChangedd(int ctrlId, int returnCode)
+        private int OnPhonePasswordChanged(int ctrlId, int returnCode)
         {
             if (returnCode.Equals(0))  //성공
             {
@@ -1137,7 +1137,7 @@ namespace CALSAFEN.Client.UI.ViewModels
             }
         }
 
-        private void OnRecieverListResponsed(object sender, GetUserResponse response)
+        private void OnReceiverListResponsed(object sender, GetUserResponse response)
         {
             ListBindCallback(true, response);
         }

@@ -165,7 +165,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact {
             get { return _rightVM; }
             set {
                 _rightVM = value;
-                _rightVM.ContactEvent += ContactEventHadler;
+                _rightVM.ContactEvent += ContactEventHandler;
             }
         }
 
@@ -623,7 +623,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact {
             return message;
         }
 
-        private void ContactEventHadler(object sender, ContactArgument e) {
+        private void ContactEventHandler(object sender, ContactArgument e) {
 
             Logger.WriteDebugLog(GetType(), e.Mode.ToString() + " : " + e.Contact.FULL_NAME + ":" + e.Contact.ViewMode);
 

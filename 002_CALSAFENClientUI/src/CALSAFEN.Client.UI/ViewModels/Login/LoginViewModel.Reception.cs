@@ -277,7 +277,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Login
             }
         }
 
-        public void RequestComapny()
+        public void RequestCompany()
         {
             if (_companyList == null)
             {

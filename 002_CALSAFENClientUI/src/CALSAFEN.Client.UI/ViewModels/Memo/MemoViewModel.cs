@@ -38,7 +38,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Memo
         private ICommand _quickContactViewCommand;
         private ICommand _doubleClickCommand;
         private PublicMemoService _crmMemoService;
-        private MemoPopupView _momopopupview;
+        private MemoPopupView _memoPopupView;
         private MemoService _memoService;
         private bool _isAllChecked;
         private int _tabIndexChanged;
@@ -460,7 +460,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Memo
 
         #region [페이지 이동] (KeyWord 입력시 검색후 페이징 )
 
-        public void TryPageChangeSerch(int _page, string KeyWord)
+        public void TryPageChangeSearch(int _page, string KeyWord)
         {
             string searchdate = "";
             _keyWord = KeyWord;
@@ -555,7 +555,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Memo
                 });
 
                 MemoList = new ObservableCollection<CALSAFEN.Client.Libs.Models.Memo>(_memos);
-                _momopopupview.PageSetDB(); //20180629 메모 페이지() 오류 수정
+                _memoPopupView.PageSetDB(); //20180629 메모 페이지() 오류 수정
                 if (PageChangeCompleted != null)
                 {
                     PageChangeCompleted(this, new PropertyChangedEventArgs(total.ToString()));

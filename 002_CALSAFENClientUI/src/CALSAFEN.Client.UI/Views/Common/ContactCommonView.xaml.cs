@@ -86,7 +86,7 @@ namespace CALSAFEN.Client.UI.Views.Common
             }
         }
 
-        private static T FindAnchestor<T>(DependencyObject current) where T : DependencyObject
+        private static T FindAncestor<T>(DependencyObject current) where T : DependencyObject
         {
             do
             {
@@ -110,7 +110,7 @@ namespace CALSAFEN.Client.UI.Views.Common
                 {
                     List<Contact> vContacts = e.Data.GetData(DRAG_DATA) as List<Contact>;
                     ListBox listBox = sender as ListBox;
-                    ListBoxItem listBoxItem = FindAnchestor<ListBoxItem>((DependencyObject)e.OriginalSource);
+                    ListBoxItem listBoxItem = FindAncestor<ListBoxItem>((DependencyObject)e.OriginalSource);
                     if (vContacts == null || listBoxItem == null) return;
                     ContactGroup vContactGroup = (ContactGroup)listBox.ItemContainerGenerator.ItemFromContainer(listBoxItem);
 
@@ -148,7 +148,7 @@ namespace CALSAFEN.Client.UI.Views.Common
             {
                 // Start Oeparation
                 ListBox listBox = ( ListBox ) sender;
-                ListBoxItem listBoxItem = FindAnchestor<ListBoxItem>((DependencyObject)e.OriginalSource);
+                ListBoxItem listBoxItem = FindAncestor<ListBoxItem>((DependencyObject)e.OriginalSource);
 
                 if( listBoxItem != null )
                 {

@@ -30,7 +30,7 @@ namespace CALSAFEN.Client.UI.Views.Contact
             FavoriteView.contactPagingView.SetDataContext(pagingViewModel);
             ContactView.contactPagingView.SetDataContext(pagingViewModel);
 
-            BalckListView.contactPagingView.SetDataContext(pagingViewModel);
+            BlackListView.contactPagingView.SetDataContext(pagingViewModel);
 
             AutoSearchViewModel searchVM = (AutoSearchViewModel)SearchControl.DataContext;
             searchVM.SearchType = EnumVars.SEARCH_TYPE.Contact;

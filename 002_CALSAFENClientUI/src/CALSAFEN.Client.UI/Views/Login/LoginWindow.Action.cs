@@ -110,7 +110,7 @@ namespace CALSAFEN.Client.UI.Views.Login
 
         #endregion
 
-        #region Mamange Window
+        #region Manage Window
         private void LoginWindow_LocationChanged(object sender, EventArgs e)
         {
             InitPopupPosition();
@@ -192,7 +192,7 @@ namespace CALSAFEN.Client.UI.Views.Login
             this.showInfoPopup.Child.MouseDown += new MouseButtonEventHandler(OnShowInfoPopupMouseDown);
 
             this.btnShowAdvanceInfoPopup.Click += new RoutedEventHandler(OnShowAdvanceInfoPopup);
-            this.advancednfoPopup.Child.MouseDown += new MouseButtonEventHandler(OnShowAdvanceInfoPopupMouseDown);
+            this.advancedInfoPopup.Child.MouseDown += new MouseButtonEventHandler(OnShowAdvanceInfoPopupMouseDown);
 
             this.btnCloseInfo.Click += new RoutedEventHandler(OnCloseInfoPopup);
             this.btnCloseAdvanceInfo.Click += new RoutedEventHandler(OnCloseAdvanceInfoPopup);
@@ -341,7 +341,7 @@ namespace CALSAFEN.Client.UI.Views.Login
         private void OnClickDCS(object sender, RoutedEventArgs e)
         {
             string inputPhone = this.txtInputPhone.Text;
-            string inputCompany = this.txtInputCompay.Text;
+            string inputCompany = this.txtInputCompany.Text;
 
             if (string.IsNullOrWhiteSpace(inputPhone))
             {
@@ -356,14 +356,14 @@ namespace CALSAFEN.Client.UI.Views.Login
                 DialogUtil.AlertMessageBoxShow(
                     MessageConstant.Instance.LOGIN_NO_COMPANY,
                     "LOGIN");
-                this.txtInputCompay.Focus();
+                this.txtInputCompany.Focus();
                 return;
             }
 
             _loginVM.NST = "0";
             _loginVM.COMPANY_ID = null;
             _loginVM.Phone = inputPhone;
-            _loginVM.COMPANY_NAME = txtInputCompay.Text.Trim();
+            _loginVM.COMPANY_NAME = txtInputCompany.Text.Trim();
 
             this.dcsPopupGrid.Visibility = Visibility.Collapsed;
             CRMLogin();
@@ -1040,11 +1040,11 @@ namespace CALSAFEN.Client.UI.Views.Login
                                     using (Stream sw = File.Create(MessageConstant.LOGO_IMAGENAME))
                                     {
                                         byte[] bytes = new byte[20480];
-                                        int num;
+                                        int bytesRead;
 
-                                        while ((num = respStream.Read(bytes, 0, bytes.Length)) > 0)
+                                        while ((bytesRead = respStream.Read(bytes, 0, bytes.Length)) > 0)
                                         {
-                                            sw.Write(bytes, 0, num);
+                                            sw.Write(bytes, 0, bytesRead);
                                         }
                                     }
                                 }

@@ -65,7 +65,7 @@ namespace CALSAFEN.Client.UI.Views.Memo
                     }
                     else
                     {
-                        MemoViewModel.TryPageChangeSerch(memoCommonView.memoPagingView.pagingVM.CurrentPage, MemoViewModel.KeyWord);
+                        MemoViewModel.TryPageChangeSearch(memoCommonView.memoPagingView.pagingVM.CurrentPage, MemoViewModel.KeyWord);
                     }                    
                 }
             }

@@ -135,7 +135,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Content
         /// <summary>
         /// 메모정보다운로드
         /// </summary>
-        public void sinkdata()
+        public void SyncData()
         {
             string strMemoDate = "";
             //메모일자
@@ -200,7 +200,7 @@ namespace CALSAFEN.Client.UI.Views.Popup.Content
             {
                 this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                 {
-                    this.sinkdata();
+                    this.SyncData();
                 }));
             }
         }

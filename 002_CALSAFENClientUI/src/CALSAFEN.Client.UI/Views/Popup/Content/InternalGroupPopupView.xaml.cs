@@ -3,11 +3,11 @@ using CALSAFEN.Client.UI.UC;
 namespace CALSAFEN.Client.UI.Views.Popup.Content
 {
     /// <summary>
-    /// InternalGropuPopupView.xaml 的交互逻辑
+    /// InternalGroupPopupView.xaml 的交互逻辑
     /// </summary>
-    public partial class InternalGropuPopupView : PopupControlBase
+    public partial class InternalGroupPopupView : PopupControlBase
     {
-        public InternalGropuPopupView()
+        public InternalGroupPopupView()
         {
             InitializeComponent();
         }
