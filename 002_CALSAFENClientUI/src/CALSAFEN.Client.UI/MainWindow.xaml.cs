@@ -38,7 +38,7 @@ namespace CALSAFEN.Client.UI
 {
     public partial class MainWindow : WindowBase
     {
-        private mainWindowViewModel _mainVM;
+        private MainWindowViewModel _mainVM;
         private MenuViewModel _menuVM;
         private UserControl _mainMenu;
         private PhoneView _phoneView;
@@ -160,7 +160,7 @@ namespace CALSAFEN.Client.UI
         {            
             Application.Current.MainWindow = this;
             Common.Variables.MainWindow = this;
-            _mainVM = new mainWindowViewModel();
+            _mainVM = new MainWindowViewModel();
             DataContext = _mainVM;
             _mainMenu = new MenuRight();
             _menuVM = new MenuViewModel();

@@ -9,7 +9,7 @@ namespace CALSAFEN.Client.UI.UC
 
     public partial class PagingView : UserControlBase
     {
-        public PaginigViewModel pagingVM;
+        public PagingViewModel pagingVM;
         
         public PagingView()
         {
@@ -47,7 +47,7 @@ namespace CALSAFEN.Client.UI.UC
             this.pagingVM.PropertyChanged += new PropertyChangedEventHandler(this.ChangeCurrentPageGroup);
         }
 
-        public void SetDataContext(PaginigViewModel vm)
+        public void SetDataContext(PagingViewModel vm)
         {
             this.pagingVM = vm;
             base.DataContext = vm;
@@ -56,7 +56,7 @@ namespace CALSAFEN.Client.UI.UC
         
         private void PageInit()
         {
-            this.pagingVM = new PaginigViewModel();
+            this.pagingVM = new PagingViewModel();
             base.DataContext = this.pagingVM;
         }
     }

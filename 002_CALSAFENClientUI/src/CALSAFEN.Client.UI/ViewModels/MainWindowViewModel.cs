@@ -8,7 +8,7 @@ using CALSAFEN.Client.UI.Common;
 
 namespace CALSAFEN.Client.UI.ViewModels
 {
-    public class mainWindowViewModel : ViewModelBase
+    public class MainWindowViewModel : ViewModelBase
     {
 
         #region properties

@@ -139,7 +139,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
         /// <summary>
         /// 페이징 컨트롤 뷰모델
         /// </summary>
-        public PaginigViewModel PagingVM
+        public PagingViewModel PagingVM
         {
             get
             {
@@ -1348,7 +1348,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
         ObservableCollection<ContactGroup> _publicGroupList = new ObservableCollection<ContactGroup>();
         ObservableCollection<ContactGroup> _companyGroupList = new ObservableCollection<ContactGroup>();
 
-        PaginigViewModel _pagingVM;
+        PagingViewModel _pagingVM;
         CONTACT_TYPE _contactType;
 
         Libs.Models.Contact _selectedItem;

@@ -16,7 +16,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Notice
     public class BoardViewModel : BaseModel
     {
         private ObservableCollection<Libs.Models.Board>_boardList;
-        private PaginigViewModel _pagingVM;
+        private PagingViewModel _pagingVM;
         private BoardService _service;
         private AutoSearchViewModel _searchVM;
         private string _searchText;
@@ -337,7 +337,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Notice
 
         #region get/set
 
-        public PaginigViewModel PagingVM
+        public PagingViewModel PagingVM
         {
             get { return _pagingVM; }
             set

@@ -12,7 +12,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Notice
 {
     public class NoticeViewModel:BaseModel
     {
-        private PaginigViewModel _pagingVM;
+        private PagingViewModel _pagingVM;
         private NoticeService _service;
 
         private Visibility _listVisibility;
@@ -59,7 +59,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Notice
 
         #region get/set
 
-        public PaginigViewModel PagingVM
+        public PagingViewModel PagingVM
         {
             get { return _pagingVM; }
             set

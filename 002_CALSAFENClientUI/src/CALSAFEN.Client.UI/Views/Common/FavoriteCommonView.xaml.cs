@@ -31,7 +31,7 @@ namespace CALSAFEN.Client.UI.Views.Common
         public void PageInit()
         {
             ContactViewModel contactCommonViewModel = (ContactViewModel)this.DataContext;
-            contactCommonViewModel.PagingVM = (PaginigViewModel)contactPagingView.DataContext;
+            contactCommonViewModel.PagingVM = (PagingViewModel)contactPagingView.DataContext;
             contactCommonViewModel.TabBind(0, false);
         }
 

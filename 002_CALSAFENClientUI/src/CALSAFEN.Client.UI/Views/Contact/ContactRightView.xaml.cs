@@ -26,7 +26,7 @@ namespace CALSAFEN.Client.UI.Views.Contact
             ContactViewModel viewModel = (ContactViewModel)this.DataContext;
 
             //공통페이징은 하나의 뷰를 돌려쓰기때문에 뷰모델을 따로 정의해서 뷰에 할당하고 한곳에서만 쓰도록함.
-            PaginigViewModel pagingViewModel = new PaginigViewModel();
+            PagingViewModel pagingViewModel = new PagingViewModel();
             FavoriteView.contactPagingView.SetDataContext(pagingViewModel);
             ContactView.contactPagingView.SetDataContext(pagingViewModel);
 

@@ -18,7 +18,7 @@ namespace CALSAFEN.Client.UI.Views.Notice
             this.InitializeComponent();
             
             var vm = new BoardViewModel();
-            vm.PagingVM = (PaginigViewModel)pagingView.DataContext;
+            vm.PagingVM = (PagingViewModel)pagingView.DataContext;
             vm.CommentScrollEvent += OnCommentScroll;
             DataContext = vm;   
         }

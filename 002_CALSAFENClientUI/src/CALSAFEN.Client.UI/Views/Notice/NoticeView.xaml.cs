@@ -17,7 +17,7 @@ namespace CALSAFEN.Client.UI.Views.Notice
             InitializeComponent();
 
             var vm = new NoticeViewModel();
-            vm.PagingVM = (PaginigViewModel)pagingView.DataContext;
+            vm.PagingVM = (PagingViewModel)pagingView.DataContext;
             DataContext = vm;         
         }
     }

@@ -61,7 +61,7 @@ namespace CALSAFEN.Client.UI.Views.Phone
 
                 ((AutoSearchViewModel)BookingPopupSearchControl.DataContext).SearchEvent += this.OnBookingPopupSearchEvent;
 
-                var pagingVM = new PaginigViewModel();
+                var pagingVM = new PagingViewModel();
                 FavoriteView.contactPagingView.SetDataContext(pagingVM);
                 ContactView.contactPagingView.SetDataContext(pagingVM);
 

@@ -57,7 +57,7 @@ namespace CALSAFEN.Client.UI.Views.SMS
                 // 팝업 예약 
                 ((AutoSearchViewModel)this.BookingPopupSearchControl.DataContext).SearchEvent += OnBookingPopupSearchEvent;
 
-                var pagingVM = new PaginigViewModel();
+                var pagingVM = new PagingViewModel();
                 ((CALSAFEN.Client.UI.Views.Common.FavoriteCommonView)this.FavoriteView).contactPagingView.SetDataContext(pagingVM);
                 ((CALSAFEN.Client.UI.Views.Common.ContactCommonView)this.ContactView).contactPagingView.SetDataContext(pagingVM);
 

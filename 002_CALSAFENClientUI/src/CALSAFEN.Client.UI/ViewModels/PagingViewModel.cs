@@ -11,7 +11,7 @@ namespace CALSAFEN.Client.UI.ViewModels
 	/// <summary>
 	/// 페이징 시 사용하는 ViewModel
 	/// </summary>
-	public class PaginigViewModel : ViewModelBase
+	public class PagingViewModel : ViewModelBase
 	{
 		#region commands to initial
 
@@ -146,7 +146,7 @@ namespace CALSAFEN.Client.UI.ViewModels
 		/// <summary>
 		/// 초기화
 		/// </summary>
-		public PaginigViewModel()
+		public PagingViewModel()
 		{
 			_pageSize = Variables.PageSize;
 		}
