@@ -468,7 +468,7 @@ namespace CALSAFEN.Client.UI
                         }
 
                         Common.Variables.HeaderMenuViewModel.ToggleVisiblilty = Visibility.Visible;
-                        _phoneView.InitRighView();
+                        _phoneView.InitRightView();
                         _mainVM.MainPanel = _phoneView;
                          
                         break;
@@ -501,7 +501,7 @@ namespace CALSAFEN.Client.UI
                         }
 
                         Common.Variables.HeaderMenuViewModel.ToggleVisiblilty = Visibility.Visible;
-                        _phoneView.InitRighView();                        
+                        _phoneView.InitRightView();                        
                         _mainVM.MainPanel = _phoneView;
                         break;
                     case Libs.Common.EnumVars.PANEL_TYPE.NOTICE:
@@ -511,7 +511,7 @@ namespace CALSAFEN.Client.UI
                         }
 
                         Common.Variables.HeaderMenuViewModel.ToggleVisiblilty = Visibility.Visible;
-                        _phoneView.InitRighView();
+                        _phoneView.InitRightView();
                         _mainVM.MainPanel = _phoneView;
                         break;                       
                     case Libs.Common.EnumVars.PANEL_TYPE.CONFIG:
@@ -780,7 +780,7 @@ namespace CALSAFEN.Client.UI
         public void OnQuickSMSByList(List<string> phoneList)
         {
             OpenSMSView();
-            SMSViewModel.ScreenActivceSMSAdd(phoneList);
+            SMSViewModel.ScreenActiveSMSAdd(phoneList);
         }
 
         public void OnQuickMemo(object s, PropertyChangedEventArgs e)

@@ -265,7 +265,7 @@ namespace CALSAFEN.Client.UI.ViewModels
         {
             get
             {
-                return _canclePhoneViewCommand ?? new RelayCommand(CanclePhoneViewAction);
+                return _canclePhoneViewCommand ?? new RelayCommand(CancelPhoneViewAction);
             }
         }
 
@@ -461,7 +461,7 @@ namespace CALSAFEN.Client.UI.ViewModels
             }
         }
 
-        private void CanclePhoneViewAction(object param)
+        private void CancelPhoneViewAction(object param)
         {
             IsApplyClicked = false;
             Variables.MainWindow.OpenPhoneView();

@@ -45,7 +45,7 @@ namespace CALSAFEN.Client.UI.ViewModels
         /// <param name="reservationSearchType">예약을 보는 SearchType</param>
         public HistoryViewModelBase(HeaderMenuViewModel headerVM, EnumVars.CALL_TYPE callType, EnumVars.SEARCH_TYPE historySearchType, EnumVars.SEARCH_TYPE reservationSearchType)
         {
-            headerVM.RightVisiblityChanged += (s, e) => OnPropertyChanged("PanelRightVisibility");
+            headerVM.RightVisibilityChanged += (s, e) => OnPropertyChanged("PanelRightVisibility");
             _callType = callType;
             _reservationSearchType = reservationSearchType;
             SearchType = _historySearchType = historySearchType;

@@ -29,7 +29,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
 
         public ContactViewModel(HeaderMenuViewModel _headerVM)
         {
-            _headerVM.RightVisiblityChanged += OnRightVisiblityChanged;
+            _headerVM.RightVisibilityChanged += OnRightVisibilityChanged;
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Contact
             get { return Variables.PanelRightVisibility; }
         }
 
-        private void OnRightVisiblityChanged(object sender, EventArgs e)
+        private void OnRightVisibilityChanged(object sender, EventArgs e)
         {
             OnPropertyChanged("PanelRightVisibility");
         }

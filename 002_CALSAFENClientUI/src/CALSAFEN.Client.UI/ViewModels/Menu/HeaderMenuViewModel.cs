@@ -12,7 +12,7 @@ namespace CALSAFEN.Client.UI.ViewModels.Menu
 {
     public class HeaderMenuViewModel : ViewModelBase
     {
-        public event EventHandler RightVisiblityChanged;
+        public event EventHandler RightVisibilityChanged;
 
         #region Variables
 
@@ -123,9 +123,9 @@ namespace CALSAFEN.Client.UI.ViewModels.Menu
             PanelRightVisibility = Variables.PanelRightVisibility.Equals(Visibility.Collapsed) ?
                 Visibility.Visible : Visibility.Collapsed;
 
-            if (RightVisiblityChanged != null)
+            if (RightVisibilityChanged != null)
             {
-                RightVisiblityChanged(this, null);
+                RightVisibilityChanged(this, null);
             }
         }
 

@@ -82,7 +82,7 @@ namespace CALSAFEN.Client.UI.ViewModels.SMS
         {
             var argument = parameter as ContactArgument;
             var phone = argument != null ? argument.PhoneNumber : parameter as string;
-            ScreenActivceSMSAdd(new List<string>() { phone });
+            ScreenActiveSMSAdd(new List<string>() { phone });
         }
 
         /// <summary>
@@ -155,7 +155,7 @@ namespace CALSAFEN.Client.UI.ViewModels.SMS
         /// <summary>
         /// 번호들을 받는 사람에 더한다 (이미 있는 번호는 빼고).
         /// </summary>
-        public void ScreenActivceSMSAdd(List<string> phoneList)
+        public void ScreenActiveSMSAdd(List<string> phoneList)
         {
             if (phoneList == null) return;
             foreach (var phone in phoneList.Where(x => !string.IsNullOrWhiteSpace(x)).Select(x => x.Replace("-", "").Trim()))
@@ -174,7 +174,7 @@ namespace CALSAFEN.Client.UI.ViewModels.SMS
         public void ScreenActiveSMSAddByGroup(long groupId)
         {
             var contacts = Variables.ContactService.GetContactList(int.MaxValue, 1, groupId, 0, EnumVars.CONTACT_TYPE.ALL);
-            ScreenActivceSMSAdd(contacts.Where(x => x.SelectPhone != null).Select(x => x.SelectPhone.PHONENUM).ToList());
+            ScreenActiveSMSAdd(contacts.Where(x => x.SelectPhone != null).Select(x => x.SelectPhone.PHONENUM).ToList());
         }
 
         public void ScreenActiveSMSAddByGroupList(IEnumerable<long> groupIds)
@@ -191,7 +191,7 @@ namespace CALSAFEN.Client.UI.ViewModels.SMS
         public void AllClearList(string peerId)
         {
             ScreenActiveSMSList.Clear();
-            ScreenActivceSMSAdd(new List<string>() { peerId });
+            ScreenActiveSMSAdd(new List<string>() { peerId });
         }
 
         public void OnScreenActiveSMSListChanged(object sender, PropertyChangedEventArgs e)

@@ -73,7 +73,7 @@ namespace CALSAFEN.Client.UI.Views.Phone
         /// <summary>
         /// RightView 초기화
         /// </summary>
-        public void InitRighView()
+        public void InitRightView()
         {
             switch (Variables.MainPanelType)
             {

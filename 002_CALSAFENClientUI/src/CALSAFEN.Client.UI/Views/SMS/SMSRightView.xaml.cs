@@ -271,7 +271,7 @@ namespace CALSAFEN.Client.UI.Views.SMS
             }
 
             SMSViewModel.IsAllChecked = false;
-            SMSViewModel.ScreenActivceSMSAdd(SMSPhoneLst);
+            SMSViewModel.ScreenActiveSMSAdd(SMSPhoneLst);
         }
 
         // 상단 연락처탭(즐겨찾기,주소록)을 화면이 열릴 때 읽는다
