@@ -209,16 +209,16 @@ namespace CALSAFEN.Client.Libs.Manager
 
         private void PrivateContactSync(DateTime? lastSyncDate, int page)
         {
-            List<Google.Contacts.Contact> googleContcatList = _googleContactHelper.GetContactList(lastSyncDate, page, false);
+            List<Google.Contacts.Contact> googleContactList = _googleContactHelper.GetContactList(lastSyncDate, page, false);
 
-            if (googleContcatList.Count > 0)
+            if (googleContactList.Count > 0)
             {
-                IEnumerable<Google.Contacts.Contact> removedContactList = googleContcatList.Where(x => x.Deleted);
+                IEnumerable<Google.Contacts.Contact> removedContactList = googleContactList.Where(x => x.Deleted);
                 if (removedContactList.Count() > 0)
                 {
                     _contactDBService.RemoveContactByGoogleIDList(removedContactList.Select(c => c.Self.Split('/').Last()));
                 }
-                IEnumerable<Google.Contacts.Contact> presentContactList = googleContcatList.Where(x => x.Deleted == false);
+                IEnumerable<Google.Contacts.Contact> presentContactList = googleContactList.Where(x => x.Deleted == false);
 
                 if (presentContactList.Count() > 0)
                 {
